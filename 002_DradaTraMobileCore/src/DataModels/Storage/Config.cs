@@ -1,0 +1,7 @@
+namespace DradaTra.Mobile.Core.DataModels.Storage
+{
+    public class Config
+    {
+        public string DeprecatedMessage { get; set; }
+    }
+}

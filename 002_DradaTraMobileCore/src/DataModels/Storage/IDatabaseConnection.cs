@@ -1,0 +1,21 @@
+using System.Collections;
+using SQLite;
+
+namespace DradaTra.Mobile.Core.DataModels.Storage
+{
+    /// <summary>
+    /// SQLite-net operations behind an interface; BeginTransaction must be paired with Commit.
+    /// </summary>
+    public interface IDatabaseConnection
+    {
+        void BeginTransaction();
+        void Commit();
+        CreateTableResult CreateTable<T>() where T : class, new();
+        ITableQuery<T> Table<T>() where T : class, new();
+        void DropTable<T>() where T : class, new();
+        /// <summary>
+        /// runInTransaction wraps the whole insert in one transaction.
+        /// </summary>
+        int InsertAll(IEnumerable objects, bool runInTransaction);
+    }
+}

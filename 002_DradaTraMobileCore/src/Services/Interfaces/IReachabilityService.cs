@@ -1,0 +1,11 @@
+namespace DradaTra.Mobile.Core.Services.Interfaces
+{
+    /// <summary>
+    /// Synchronous checks returning true when reachable.
+    /// </summary>
+    public interface IReachabilityService
+    {
+        bool CheckServerReachability();
+        bool CheckHostReachability(string url);
+    }
+}

@@ -31,6 +31,10 @@ namespace DradaTra.Mobile.Core.DataModels
         int? MaxPixelDimension { get; set; }
         int LocalInfoAuthorityId { get; set; }
         int WelcomeScreenButtonOffset { get; set; }
+        string BeginButtonText { get; set; }
+        string ReportsButtonText { get; set; }
+        string SettingsButtonText { get; set; }
+        string LocalInformationButtonText { get; set; }
         string SafetyAlert { get; set; }
         /// <summary>
         /// Latitude and Longitude are nullable, so either may be unset.

@@ -1,4 +1,5 @@
 using DradaTra.Mobile.Core.DataModels;
+using DradaTra.Mobile.Core.DataModels.Report;
 using MvvmCross.Plugins.Messenger;
 
 namespace DradaTra.Mobile.Core.Messages

@@ -1,4 +1,5 @@
 using DradaTra.Mobile.Core.DataModels;
+using DradaTra.Mobile.Core.DataModels.Report;
 using MvvmCross.Core.ViewModels;
 
 namespace DradaTra.Mobile.Core.Navigation

@@ -23,7 +23,7 @@ namespace DradaTra.Mobile.Core.Services
 
             // On failure the coordinates from the geocoder result are still used, with an empty
             // address.
-            var loc = result.ConnectionResult == RequestResult.Success
+            var loc = result.ConnectionResult == EConnectionResult.Ok
                 ? new FullLocation(result.Location.Latitude, result.Location.Longitude, result.Location.Address)
                 : new FullLocation(result.Location.Latitude, result.Location.Longitude, string.Empty);
 
@@ -38,7 +38,7 @@ namespace DradaTra.Mobile.Core.Services
         {
             var result = await _geocoder.GeocodeAsync(address, laId, latitude, longitude);
 
-            return result.ConnectionResult == RequestResult.Success ? result.Location : null;
+            return result.ConnectionResult == EConnectionResult.Ok ? result.Location : null;
         }
     }
 }

@@ -38,7 +38,7 @@ namespace DradaTra.Mobile.Core.Services
             var endPoint = Constants.BuildLocalAuthorityUrl_Retrieve(_configuration.AppKey, location.Latitude, location.Longitude);
             var result = await _lcsHttpClient.Send(new GetHttpRequestOptions (endPoint));
             
-			if(result.ConnectionResult != RequestResult.Success)
+			if(result.ConnectionResult != EConnectionResult.Ok)
 			    return WithinDefaultAppsRadius (location);
 
 			// A connection result that is not Success is expected to implement the success

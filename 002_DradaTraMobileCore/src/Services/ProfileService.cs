@@ -68,7 +68,7 @@ namespace DradaTra.Mobile.Core.Services
             // unchanged.
             switch (result.ConnectionResult)
             {
-                case EConnectionResult.Success:
+                case EConnectionResult.Ok:
                     ProfileDataOnRetrieveProfileOnSuccess(result, showMessage);
                     break;
                 case EConnectionResult.InvalidReply:
@@ -88,7 +88,7 @@ namespace DradaTra.Mobile.Core.Services
 
             var result = await _profileData.RetrieveProfile(_profile.PageProfile.Email, ESendValidationEmail.DontSend);
 
-            if (result.ConnectionResult == EConnectionResult.Success)
+            if (result.ConnectionResult == EConnectionResult.Ok)
             {
                 ProfileDataOnRetrieveProfileOnSuccess(result, false);
             }

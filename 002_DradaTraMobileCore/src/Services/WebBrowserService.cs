@@ -75,7 +75,7 @@ namespace DradaTra.Mobile.Core.Services
             var result = await _httpClient.Send(new GetHttpRequestOptions(url, true));
             // The cast is made only after the result type is confirmed as Success, so only a
             // successful response with a success status code gives true.
-            return result.ConnectionResult == LcsHttpResponseType.Success
+            return result.ConnectionResult == DataModels.EConnectionResult.Ok
                 &&((LcsHttpResponseSuccess)result).IsSuccessStatusCode;
         }
         #endregion

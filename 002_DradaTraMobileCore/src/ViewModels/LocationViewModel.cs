@@ -495,17 +495,16 @@ namespace DradaTra.Mobile.Core.ViewModels
 	    }
 
         /// <summary>
-        /// Opens a nearby report read-only in intent: the details screen is told it came from
-        /// nearby reports and may not resolve it.
+        /// Opens a nearby report: the details screen is told it came from nearby reports.
         /// </summary>
         public void SelectionCallback(ApiReport nearbyReport)
         {
             ShowViewModel<ReportInfoViewModel>(new
             {
-                id = nearbyReport.Id,
-                pin = nearbyReport.Pin,
-                fromNearbyReports = true,
-                canResolveReport = false
+                reportId = nearbyReport.Id,
+                pinNumber = nearbyReport.Pin,
+                nearbyReport = true,
+                publishedReport = false
             });
         }
 

@@ -1,7 +1,6 @@
 using System;
 using System.Threading.Tasks;
 using DradaTra.Mobile.Core.DataModels;
-using DradaTra.Mobile.Core.Exceptions;
 using DradaTra.Mobile.Core.Messages;
 using DradaTra.Mobile.Core.Navigation;
 using DradaTra.Mobile.Core.Services.Interfaces;

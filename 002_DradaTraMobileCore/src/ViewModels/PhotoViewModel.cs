@@ -5,7 +5,6 @@ using System.Linq;
 using System.Threading.Tasks;
 using DradaTra.Mobile.Core.DataModels;
 using DradaTra.Mobile.Core.DataModels.Report;
-using DradaTra.Mobile.Core.Exceptions;
 using DradaTra.Mobile.Core.Infrastructure;
 using DradaTra.Mobile.Core.Messages;
 using DradaTra.Mobile.Core.Services.Interfaces;

@@ -52,7 +52,7 @@ namespace DradaTra.Mobile.Core.ViewModels
         public string Language_InvalidReply { get { return TextSource.GetText("Language_InvalidReply"); } }
         public string Language_InvalidEmail { get { return TextSource.GetText("Language_InvalidEmail"); } }
         public string Language_MobileTitle { get { return TextSource.GetText("Language_MobileTitle"); } }
-        public string Language_NoInternet { get { return TextSource.GetText("Language_NoInternet"); } }
+        public new string Language_NoInternet { get { return TextSource.GetText("Language_NoInternet"); } }
         public string Language_NotificationsTitle { get { return TextSource.GetText("Language_NotificationsTitle"); } }
         public string Language_PrivacyPolicyLink { get { return TextSource.GetText("Language_PrivacyPolicyLink"); } }
         public string Language_ProfileUsedFor { get { return TextSource.GetText("Language_ProfileUsedFor"); } }

@@ -262,13 +262,13 @@ namespace DradaTra.Mobile.Core.ViewModels
 
         public void SelectionCallback(ApiReport apiReport)
         {
-            // Reports open read-only and as not yet built, identified by id together with pin.
+            // Reports open from the published list, identified by id together with pin.
             ShowViewModel<ReportInfoViewModel>(new
             {
                 reportId = apiReport.Id,
-                reportPin = apiReport.Pin,
-                hasBeenBuilt = false,
-                readOnly = true
+                pinNumber = apiReport.Pin,
+                nearbyReport = false,
+                publishedReport = true
             });
         }
 

@@ -129,7 +129,7 @@ namespace DradaTra.Mobile.Core.DataModels.CommunityCleanUps
         {
             // Updates are the reports in this event's category.
             string categoryReportsUrl = Constants.CategoryReportsUrl(Id);
-            var response = await _restService.Get<System.Collections.Generic.IList<ApiReport>>(categoryReportsUrl);
+            var response = await _restService.Get<System.Collections.Generic.IList<ApiReport>>(categoryReportsUrl, false);
             if (response.Success)
             {
                 ((NotifyCollectionChanged<ApiReport>)Updates).Replace(response.Content.OrderByDescending(r => r.DateTimeRecorded).ToList());

@@ -72,7 +72,7 @@ namespace DradaTra.Mobile.Core.DataModels.CommunityCleanUps
         {
             this.Refreshing = true;
             string sub = Constants.BuildCategoriesV2Url_Retrieve(_configuration.LocalInfoAuthorityId.ToString(), null, false);
-            var response = await _restService.Get<System.Collections.Generic.IList<Category>>(sub);
+            var response = await _restService.Get<System.Collections.Generic.IList<Category>>(sub, false);
             if (response.Success)
             {
                 this.Errored = false;

@@ -10,6 +10,7 @@ using DradaTra.Mobile.Core.Services;
 using DradaTra.Mobile.Core.Services.Interfaces;
 using MvvmCross.Plugins.Location;
 using DradaTra.LoveCleanStreets.Droid.Implementation.Storage;
+using DradaTra.LoveCleanStreets.Droid.The_App;
 
 namespace DradaTra.LoveCleanStreets.Droid
 {

@@ -4,6 +4,7 @@ using Android.Runtime;
 
 namespace DradaTra.LoveCleanStreets.Droid
 {
+    [Application]
     public class LcsApplication : Application
     {
         #region Constructors

@@ -99,7 +99,6 @@ namespace DradaTra.Mobile.Core
             await ConstructSingletonAndRegister<IWebBrowserService, WebBrowserService>();
             await ConstructSingletonAndRegister<IAdvertService, AdvertService>();
             await ConstructSingletonAndRegister<IAssetService, AssetService>();
-            await ConstructSingletonAndRegister<IAssignedReportsService, AssignedReportsService>();
             await ConstructSingletonAndRegister<ILocalInfoService, LocalInfoService>();
             await ConstructSingletonAndRegister<ICommunityCleanUpsFactory, CommunityCleanUpsFactory>();
         }
@@ -110,6 +109,7 @@ namespace DradaTra.Mobile.Core
             await ConstructSingletonAndRegister<IProgressReport, ProgressReport>();
             await ConstructSingletonAndRegister<INearbyReportsService, NearbyReportsService>();
             await ConstructSingletonAndRegister<IPublishedReportsService, PublishedReportsService>();
+            await ConstructSingletonAndRegister<IAssignedReportsService, AssignedReportsService>();
             await ConstructSingletonAndRegister<ISubmitReportService, SubmitReportService>();
             await ConstructSingletonAndRegister<ISavedReportsService, SavedReportsService>();
         }

@@ -127,19 +127,19 @@ namespace DradaTra.LoveCleanStreets.Droid.Controls
             UseEstimatedLocation = false;
             switch (GpsStatus)
             {
-                case EGpsStatus.Unacceptable:
+                case EGpsStatus.Bad:
                     _image.SetImageResource(Resource.Drawable.ic_assistive_signal_bad);
                     _textView.Text = "Searching...";
                     _button.Enabled = true;
                     this.Visibility = ViewStates.Visible;
                     break;
-                case EGpsStatus.Poor:
+                case EGpsStatus.Fair:
                     _image.SetImageResource(Resource.Drawable.ic_assistive_signal_mid);
                     _textView.Text = "Searching...";
                     _button.Enabled = true;
                     this.Visibility = ViewStates.Visible;
                     break;
-                case EGpsStatus.Acceptable:
+                case EGpsStatus.Good:
                     _image.SetImageResource(Resource.Drawable.ic_assistive_signal_good);
                     _textView.Text = "Good signal";
                     _button.Enabled = false;
@@ -154,14 +154,14 @@ namespace DradaTra.LoveCleanStreets.Droid.Controls
                     _button.Enabled = false;
                     this.Visibility = ViewStates.Visible;
                     break;
-                case EGpsStatus.Disabled:
+                case EGpsStatus.NoGps:
                     _image.SetImageResource(Resource.Drawable.ic_assistive_signal_disabled);
                     _textView.Text = "GPS disabled";
                     _button.Enabled = false;
                     this.Visibility = ViewStates.Visible;
                     HideAfter(3);
                     break;
-                case EGpsStatus.Unknown:
+                case EGpsStatus.NotSet:
                     this.Visibility = ViewStates.Gone;
                     break;
             }

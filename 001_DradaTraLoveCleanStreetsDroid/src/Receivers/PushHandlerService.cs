@@ -36,11 +36,11 @@ namespace DradaTra.LoveCleanStreets.Droid.Receivers
 		/// The GCM project id is passed to the base class, which registers with GCM under that
 		/// sender.
 		/// </summary>
-		public PushHandlerService() : base(Configuration.GcmProjectId) { }
+		public PushHandlerService() : base(Helpers.Branding.Configuration.GcmProjectId) { }
 
 		protected override void OnRegistered(Context context, string registrationId)
 		{
-			var config = Configuration;
+			var config = Helpers.Branding.Configuration;
 
 			// If either hub setting is empty, this returns before storing the id, so no hub
 			// registration happens and RegistrationId keeps its earlier value.
@@ -152,7 +152,7 @@ namespace DradaTra.LoveCleanStreets.Droid.Receivers
 			{
 				// If we are in the background, we will provide a native PendingIntent
 				var body = new Bundle();
-				body.PutString("type", PushNotificationPayload.PayloadType.LocalInformationAlert.ToString());
+				body.PutString("type", PushNotificationPayload.PayloadType.LocalAlert.ToString());
 				body.PutString("title", e.LocalAlert.title);
 				body.PutString("description", e.LocalAlert.description);
 				body.PutString("url", e.LocalAlert.url);
@@ -168,7 +168,7 @@ namespace DradaTra.LoveCleanStreets.Droid.Receivers
 				var builder = new NotificationCompat.Builder(launchIntent)
 												   .SetContentIntent(pendingIntent)
 												   .SetSmallIcon(Resource.Drawable.admin_flag_notification)
-												   .SetContentTitle(Configuration.ApplicationTitle)
+												   .SetContentTitle(Helpers.Branding.Configuration.ApplicationTitle)
 												   .SetContentText(e.LocalAlert.title)
 												   .SetDefaults((int)(NotificationDefaults.Sound | NotificationDefaults.Vibrate))
 												   .SetAutoCancel(true);
@@ -278,7 +278,7 @@ namespace DradaTra.LoveCleanStreets.Droid.Receivers
 				body.PutString("email", e.Emailconfirmed.email);
 
 				// Build pending intent for an Email Confirmed alert
-				var cIntent = new Intent(this, typeof(Profile));
+				var cIntent = new Intent(this, typeof(Views.Profile));
 				cIntent.PutExtras(body);
 				// These are the same task flags as the report alert, here with Profile as the
 				// root.

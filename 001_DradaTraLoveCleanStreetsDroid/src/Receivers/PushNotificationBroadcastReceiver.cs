@@ -1,6 +1,6 @@
 using Android.App;
 using Android.Content;
-using DradaTra.LoveCleanStreets.Droid.Helpers.Branding;
+using static DradaTra.LoveCleanStreets.Droid.Helpers.Branding;
 
 namespace DradaTra.LoveCleanStreets.Droid.Receivers
 {

@@ -15,7 +15,7 @@ using Android.Widget;
 using DradaTra.Mobile.Core;
 using DradaTra.Mobile.Core.ViewModels;
 
-using DradaTra.LoveCleanStreets.Droid.Helpers.Branding;
+using static DradaTra.LoveCleanStreets.Droid.Helpers.Branding;
 using Android.Support.V7.App;
 
 namespace DradaTra.LoveCleanStreets.Droid.Views

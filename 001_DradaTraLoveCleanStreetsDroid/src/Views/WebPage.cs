@@ -14,7 +14,7 @@ using Android.Support.V4.Widget;
 using DradaTra.Mobile.Core;
 using DradaTra.Mobile.Core.ViewModels;
 
-using DradaTra.LoveCleanStreets.Droid.Helpers.Branding;
+using static DradaTra.LoveCleanStreets.Droid.Helpers.Branding;
 using Android.Support.V7.App;
 
 namespace DradaTra.LoveCleanStreets.Droid.Views

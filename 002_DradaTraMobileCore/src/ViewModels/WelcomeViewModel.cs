@@ -34,7 +34,7 @@ namespace DradaTra.Mobile.Core.ViewModels
 
         public IMvxCommand BeginCommand => new MvxCommand(() => ShowViewModel<LocationViewModel>());
         public IMvxCommand ReportsCommand => new MvxCommand(() => ShowViewModel<ReportsViewModel>());
-        public IMvxCommand SettingsCommand => new MvxCommand(() => ShowViewModel<SettingsViewModel>());
+        public IMvxCommand SettingsCommand => new MvxCommand(() => ShowViewModel<ProfileViewModel>());
         public IMvxCommand LocalInformationCommand => new MvxCommand(() => ShowViewModel<LocalInfoViewModel>());
         public IMvxCommand CommunityCleanUpsCommand => new MvxCommand(() => ShowViewModel<CommunityCleanUpsViewModel>());
 

@@ -151,7 +151,7 @@ namespace DradaTra.LoveCleanStreets.Droid.Implementation.Storage
                         {
                             // Validation runs only after the device is confirmed; a failed
                             // confirmation does not count as a failed upgrade.
-                            await _profileService.Validate(_profile.PageProfile.Email, ESendValidationEmail.REPORTED, false);
+                            await _profileService.Validate(_profile.PageProfile.Email, ESendValidationEmail.DontSend, false);
                         }
                     }
                 }
@@ -167,7 +167,7 @@ namespace DradaTra.LoveCleanStreets.Droid.Implementation.Storage
 
             if (!success)
             {
-                _messenger.Publish(new ToastMessage(this, _languageService.GetString(LanguageSource.String, "Language_DatabaseUpgradeFailed")));
+                _messenger.Publish(new ToastMessage(this, _languageService.GetString(LanguageSource.General, "Language_DatabaseUpgradeFailed")));
             }
         }
     }

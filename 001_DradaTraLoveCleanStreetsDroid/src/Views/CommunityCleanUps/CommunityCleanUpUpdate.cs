@@ -16,7 +16,7 @@ using DradaTra.Mobile.Core;
 using DradaTra.Mobile.Core.DataModels.CommunityCleanUps;
 using DradaTra.Mobile.Core.ViewModels;
 
-using DradaTra.LoveCleanStreets.Droid.Helpers.Branding;
+using static DradaTra.LoveCleanStreets.Droid.Helpers.Branding;
 using DradaTra.LoveCleanStreets.Droid.Helpers.Cross;
 using DradaTra.Mobile.Core.Utility;
 using Android.Support.V7.App;
@@ -123,11 +123,11 @@ namespace DradaTra.LoveCleanStreets.Droid.Views.CommunityCleanUps
         {
             switch (ViewModel.Update.Status)
             {
-                case UpdateStatus.Wait:
+                case UpdateStatus.Loading:
                     SetLoading();
                     break;
 
-                case UpdateStatus.MissingEmail:
+                case UpdateStatus.EnterEmail:
                     _layoutRoot.Visibility = ViewStates.Visible;
                     ToggleProgress();
 
@@ -155,17 +155,17 @@ namespace DradaTra.LoveCleanStreets.Droid.Views.CommunityCleanUps
                     ToggleProgress();
                     break;
 
-                case UpdateStatus.Success:
+                case UpdateStatus.InProgress:
                     _layoutRoot.Visibility = ViewStates.Visible;
                     ToggleProgress();
                     break;
 
-                case UpdateStatus.Loading:
+                case UpdateStatus.Sending:
                     _layoutRoot.Visibility = ViewStates.Visible;
                     ToggleProgress(true, "Sending...");
                     break;
 
-                case UpdateStatus.Failed:
+                case UpdateStatus.TryAgain:
                     _layoutRoot.Visibility = ViewStates.Visible;
                     ToggleProgress();
 

@@ -13,7 +13,7 @@ using DradaTra.Mobile.Core;
 using DradaTra.Mobile.Core.DataModels.CommunityCleanUps;
 using DradaTra.Mobile.Core.ViewModels;
 
-using DradaTra.LoveCleanStreets.Droid.Helpers.Branding;
+using static DradaTra.LoveCleanStreets.Droid.Helpers.Branding;
 using DradaTra.LoveCleanStreets.Droid.Helpers.Cross;
 using MvvmCross.Binding.BindingContext;
 using Android.Support.V7.App;
@@ -70,7 +70,7 @@ namespace DradaTra.LoveCleanStreets.Droid.Views.CommunityCleanUps
             _wrapper = FindViewById<ScrollView>(Resource.Id.svWrapper);
             _progress = FindViewById<ProgressBar>(Resource.Id.prgLoading);
 
-            var set = CreateBindingSet<CommunityCleanUpView, CommunityCleanUpViewModel>();
+            var set = this.CreateBindingSet<CommunityCleanUpView, CommunityCleanUpViewModel>();
             set.Bind(this).For(v => v.Loading).To(vm => vm.CommunityCleanUp.Loading);
             set.Apply();
         }

@@ -12,7 +12,7 @@ using Android.Support.V4.Widget;
 using DradaTra.Mobile.Core;
 using DradaTra.Mobile.Core.ViewModels;
 
-using DradaTra.LoveCleanStreets.Droid.Helpers.Branding;
+using static DradaTra.LoveCleanStreets.Droid.Helpers.Branding;
 using MvvmCross.Binding.BindingContext;
 using Android.Support.V7.App;
 

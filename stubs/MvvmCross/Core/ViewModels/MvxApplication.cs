@@ -1,4 +1,4 @@
-// Stand-in for MvvmCross's MvxApplication, IMvxAppStart and MvxAppStart<TViewModel>.
+// Stand-in for MvvmCross's IMvxApplication, MvxApplication, IMvxAppStart and MvxAppStart<TViewModel>.
 using MvvmCross.Platform;
 
 namespace MvvmCross.Core.ViewModels
@@ -17,7 +17,13 @@ namespace MvvmCross.Core.ViewModels
         }
     }
 
-    public class MvxApplication
+    /// <summary>What the platform setup creates and initializes.</summary>
+    public interface IMvxApplication
+    {
+        void Initialize();
+    }
+
+    public class MvxApplication : IMvxApplication
     {
         public virtual void Initialize()
         {

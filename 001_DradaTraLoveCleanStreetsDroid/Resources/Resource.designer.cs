@@ -1,0 +1,126 @@
+#pragma warning disable 1591
+// Resource ids of the app, kept as Xamarin.Android generates them (const int, one class per kind).
+
+[assembly: global::Android.Runtime.ResourceDesignerAttribute("DradaTra.LoveCleanStreets.Droid.Resource", IsApplication=true)]
+
+namespace DradaTra.LoveCleanStreets.Droid
+{
+    public partial class Resource
+    {
+        public partial class Color
+        {
+            public const int green_strong_dark = 0x7f060000;
+            public const int primary = 0x7f060001;
+            public const int turqoise_dark = 0x7f060002;
+        }
+
+        public partial class Drawable
+        {
+            public const int admin_flag_notification = 0x7f020000;
+            public const int button_ninety_light = 0x7f020001;
+            public const int button_recent_light_tap = 0x7f020002;
+            public const int button_seven_light = 0x7f020003;
+            public const int button_thirty_light = 0x7f020004;
+            public const int gradient = 0x7f020005;
+            public const int ic_assistive_signal_bad = 0x7f020006;
+            public const int ic_assistive_signal_disabled = 0x7f020007;
+            public const int ic_assistive_signal_good = 0x7f020008;
+            public const int ic_assistive_signal_mid = 0x7f020009;
+            public const int ic_assistive_signal_static = 0x7f02000a;
+            public const int layout_background = 0x7f02000b;
+            public const int LcsGreen = 0x7f02000c;
+            public const int LcsOrange = 0x7f02000d;
+            public const int LcsRed = 0x7f02000e;
+            public const int no_image = 0x7f02000f;
+            public const int tabicon_home = 0x7f020010;
+        }
+
+        public partial class Id
+        {
+            public const int action_send = 0x7f0a0000;
+            public const int btnBegin = 0x7f0a0001;
+            public const int btnCommunityCleanUps = 0x7f0a0002;
+            public const int btnLocalInfo = 0x7f0a0003;
+            public const int btnNinetyDays = 0x7f0a0004;
+            public const int btnRecent = 0x7f0a0005;
+            public const int btnReports = 0x7f0a0006;
+            public const int btnSettings = 0x7f0a0007;
+            public const int btnThirtyDays = 0x7f0a0008;
+            public const int button = 0x7f0a0009;
+            public const int details_previewOne = 0x7f0a000a;
+            public const int details_previewThree = 0x7f0a000b;
+            public const int details_previewTwo = 0x7f0a000c;
+            public const int fragmentContainer = 0x7f0a000d;
+            public const int image = 0x7f0a000e;
+            public const int imageScroll_imageView = 0x7f0a000f;
+            public const int imageScroll_scrollView = 0x7f0a0010;
+            public const int imgPicture = 0x7f0a0011;
+            public const int layoutRoot = 0x7f0a0012;
+            public const int layout_root = 0x7f0a0013;
+            public const int lblNoReports = 0x7f0a0014;
+            public const int listQuestion_button = 0x7f0a0015;
+            public const int listQuestion_title = 0x7f0a0016;
+            public const int llReports = 0x7f0a0017;
+            public const int menu_open = 0x7f0a0018;
+            public const int prgLoading = 0x7f0a0019;
+            public const int refresher = 0x7f0a001a;
+            public const int srlRefresher = 0x7f0a001b;
+            public const int svWrapper = 0x7f0a001c;
+            public const int textView = 0x7f0a001d;
+            public const int txtText = 0x7f0a001e;
+            public const int webView = 0x7f0a001f;
+            public const int btnPublished = 0x7f0a0020;
+            public const int btnSaved = 0x7f0a0021;
+            public const int btnAssigned = 0x7f0a0022;
+            public const int txtEmail = 0x7f0a0023;
+            public const int txtMobile = 0x7f0a0024;
+            public const int btnValidate = 0x7f0a0025;
+            public const int tglEmailNotify = 0x7f0a0026;
+            public const int tglSmsNotify = 0x7f0a0027;
+            public const int tglPrivateService = 0x7f0a0028;
+            public const int txtServiceAddress = 0x7f0a0029;
+        }
+
+        public partial class Layout
+        {
+            public const int ApiImageHeader = 0x7f030000;
+            public const int ApiImageScroll = 0x7f030001;
+            public const int community_clean_up = 0x7f030002;
+            public const int community_clean_up_update = 0x7f030003;
+            public const int community_clean_ups = 0x7f030004;
+            public const int end_of_life = 0x7f030005;
+            public const int GpsStatusView = 0x7f030006;
+            public const int item_clean_up_update = 0x7f030007;
+            public const int item_community_clean_up = 0x7f030008;
+            public const int item_published_report = 0x7f030009;
+            public const int item_saved_report = 0x7f03000a;
+            public const int LocalImageHeader = 0x7f03000b;
+            public const int profile = 0x7f03000c;
+            public const int Question_List = 0x7f03000d;
+            public const int report_published = 0x7f03000e;
+            public const int report_saved = 0x7f03000f;
+            public const int reports = 0x7f030010;
+            public const int web_view = 0x7f030011;
+            public const int welcome = 0x7f030012;
+            public const int report_assigned = 0x7f030013;
+        }
+
+        public partial class Menu
+        {
+            public const int create_update = 0x7f0b0000;
+            public const int web_page = 0x7f0b0001;
+        }
+
+        public partial class String
+        {
+            public const int application_name = 0x7f050000;
+        }
+
+        public partial class Style
+        {
+            public const int Theme_App = 0x7f0c0000;
+            public const int Theme_Main = 0x7f0c0001;
+        }
+    }
+}
+#pragma warning restore 1591

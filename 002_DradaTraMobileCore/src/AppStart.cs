@@ -2,11 +2,13 @@ using DradaTra.Mobile.Core.DataModels;
 using DradaTra.Mobile.Core.Navigation;
 using DradaTra.Mobile.Core.ViewModels;
 using MvvmCross.Core.ViewModels;
+using MvvmCross.Platform;
 
 namespace DradaTra.Mobile.Core
 {
     /// <summary>
-    /// Shows the welcome screen, or the screen a push notification's hint asks for.
+    /// Shows the welcome screen, or the screen a push notification's hint asks for; message boxes
+    /// held back while the app loaded show from then on.
     /// </summary>
     public class AppStart : MvxNavigatingObject, IMvxAppStart
     {
@@ -31,6 +33,7 @@ namespace DradaTra.Mobile.Core
             {
                 ShowViewModel<WelcomeViewModel>();
             }
+            Mvx.Resolve<IGlobal>().AppLoaded = true;
         }
     }
 }

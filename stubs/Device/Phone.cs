@@ -47,6 +47,8 @@ namespace DradaTra.Device
                 Directory.CreateDirectory(home);
                 Environment.SetEnvironmentVariable("HOME", Path.GetFullPath(home));
             }
+            // The app's private files folder (its Personal folder) always exists on a device.
+            Directory.CreateDirectory(Environment.GetFolderPath(Environment.SpecialFolder.Personal, Environment.SpecialFolderOption.DoNotVerify));
             _app = app ?? Assembly.Load(new AssemblyName("DradaTra.LoveCleanStreets.Droid"));
         }
 

@@ -155,7 +155,8 @@ namespace DradaTra.Device
                     break;
                 case ImageView image:
                     var url = view.GetType().GetProperty("ImageUrl")?.GetValue(view) as string;
-                    detail = !string.IsNullOrEmpty(url) ? "(image: " + url + ")" : image.Drawable != null ? "(image)" : "(no image)";
+                    detail = (!string.IsNullOrEmpty(url) ? "(image: " + url + ")" : image.Drawable != null ? "(image)" : "(no image)")
+                        + (view is ICheckable checkable ? (checkable.Checked ? " on" : " off") : string.Empty);
                     break;
                 case WebView web:
                     detail = web.Url ?? "(blank)";

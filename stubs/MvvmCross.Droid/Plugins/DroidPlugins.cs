@@ -20,10 +20,10 @@ namespace MvvmCross.Plugins.Network.Droid
         public void Load() => Mvx.RegisterSingleton<IMvxReachability>(new MvxReachability());
     }
 
-    /// <summary>Stand-in rule: the device always has network, so any named host counts as reachable.</summary>
+    /// <summary>The device's network reaches this machine and the hosts routed to it, nothing else.</summary>
     public class MvxReachability : IMvxReachability
     {
-        public bool IsHostReachable(string host) => !string.IsNullOrWhiteSpace(host);
+        public bool IsHostReachable(string host) => ModernHttpClient.DeviceNetwork.IsReachable(host);
     }
 }
 

@@ -1,0 +1,129 @@
+using System;
+using System.Collections.Concurrent;
+using System.IO;
+using System.Linq;
+using System.Net.Http;
+using System.Threading;
+using DradaTra.Device;
+using DradaTra.Server;
+using Microsoft.AspNetCore.Builder;
+using Microsoft.Extensions.DependencyInjection;
+using Xunit;
+
+namespace DradaTra.Tests.App
+{
+    /// <summary>
+    /// The server stand-in on a free loopback port and the app started once on the device
+    /// stand-in (Android starts an app once per process), driven from the device's own main
+    /// thread.
+    /// </summary>
+    public sealed class AppFixture : IDisposable
+    {
+        private readonly BlockingCollection<Action> _work = new BlockingCollection<Action>();
+        private readonly WebApplication _server;
+
+        public AppFixture()
+        {
+            _server = DradaTra.Server.Program.Create(new[] { "--port", "0" });
+            _server.StartAsync().GetAwaiter().GetResult();
+            ServerUrl = _server.Urls.First() + "/";
+            Environment.SetEnvironmentVariable("DEVICE_HOSTS", $"cleanups.reportapp.example={ServerUrl};databaseparser.example={ServerUrl}");
+            HomeFolder = Path.Combine(Path.GetTempPath(), "lcs-tests-" + Guid.NewGuid().ToString("N"));
+            new Thread(() =>
+            {
+                foreach (var work in _work.GetConsumingEnumerable())
+                {
+                    work();
+                }
+            }) { IsBackground = true }.Start();
+            Run(() =>
+            {
+                Phone = new Phone(HomeFolder);
+                Phone.Start();
+                return StartScreen = Phone.Screen();
+            });
+        }
+
+        public string ServerUrl { get; }
+        public string HomeFolder { get; }
+        public Phone Phone { get; private set; }
+        public string StartScreen { get; private set; }
+        public Store Store => _server.Services.GetRequiredService<Store>();
+
+        /// <summary>Types one line on the device and returns the screen it then shows.</summary>
+        public string Input(string line)
+        {
+            return Run(() =>
+            {
+                Phone.Input(line);
+                return Phone.Screen();
+            });
+        }
+
+        /// <summary>Presses back until the Welcome screen is on top.</summary>
+        public string Home()
+        {
+            return Run(() =>
+            {
+                while (Phone.Dialog != null || Phone.Top?.GetType().Name != "Welcome")
+                {
+                    Phone.Input("back");
+                }
+                return Phone.Screen();
+            });
+        }
+
+        /// <summary>Points the app at the server stand-in through its own settings screen.</summary>
+        public void UsePrivateService()
+        {
+            Input("tap btnSettings");
+            Input("text txtServiceAddress " + ServerUrl);
+            if (Run(() => Phone.Screen()).Contains("[tglPrivateService] ToggleButton off"))
+            {
+                Input("tap tglPrivateService");
+            }
+            Home();
+        }
+
+        /// <summary>Opens a link as a person would in a browser.</summary>
+        public string Open(string url)
+        {
+            using (var client = new HttpClient())
+            {
+                return client.GetStringAsync(url).GetAwaiter().GetResult();
+            }
+        }
+
+        private T Run<T>(Func<T> work)
+        {
+            T result = default(T);
+            Exception error = null;
+            using (var done = new ManualResetEventSlim())
+            {
+                _work.Add(() =>
+                {
+                    try { result = work(); }
+                    catch (Exception e) { error = e; }
+                    finally { done.Set(); }
+                });
+                done.Wait();
+            }
+            if (error != null)
+            {
+                throw new Exception(error.Message, error);
+            }
+            return result;
+        }
+
+        public void Dispose()
+        {
+            _work.CompleteAdding();
+            _server.StopAsync().GetAwaiter().GetResult();
+        }
+    }
+
+    [CollectionDefinition("App")]
+    public class AppCollection : ICollectionFixture<AppFixture>
+    {
+    }
+}

@@ -85,6 +85,28 @@ namespace DradaTra.Tests.App
             Home();
         }
 
+        /// <summary>Validates the account's e-mail address, opening its confirmation link.</summary>
+        public void ValidateAccount(string email)
+        {
+            UsePrivateService();
+            Input("tap btnSettings");
+            Input("text txtEmail " + email);
+            Input("tap btnValidate");
+            Open($"{ServerUrl}confirm?email={Uri.EscapeDataString(email)}&token={Store.Profile(email).Token}");
+            Input("tap btnValidate");
+            Home();
+        }
+
+        /// <summary>A report that another device sent to the server.</summary>
+        public void ReportSentElsewhere(string email, string assignedTo = null)
+        {
+            var json = $"{{\"CategoryId\":4,\"DateTimeRecorded\":\"{DateTime.UtcNow:s}\",\"Description\":\"Deep pothole\",\"Latitude\":51.4921,\"Longitude\":-0.2249,\"StatusId\":1,\"Email\":\"{email}\",\"AssignedTo\":\"{assignedTo}\"}}";
+            using (var client = new HttpClient())
+            {
+                client.PostAsync(ServerUrl + "v2/reports", new StringContent(json, System.Text.Encoding.UTF8, "application/json")).GetAwaiter().GetResult().EnsureSuccessStatusCode();
+            }
+        }
+
         /// <summary>Opens a link as a person would in a browser.</summary>
         public string Open(string url)
         {

@@ -1,7 +1,5 @@
 // Stand-in for Xamarin.Android's Android.App application, activity and service classes: state and lifecycle hooks that a pluggable device (Application.Host) drives through the Perform* methods.
 using System;
-using System.Collections.Generic;
-using System.Linq;
 using System.Reflection;
 using System.Threading.Tasks;
 using Android.Content;
@@ -82,8 +80,6 @@ namespace Android.App
         public override Context ApplicationContext => this;
 
         public virtual void OnCreate() { }
-
-        public virtual void OnTerminate() { }
     }
 
     public class Activity : ContextWrapper
@@ -97,19 +93,13 @@ namespace Android.App
             Window = new Window(this);
         }
 
-        public Activity(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer)
-        {
-            Window = new Window(this);
-        }
-
         public Intent Intent { get; set; }
         public Window Window { get; }
-        public Application Application => Application.Context as Application;
         public ActivityState State { get; private set; }
         public bool IsFinishing { get; private set; }
         public bool IsDestroyed => State == ActivityState.Destroyed;
 
-        /// <summary>What SetResult recorded, for the device to hand to the caller's OnActivityResult.</summary>
+        /// <summary>The result the device hands to the caller's OnActivityResult.</summary>
         public Result ResultCode { get; private set; } = Result.Canceled;
         public Intent ResultData { get; private set; }
 
@@ -170,16 +160,6 @@ namespace Android.App
 
         public virtual void StartActivityForResult(Intent intent, int requestCode) => Application.Host?.StartActivity(this, intent, requestCode);
 
-        public void StartActivityForResult(Type activityType, int requestCode) => StartActivityForResult(new Intent(this, activityType), requestCode);
-
-        public void SetResult(Result resultCode) => SetResult(resultCode, null);
-
-        public void SetResult(Result resultCode, Intent data)
-        {
-            ResultCode = resultCode;
-            ResultData = data;
-        }
-
         public virtual void Finish()
         {
             if (IsFinishing)
@@ -191,16 +171,6 @@ namespace Android.App
         }
 
         public void RequestPermissions(string[] permissions, int requestCode) => Application.Host?.RequestPermissions(this, permissions, requestCode);
-
-        public virtual bool ShouldShowRequestPermissionRationale(string permission) => false;
-
-        public void InvalidateOptionsMenu()
-        {
-            if (OptionsMenu != null)
-            {
-                PerformCreateOptionsMenu();
-            }
-        }
 
         #endregion
 
@@ -215,7 +185,6 @@ namespace Android.App
         protected virtual void OnDestroy() { }
         protected virtual void OnNewIntent(Intent intent) { }
         protected virtual void OnActivityResult(int requestCode, Result resultCode, Intent data) { }
-        protected virtual void OnSaveInstanceState(Bundle outState) { }
 
         public virtual void OnBackPressed() => Finish();
         public virtual bool OnCreateOptionsMenu(IMenu menu) => true;
@@ -282,8 +251,6 @@ namespace Android.App
 
         public void PerformNewIntent(Intent intent) => OnNewIntent(intent);
 
-        public void PerformSaveInstanceState(Bundle outState) => OnSaveInstanceState(outState);
-
         public void PerformActivityResult(int requestCode, Result resultCode, Intent data) => OnActivityResult(requestCode, resultCode, data);
 
         /// <summary>The Back key: OnKeyDown, then OnBackPressed when the base class tracked it.</summary>
@@ -321,12 +288,8 @@ namespace Android.App
 
         protected Service() { }
 
-        protected Service(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
-
         public virtual void OnCreate() { }
-        public virtual void OnDestroy() { }
         public virtual StartCommandResult OnStartCommand(Intent intent, StartCommandFlags flags, int startId) => StartCommandResult.Sticky;
-        public abstract IBinder OnBind(Intent intent);
 
         /// <summary>Device entry point for StartService: OnCreate once, then OnStartCommand.</summary>
         public StartCommandResult PerformStartCommand(Intent intent)
@@ -338,8 +301,6 @@ namespace Android.App
             }
             return OnStartCommand(intent, 0, ++_startId);
         }
-
-        public void StopSelf() { }
     }
 
     public enum StartCommandResult
@@ -363,14 +324,10 @@ namespace Android.App
 
         protected IntentService() { }
 
-        protected IntentService(string name) { }
-
         /// <summary>The work queued so far; the device or tests may await it.</summary>
         public Task PendingWork { get; private set; } = Task.CompletedTask;
 
         protected abstract void OnHandleIntent(Intent intent);
-
-        public override IBinder OnBind(Intent intent) => null;
 
         public override StartCommandResult OnStartCommand(Intent intent, StartCommandFlags flags, int startId)
         {
@@ -388,31 +345,19 @@ namespace Android.App
         public string Label { get; set; }
         public bool MainLauncher { get; set; }
         public string Theme { get; set; }
-        public string Icon { get; set; }
         public bool NoHistory { get; set; }
         public ScreenOrientation ScreenOrientation { get; set; }
-        public ConfigChanges ConfigurationChanges { get; set; }
         public LaunchMode LaunchMode { get; set; }
-        public string Name { get; set; }
-        public bool Exported { get; set; }
     }
 
     [AttributeUsage(AttributeTargets.Class)]
     public sealed class ApplicationAttribute : Attribute
     {
-        public string Label { get; set; }
-        public string Icon { get; set; }
-        public string Theme { get; set; }
-        public bool Debuggable { get; set; }
-        public bool AllowBackup { get; set; }
     }
 
     [AttributeUsage(AttributeTargets.Class)]
     public sealed class ServiceAttribute : Attribute
     {
-        public string Name { get; set; }
-        public bool Exported { get; set; }
-        public string Permission { get; set; }
     }
 
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
@@ -425,22 +370,6 @@ namespace Android.App
 
         public string[] Actions { get; }
         public string[] Categories { get; set; }
-        public string DataScheme { get; set; }
-        public string DataMimeType { get; set; }
-        public string Label { get; set; }
-    }
-
-    [AttributeUsage(AttributeTargets.Class | AttributeTargets.Assembly, AllowMultiple = true)]
-    public sealed class MetaDataAttribute : Attribute
-    {
-        public MetaDataAttribute(string name)
-        {
-            Name = name;
-        }
-
-        public string Name { get; }
-        public string Value { get; set; }
-        public string Resource { get; set; }
     }
 
     [Flags]
@@ -487,8 +416,6 @@ namespace Android.App
             }
             Context.StartActivity(new Intent(Intent));
         }
-
-        public void Cancel() => _cancelled = true;
     }
 
     [Flags]

@@ -53,11 +53,7 @@ namespace Android.Content
             }
         }
 
-        public string GetString(int resId) => Resources.GetString(resId);
-
         public virtual void StartActivity(Intent intent) => Application.Host?.StartActivity(this, intent, null);
-
-        public void StartActivity(Type type) => StartActivity(new Intent(this, type));
 
         public virtual ComponentName StartService(Intent service)
         {
@@ -135,7 +131,6 @@ namespace Android.Content
         public const string ActionView = "android.intent.action.VIEW";
         public const string ActionMain = "android.intent.action.MAIN";
         public const string ActionGetContent = "android.intent.action.GET_CONTENT";
-        public const string ActionPick = "android.intent.action.PICK";
         public const string CategoryBrowsable = "android.intent.category.BROWSABLE";
         public const string CategoryLauncher = "android.intent.category.LAUNCHER";
 
@@ -175,7 +170,6 @@ namespace Android.Content
         public ComponentName Component { get; set; }
         public ActivityFlags Flags { get; set; }
         public Intent Selector { get; private set; }
-        public ICollection<string> Categories => _categories;
 
         /// <summary>The extras, or null when none were put.</summary>
         public Bundle Extras { get; private set; }
@@ -187,7 +181,6 @@ namespace Android.Content
         public Intent SetClass(Context context, Type type) { Component = new ComponentName(context, type); return this; }
         public void SetSelector(Intent selector) => Selector = selector;
         public Intent AddFlags(ActivityFlags flags) { Flags |= flags; return this; }
-        public Intent SetFlags(ActivityFlags flags) { Flags = flags; return this; }
         public Intent AddCategory(string category) { _categories.Add(category); return this; }
 
         private Intent PutValue(string name, object value)
@@ -198,10 +191,7 @@ namespace Android.Content
 
         public Intent PutExtra(string name, string value) => PutValue(name, value);
         public Intent PutExtra(string name, int value) => PutValue(name, value);
-        public Intent PutExtra(string name, long value) => PutValue(name, value);
         public Intent PutExtra(string name, bool value) => PutValue(name, value);
-        public Intent PutExtra(string name, double value) => PutValue(name, value);
-        public Intent PutExtra(string name, string[] value) => PutValue(name, value);
 
         public Intent PutExtras(Bundle extras)
         {
@@ -212,12 +202,7 @@ namespace Android.Content
             return this;
         }
 
-        public bool HasExtra(string name) => Extras?.ContainsKey(name) ?? false;
         public string GetStringExtra(string name) => Extras?.GetString(name);
-        public int GetIntExtra(string name, int defaultValue) => Extras?.GetInt(name, defaultValue) ?? defaultValue;
-        public long GetLongExtra(string name, long defaultValue) => Extras?.GetLong(name, defaultValue) ?? defaultValue;
-        public bool GetBooleanExtra(string name, bool defaultValue) => Extras?.GetBoolean(name, defaultValue) ?? defaultValue;
-        public double GetDoubleExtra(string name, double defaultValue) => Extras?.GetDouble(name, defaultValue) ?? defaultValue;
 
         /// <summary>Reads an intent: URI (intent://HOST/PATH#Intent;scheme=S;package=P;S.key=value;end).</summary>
         public static Intent ParseUri(string uri, IntentUriType flags)
@@ -272,8 +257,6 @@ namespace Android.Content
 
     public interface IDialogInterface
     {
-        void Cancel();
-        void Dismiss();
     }
 
     /// <summary>Opens content by URI: file:// URIs and plain paths are read from disk.</summary>
@@ -291,8 +274,6 @@ namespace Android.Content
             }
             return File.OpenRead(path);
         }
-
-        public Stream OpenOutputStream(Uri uri) => File.Create(uri.Path);
     }
 
     public abstract class BroadcastReceiver : Java.Lang.Object
@@ -303,9 +284,6 @@ namespace Android.Content
     [AttributeUsage(AttributeTargets.Class)]
     public sealed class BroadcastReceiverAttribute : Attribute
     {
-        public bool Enabled { get; set; } = true;
-        public bool Exported { get; set; }
-        public string Name { get; set; }
         public string Permission { get; set; }
     }
 }
@@ -325,16 +303,6 @@ namespace Android.Content.PM
         Portrait = 1,
         Sensor = 4,
         Nosensor = 5
-    }
-
-    [Flags]
-    public enum ConfigChanges
-    {
-        Keyboard = 0x10,
-        KeyboardHidden = 0x20,
-        Orientation = 0x80,
-        ScreenLayout = 0x100,
-        ScreenSize = 0x400
     }
 
     public enum LaunchMode
@@ -391,10 +359,6 @@ namespace Android.Net
         public static Uri Parse(string uriString) => new Uri(uriString);
 
         public static Uri FromFile(Java.IO.File file) => new Uri(new System.Uri(file.AbsolutePath).AbsoluteUri);
-
-        public string Scheme => _uri?.Scheme;
-        public string Host => _uri?.Host;
-        public string Query => _uri?.Query.TrimStart('?');
 
         /// <summary>The decoded path; a string without a scheme is taken as a path.</summary>
         public string Path

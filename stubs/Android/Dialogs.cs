@@ -107,8 +107,6 @@ namespace Android.App
                 _context = context;
             }
 
-            public Context Context => _context;
-
             private Builder Add(Action<AlertDialog> action)
             {
                 _setup.Add(action);

@@ -1,9 +1,6 @@
-// Stand-in for the Gcm.Client package: the GCM service base and broadcast receiver, with registration handed on to the app's own service (no Google servers here).
-using System;
-using System.Linq;
+// Stand-in for the Gcm.Client package: the GCM service base and broadcast receiver (no Google servers here).
 using Android.App;
 using Android.Content;
-using Android.Provider;
 
 namespace Gcm.Client
 {
@@ -11,7 +8,6 @@ namespace Gcm.Client
     {
         public const string IntentFromGcmMessage = "com.google.android.c2dm.intent.RECEIVE";
         public const string IntentFromGcmRegistrationCallback = "com.google.android.c2dm.intent.REGISTRATION";
-        public const string IntentFromGcmLibraryRetry = "com.google.android.gcm.intent.RETRY";
         public const string ExtraRegistrationId = "registration_id";
         public const string ExtraUnregistered = "unregistered";
         public const string ExtraError = "error";
@@ -68,51 +64,6 @@ namespace Gcm.Client
             var serviceIntent = new Intent(intent);
             serviceIntent.SetClass(context, typeof(T));
             context.StartService(serviceIntent);
-        }
-    }
-
-    public static class GcmClient
-    {
-        public static void CheckDevice(Context context) { }
-
-        public static void CheckManifest(Context context) { }
-
-        /// <summary>Registers at once: the app's GcmServiceBase gets a REGISTRATION intent with an id derived from the device id.</summary>
-        public static void Register(Context context, params string[] senderIds)
-        {
-            var registrationId = "gcm-" + Settings.Secure.GetString(context.ContentResolver, Settings.Secure.AndroidId);
-            var intent = new Intent(Constants.IntentFromGcmRegistrationCallback).PutExtra(Constants.ExtraRegistrationId, registrationId);
-            Deliver(context, intent);
-            _registrationId = registrationId;
-        }
-
-        public static void UnRegister(Context context)
-        {
-            if (_registrationId == null)
-            {
-                return;
-            }
-            Deliver(context, new Intent(Constants.IntentFromGcmRegistrationCallback).PutExtra(Constants.ExtraUnregistered, _registrationId));
-            _registrationId = null;
-        }
-
-        public static bool IsRegistered(Context context) => _registrationId != null;
-
-        public static string GetRegistrationId(Context context) => _registrationId ?? string.Empty;
-
-        private static string _registrationId;
-
-        private static void Deliver(Context context, Intent intent)
-        {
-            var service = AppDomain.CurrentDomain.GetAssemblies()
-                .Where(a => !a.IsDynamic)
-                .SelectMany(a => a.GetTypes())
-                .FirstOrDefault(t => !t.IsAbstract && typeof(GcmServiceBase).IsAssignableFrom(t));
-            if (service != null)
-            {
-                intent.SetClass(context, service);
-                context.StartService(intent);
-            }
         }
     }
 }

@@ -247,34 +247,20 @@ namespace Android.Views
         int Size();
         IMenuItem GetItem(int index);
         IMenuItem FindItem(int id);
-        IMenuItem Add(string title);
         IMenuItem Add(int groupId, int itemId, int order, string title);
-        void RemoveItem(int id);
-        void Clear();
     }
 
     public interface IMenuItem
     {
         int ItemId { get; }
-        int GroupId { get; }
         string Title { get; }
         bool IsVisible { get; }
-        bool IsEnabled { get; }
-        bool IsCheckable { get; }
-        bool IsChecked { get; }
-        int IconResourceId { get; }
-        ShowAsAction ShowAsAction { get; }
-        View ActionView { get; }
-        bool IsActionViewExpanded { get; }
-        IMenuItem SetTitle(string title);
         IMenuItem SetVisible(bool visible);
         IMenuItem SetEnabled(bool enabled);
         IMenuItem SetCheckable(bool checkable);
-        IMenuItem SetChecked(bool @checked);
         IMenuItem SetIcon(int iconRes);
         IMenuItem SetActionView(View view);
         void SetShowAsAction(ShowAsAction actionEnum);
-        bool ExpandActionView();
         bool CollapseActionView();
     }
 
@@ -293,7 +279,6 @@ namespace Android.Views
         public int Size() => _items.Count;
         public IMenuItem GetItem(int index) => _items[index];
         public IMenuItem FindItem(int id) => _items.FirstOrDefault(i => i.ItemId == id);
-        public IMenuItem Add(string title) => Add(0, 0, 0, title);
 
         public IMenuItem Add(int groupId, int itemId, int order, string title)
         {
@@ -301,9 +286,6 @@ namespace Android.Views
             _items.Add(item);
             return item;
         }
-
-        public void RemoveItem(int id) => _items.RemoveAll(i => i.ItemId == id);
-        public void Clear() => _items.Clear();
     }
 
     public class OptionsMenuItem : Java.Lang.Object, IMenuItem
@@ -320,7 +302,6 @@ namespace Android.Views
         public bool IsVisible { get; private set; } = true;
         public bool IsEnabled { get; private set; } = true;
         public bool IsCheckable { get; private set; }
-        public bool IsChecked { get; private set; }
         public int IconResourceId { get; private set; }
         public ShowAsAction ShowAsAction { get; private set; }
         public View ActionView { get; private set; }
@@ -329,24 +310,12 @@ namespace Android.Views
         /// <summary>Listener told when the action view expands or collapses (MenuItemCompat).</summary>
         internal Func<bool, bool> ExpandListener { get; set; }
 
-        public IMenuItem SetTitle(string title) { Title = title; return this; }
         public IMenuItem SetVisible(bool visible) { IsVisible = visible; return this; }
         public IMenuItem SetEnabled(bool enabled) { IsEnabled = enabled; return this; }
         public IMenuItem SetCheckable(bool checkable) { IsCheckable = checkable; return this; }
-        public IMenuItem SetChecked(bool @checked) { IsChecked = @checked; return this; }
         public IMenuItem SetIcon(int iconRes) { IconResourceId = iconRes; return this; }
         public IMenuItem SetActionView(View view) { ActionView = view; return this; }
         public void SetShowAsAction(ShowAsAction actionEnum) => ShowAsAction = actionEnum;
-
-        public bool ExpandActionView()
-        {
-            if (ActionView == null || IsActionViewExpanded || !(ExpandListener?.Invoke(true) ?? true))
-            {
-                return false;
-            }
-            IsActionViewExpanded = true;
-            return true;
-        }
 
         public bool CollapseActionView()
         {

@@ -39,18 +39,6 @@ namespace Java.Lang
         string ToString();
     }
 
-    public sealed class String : Object, ICharSequence
-    {
-        private readonly string _value;
-
-        public String(string value)
-        {
-            _value = value ?? string.Empty;
-        }
-
-        public override string ToString() => _value;
-    }
-
     /// <summary>A thread running a delegate; Run calls it on the current thread, Start on a new one.</summary>
     public class Thread : Object
     {
@@ -62,8 +50,6 @@ namespace Java.Lang
         }
 
         public virtual void Run() => _action?.Invoke();
-
-        public void Start() => new System.Threading.Thread(Run) { IsBackground = true }.Start();
     }
 }
 
@@ -76,32 +62,8 @@ namespace Java.IO
             Path = path;
         }
 
-        public File(string parent, string child) : this(System.IO.Path.Combine(parent, child)) { }
-
-        public File(File parent, string child) : this(parent.Path, child) { }
-
         public string Path { get; }
         public string AbsolutePath => System.IO.Path.GetFullPath(Path);
-        public string Name => System.IO.Path.GetFileName(Path);
-        public bool IsDirectory => Directory.Exists(Path);
-        public bool Exists() => System.IO.File.Exists(Path) || Directory.Exists(Path);
-        public long Length() => System.IO.File.Exists(Path) ? new FileInfo(Path).Length : 0;
-
-        public bool Delete()
-        {
-            if (System.IO.File.Exists(Path))
-            {
-                System.IO.File.Delete(Path);
-                return true;
-            }
-            return false;
-        }
-
-        public bool Mkdirs()
-        {
-            Directory.CreateDirectory(Path);
-            return true;
-        }
 
         public override string ToString() => Path;
     }

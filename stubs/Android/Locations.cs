@@ -56,8 +56,6 @@ namespace Android.Locations
         private readonly Dictionary<string, Location> _last = new Dictionary<string, Location>();
         private readonly Dictionary<string, bool> _enabled = new Dictionary<string, bool> { { GpsProvider, true }, { NetworkProvider, true }, { PassiveProvider, true } };
 
-        public IList<string> AllProviders => _enabled.Keys.ToList();
-
         public bool IsProviderEnabled(string provider)
         {
             lock (_gate)
@@ -102,29 +100,6 @@ namespace Android.Locations
                 listeners = manager._listeners.Where(l => l.Provider == provider || l.Provider == PassiveProvider).Select(l => l.Listener).ToList();
             }
             Looper.MainLooper.RunOrPost(() => listeners.ForEach(l => l.OnLocationChanged(location)));
-        }
-
-        /// <summary>Device entry point: switches a provider (GPS or network) on or off and tells its listeners.</summary>
-        public static void SetProviderEnabled(string provider, bool enabled)
-        {
-            var manager = Shared;
-            List<ILocationListener> listeners;
-            lock (manager._gate)
-            {
-                manager._enabled[provider] = enabled;
-                listeners = manager._listeners.Where(l => l.Provider == provider).Select(l => l.Listener).ToList();
-            }
-            Looper.MainLooper.RunOrPost(() => listeners.ForEach(l =>
-            {
-                if (enabled)
-                {
-                    l.OnProviderEnabled(provider);
-                }
-                else
-                {
-                    l.OnProviderDisabled(provider);
-                }
-            }));
         }
     }
 }

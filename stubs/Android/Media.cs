@@ -35,8 +35,6 @@ namespace Android.Media
             return keyCode == MetadataKey.Duration ? ReadDurationMs(File.ReadAllBytes(_path)).ToString() : null;
         }
 
-        public void Release() { }
-
         private static long ReadDurationMs(byte[] data)
         {
             for (var i = 4; i + 28 <= data.Length; i++)
@@ -119,15 +117,6 @@ namespace Android.Provider
                     }
                     return value;
                 }
-            }
-
-            public static bool PutString(ContentResolver resolver, string name, string value)
-            {
-                lock (resolver.SecureSettings)
-                {
-                    resolver.SecureSettings[name] = value;
-                }
-                return true;
             }
         }
     }

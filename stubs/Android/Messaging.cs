@@ -1,7 +1,6 @@
 // Stand-in for the WindowsAzure.Messaging package: a notification hub that keeps its registrations in memory (no Azure here).
 using System;
 using System.Collections.Generic;
-using System.Linq;
 using Android.Content;
 
 namespace WindowsAzure.Messaging
@@ -30,15 +29,6 @@ namespace WindowsAzure.Messaging
                 throw new ArgumentException("The hub path and connection string are required.");
             }
             _path = notificationHubPath;
-        }
-
-        /// <summary>The registrations the hub keeps, for the device and tests.</summary>
-        public static IList<Registration> GetRegistrations(string notificationHubPath)
-        {
-            lock (Hubs)
-            {
-                return Hubs.TryGetValue(notificationHubPath, out var list) ? list.ToList() : new List<Registration>();
-            }
         }
 
         public Registration Register(string pnsHandle, params string[] tags)

@@ -278,17 +278,7 @@ namespace Android.Content.Res
 
         public string GetString(int id) => Value(id, "string");
 
-        public string[] GetStringArray(int id) => Value(id, "array").Split('\n');
-
         public int GetColor(int id) => Color.ParseColor(Value(id, "color")).ToArgb();
-
-        public int GetInteger(int id) => int.Parse(Value(id, "integer"), CultureInfo.InvariantCulture);
-
-        public bool GetBoolean(int id) => bool.Parse(Value(id, "bool"));
-
-        public float GetDimension(int id) => TypedValue.ParseDimension(Value(id, "dimen"), DisplayMetrics);
-
-        public int GetDimensionPixelSize(int id) => (int)Math.Round(GetDimension(id));
 
         public void GetValue(int id, TypedValue outValue, bool resolveRefs)
         {
@@ -311,23 +301,6 @@ namespace Android.Content.Res
             var bitmap = BitmapFactory.DecodeResource(this, id);
             return bitmap != null ? (Drawable)new BitmapDrawable(this, bitmap) : new ColorDrawable(Color.Transparent);
         }
-
-        public int GetIdentifier(string name, string defType, string defPackage)
-        {
-            name = name.TrimStart('@', '+');
-            var slash = name.IndexOf('/');
-            if (slash >= 0)
-            {
-                defType = name.Substring(0, slash);
-                name = name.Substring(slash + 1);
-            }
-            var colon = defType?.IndexOf(':') ?? -1;
-            return ResourceTable.GetId(colon >= 0 ? defType.Substring(colon + 1) : defType, name);
-        }
-
-        public string GetResourceEntryName(int id) => Entry(id).Name;
-        public string GetResourceTypeName(int id) => Entry(id).Kind;
-        public string GetResourceName(int id) => ResourceTable.PackageName + ":" + Entry(id).Kind + "/" + Entry(id).Name;
 
         /// <summary>Path of the resource's file under Resources/ (layout, menu, drawable ...), or null.</summary>
         internal string GetFilePath(int id)
@@ -353,14 +326,6 @@ namespace Android.Content.Res
             }
             return File.OpenRead(path);
         }
-
-        public string[] List(string path)
-        {
-            var dir = System.IO.Path.Combine(Root, path.TrimStart('/'));
-            return Directory.Exists(dir)
-                ? Directory.GetFileSystemEntries(dir).Select(System.IO.Path.GetFileName).ToArray()
-                : new string[0];
-        }
     }
 }
 
@@ -370,16 +335,6 @@ namespace Android.Util
     {
         public float Density { get; set; } = 2f;
         public float ScaledDensity { get; set; } = 2f;
-        public int DensityDpi { get; set; } = 320;
-        public int WidthPixels { get; set; } = 720;
-        public int HeightPixels { get; set; } = 1280;
-    }
-
-    public enum DataType
-    {
-        Float = 4,
-        Dimension = 5,
-        String = 3
     }
 
     public enum ComplexUnitType
@@ -441,20 +396,12 @@ namespace Android.Util
         }
 
         public static int Verbose(string tag, string msg) => Write("V", tag, msg);
-        public static int Debug(string tag, string msg) => Write("D", tag, msg);
-        public static int Info(string tag, string msg) => Write("I", tag, msg);
-        public static int Warn(string tag, string msg) => Write("W", tag, msg);
-        public static int Error(string tag, string msg) => Write("E", tag, msg);
     }
 
     /// <summary>The raw attributes of one layout element.</summary>
     public interface IAttributeSet
     {
-        int AttributeCount { get; }
         string PositionDescription { get; }
-        string GetAttributeName(int index);
-        string GetAttributeNamespace(int index);
-        string GetAttributeValue(int index);
 
         /// <summary>The value of namespace:name; a null namespace matches any namespace.</summary>
         string GetAttributeValue(string namespaceURI, string name);
@@ -480,10 +427,6 @@ namespace Android.Util
 
         public XElement Element { get; }
         public string PositionDescription { get; }
-        public int AttributeCount => _attributes.Length;
-        public string GetAttributeName(int index) => _attributes[index].Name.LocalName;
-        public string GetAttributeNamespace(int index) => _attributes[index].Name.NamespaceName;
-        public string GetAttributeValue(int index) => _attributes[index].Value;
 
         public string GetAttributeValue(string namespaceURI, string name)
         {

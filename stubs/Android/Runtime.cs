@@ -19,10 +19,7 @@ namespace Android.Runtime
             Name = name;
         }
 
-        public RegisterAttribute(string name, string signature, string connector) : this(name) { }
-
         public string Name { get; }
-        public bool DoNotGenerateAcw { get; set; }
     }
 
     /// <summary>Names the app's Resource class; the resource table finds ids through it.</summary>
@@ -73,7 +70,6 @@ namespace Android
             public const string AccessFineLocation = "android.permission.ACCESS_FINE_LOCATION";
             public const string Camera = "android.permission.CAMERA";
             public const string WriteExternalStorage = "android.permission.WRITE_EXTERNAL_STORAGE";
-            public const string ReadExternalStorage = "android.permission.READ_EXTERNAL_STORAGE";
         }
     }
 

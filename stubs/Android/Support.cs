@@ -3,9 +3,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Android.Content;
-using Android.Content.PM;
-using Android.Graphics.Drawables;
-using Android.Runtime;
 using Android.Util;
 using Android.Views;
 using Android.Widget;
@@ -15,8 +12,6 @@ namespace Android.Support.V4.Content
     public static class ContextCompat
     {
         public static int GetColor(Context context, int id) => context.Resources.GetColor(id);
-        public static Drawable GetDrawable(Context context, int id) => context.Resources.GetDrawable(id);
-        public static Permission CheckSelfPermission(Context context, string permission) => context.CheckSelfPermission(permission);
     }
 }
 
@@ -31,19 +26,6 @@ namespace Android.Support.V4.View
         }
 
         public static bool CollapseActionView(IMenuItem item) => item.CollapseActionView();
-        public static bool ExpandActionView(IMenuItem item) => item.ExpandActionView();
-        public static Android.Views.View GetActionView(IMenuItem item) => item.ActionView;
-        public static IMenuItem SetActionView(IMenuItem item, Android.Views.View view) => item.SetActionView(view);
-        public static void SetShowAsAction(IMenuItem item, int actionEnum) => item.SetShowAsAction((ShowAsAction)actionEnum);
-
-        public static IMenuItem SetOnActionExpandListener(IMenuItem item, IOnActionExpandListener listener)
-        {
-            if (item is OptionsMenuItem menuItem)
-            {
-                menuItem.ExpandListener = expand => expand ? listener.OnMenuItemActionExpand(item) : listener.OnMenuItemActionCollapse(item);
-            }
-            return item;
-        }
     }
 
     public abstract class PagerAdapter : Java.Lang.Object
@@ -59,19 +41,16 @@ namespace Android.Support.V4.View
         public virtual void FinishUpdate(ViewGroup container) { }
         public virtual Java.Lang.ICharSequence GetPageTitleFormatted(int position) => null;
         public string GetPageTitle(int position) => GetPageTitleFormatted(position)?.ToString();
-        public void NotifyDataSetChanged() => Changed?.Invoke(this, EventArgs.Empty);
     }
 
-    /// <summary>Pages from a PagerAdapter (current page plus OffscreenPageLimit either side); PerformSwipe is the device's swipe.</summary>
+    /// <summary>Pages from a PagerAdapter (current page plus OffscreenPageLimit either side).</summary>
     public class ViewPager : ViewGroup
     {
         private readonly Dictionary<int, Java.Lang.Object> _items = new Dictionary<int, Java.Lang.Object>();
         private PagerAdapter _adapter;
         private int _current;
 
-        public ViewPager(Context context) : base(context) { }
         public ViewPager(Context context, IAttributeSet attrs) : base(context, attrs) { }
-        public ViewPager(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
 
         public event EventHandler<PageSelectedEventArgs> PageSelected;
 
@@ -145,19 +124,6 @@ namespace Android.Support.V4.View
             PageSelected?.Invoke(this, new PageSelectedEventArgs(item));
         }
 
-        /// <summary>A horizontal swipe: moves a page when the pager takes the touch (OnInterceptTouchEvent or OnTouchEvent).</summary>
-        public bool PerformSwipe(bool toNext)
-        {
-            var move = new MotionEvent(MotionEventActions.Move, 0, 0);
-            if (!OnInterceptTouchEvent(move) && !OnTouchEvent(move))
-            {
-                return false;
-            }
-            var before = _current;
-            SetCurrentItem(_current + (toNext ? 1 : -1), true);
-            return before != _current;
-        }
-
         public override bool OnInterceptTouchEvent(MotionEvent ev) => true;
 
         public override bool OnTouchEvent(MotionEvent e) => true;
@@ -210,15 +176,12 @@ namespace Android.Support.V4.Widget
 {
     public class SwipeRefreshLayout : ViewGroup
     {
-        public SwipeRefreshLayout(Context context) : base(context) { }
         public SwipeRefreshLayout(Context context, IAttributeSet attrs) : base(context, attrs) { }
-        public SwipeRefreshLayout(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
 
         public bool Refreshing { get; set; }
         public event EventHandler Refresh;
 
         public void SetColorScheme(params int[] colorResIds) { }
-        public void SetColorSchemeResources(params int[] colorResIds) { }
 
         /// <summary>The user's pull-to-refresh: shows the spinner and raises Refresh (stand-in addition).</summary>
         public void PerformRefresh()
@@ -248,18 +211,13 @@ namespace Android.Support.V7.App
         public void SetDisplayHomeAsUpEnabled(bool showHomeAsUp) => DisplayHomeAsUpEnabled = showHomeAsUp;
         public void SetDisplayShowHomeEnabled(bool showHome) => DisplayShowHomeEnabled = showHome;
         public void SetShowHideAnimationEnabled(bool enabled) => ShowHideAnimationEnabled = enabled;
-        public void SetHomeButtonEnabled(bool enabled) { }
     }
 
     public class AppCompatActivity : Android.Support.V4.App.FragmentActivity
     {
         public AppCompatActivity() { }
 
-        public AppCompatActivity(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
-
         public ActionBar SupportActionBar { get; } = new ActionBar();
-
-        public void SupportInvalidateOptionsMenu() => InvalidateOptionsMenu();
     }
 }
 
@@ -267,12 +225,9 @@ namespace Android.Support.V7.Widget
 {
     public class SearchView : LinearLayout
     {
-        public SearchView(Context context) : base(context) { }
         public SearchView(Context context, IAttributeSet attrs) : base(context, attrs) { }
-        public SearchView(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
 
         public string Query { get; private set; } = string.Empty;
-        public string QueryHint { get; set; }
 
         public event EventHandler<QueryTextChangeEventArgs> QueryTextChange;
         public event EventHandler<QueryTextSubmitEventArgs> QueryTextSubmit;
@@ -287,8 +242,6 @@ namespace Android.Support.V7.Widget
                 QueryTextSubmit?.Invoke(this, new QueryTextSubmitEventArgs(false, Query));
             }
         }
-
-        public void SetOnQueryTextFocusChangeListener(Android.Views.View.IOnFocusChangeListener listener) => OnFocusChangeListener = listener;
 
         public class QueryTextChangeEventArgs : EventArgs
         {

@@ -6,7 +6,6 @@ using Android.App;
 using Android.Content;
 using Android.Content.Res;
 using Android.OS;
-using Android.Runtime;
 using Android.Views;
 
 namespace Android.Support.V4.App
@@ -19,24 +18,14 @@ namespace Android.Support.V4.App
 
         public Fragment() { }
 
-        public Fragment(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
-
         public FragmentActivity Activity { get; internal set; }
-        public Context Context => Activity;
         public Resources Resources => Activity?.Resources ?? Resources.Shared;
         public Android.Views.View View { get; private set; }
-        public Bundle Arguments { get; set; }
         public FragmentManager FragmentManager { get; internal set; }
         public string Tag { get; internal set; }
         public int Id { get; internal set; }
         public bool IsAdded { get; internal set; }
-        public bool IsDetached => Detached;
-        public bool IsResumed => State == 4;
-        public bool IsVisible => IsAdded && View != null && View.Parent != null && View.Visibility == ViewStates.Visible;
         public virtual bool UserVisibleHint { get; set; } = true;
-
-        public void StartActivity(Intent intent) => Activity.StartActivity(intent);
-        public void StartActivityForResult(Intent intent, int requestCode) => Activity.StartActivityForResult(intent, requestCode);
 
         public virtual void OnAttach(Context context) { }
         public virtual void OnCreate(Bundle savedInstanceState) { }
@@ -119,8 +108,6 @@ namespace Android.Support.V4.App
 
         public FragmentActivity() { }
 
-        public FragmentActivity(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
-
         public FragmentManager SupportFragmentManager => _fragmentManager ?? (_fragmentManager = new FragmentManager(this));
 
         protected override void OnStart()
@@ -185,13 +172,8 @@ namespace Android.Support.V4.App
         }
 
         public IList<Fragment> Fragments => _added.ToList();
-        public int BackStackEntryCount => _backStack.Count;
 
         public FragmentTransaction BeginTransaction() => new FragmentTransaction(this, _activity);
-
-        public Fragment FindFragmentById(int id) => _added.LastOrDefault(f => f.Id == id);
-
-        public Fragment FindFragmentByTag(string tag) => _added.LastOrDefault(f => f.Tag == tag);
 
         public bool ExecutePendingTransactions()
         {
@@ -205,8 +187,6 @@ namespace Android.Support.V4.App
             }
             return any;
         }
-
-        public void PopBackStack() => Looper.MainLooper.Enqueue(() => PopBackStackImmediate());
 
         public bool PopBackStackImmediate()
         {
@@ -354,20 +334,7 @@ namespace Android.Support.V4.App
             return this;
         }
 
-        public FragmentTransaction Add(int containerViewId, Fragment fragment) => Op(OpKind.Add, containerViewId, fragment, null);
-        public FragmentTransaction Add(int containerViewId, Fragment fragment, string tag) => Op(OpKind.Add, containerViewId, fragment, tag);
-        public FragmentTransaction Add(Fragment fragment, string tag) => Op(OpKind.Add, 0, fragment, tag);
         public FragmentTransaction Replace(int containerViewId, Fragment fragment) => Op(OpKind.Replace, containerViewId, fragment, null);
-        public FragmentTransaction Replace(int containerViewId, Fragment fragment, string tag) => Op(OpKind.Replace, containerViewId, fragment, tag);
-        public FragmentTransaction Remove(Fragment fragment) => Op(OpKind.Remove, fragment.Id, fragment, null);
-        public FragmentTransaction Attach(Fragment fragment) => Op(OpKind.Attach, fragment.Id, fragment, null);
-        public FragmentTransaction Detach(Fragment fragment) => Op(OpKind.Detach, fragment.Id, fragment, null);
-
-        public FragmentTransaction AddToBackStack(string name)
-        {
-            BackStack = true;
-            return this;
-        }
 
         /// <summary>Runs on the main looper (or at ExecutePendingTransactions).</summary>
         public int Commit()
@@ -375,77 +342,6 @@ namespace Android.Support.V4.App
             _manager.Enqueue(this);
             return 0;
         }
-
-        public int CommitAllowingStateLoss() => Commit();
-
-        public void CommitNow() => _manager.Execute(this);
-
-        public void CommitNowAllowingStateLoss() => CommitNow();
-    }
-
-    public abstract class FragmentPagerAdapter : Android.Support.V4.View.PagerAdapter
-    {
-        private readonly FragmentManager _manager;
-        private FragmentTransaction _transaction;
-        private Fragment _primary;
-
-        protected FragmentPagerAdapter(FragmentManager fm)
-        {
-            _manager = fm;
-        }
-
-        public abstract Fragment GetItem(int position);
-
-        public virtual long GetItemId(int position) => position;
-
-        public override Java.Lang.Object InstantiateItem(ViewGroup container, int position)
-        {
-            _transaction = _transaction ?? _manager.BeginTransaction();
-            var name = "android:switcher:" + container.Id + ":" + GetItemId(position);
-            var fragment = _manager.FindFragmentByTag(name);
-            if (fragment != null)
-            {
-                _transaction.Attach(fragment);
-            }
-            else
-            {
-                fragment = GetItem(position);
-                _transaction.Add(container.Id, fragment, name);
-            }
-            if (fragment != _primary)
-            {
-                fragment.UserVisibleHint = false;
-            }
-            return fragment;
-        }
-
-        public override void DestroyItem(ViewGroup container, int position, Java.Lang.Object @object)
-        {
-            _transaction = _transaction ?? _manager.BeginTransaction();
-            _transaction.Detach((Fragment)@object);
-        }
-
-        public override void SetPrimaryItem(ViewGroup container, int position, Java.Lang.Object @object)
-        {
-            var fragment = (Fragment)@object;
-            if (fragment != _primary)
-            {
-                if (_primary != null)
-                {
-                    _primary.UserVisibleHint = false;
-                }
-                fragment.UserVisibleHint = true;
-                _primary = fragment;
-            }
-        }
-
-        public override void FinishUpdate(ViewGroup container)
-        {
-            _transaction?.CommitNowAllowingStateLoss();
-            _transaction = null;
-        }
-
-        public override bool IsViewFromObject(Android.Views.View view, Java.Lang.Object @object) => ((Fragment)@object).View == view;
     }
 
     public class NotificationCompat

@@ -85,12 +85,8 @@ namespace Android.Views
             set => _visibility = value;
         }
         public virtual bool Enabled { get; set; } = true;
-        public bool Clickable { get; set; }
-        public bool Focusable { get; set; } = true;
         public IViewParent Parent { get; internal set; }
         public ViewGroup.LayoutParams LayoutParameters { get; set; }
-        public Java.Lang.Object Tag { get; set; }
-        public string ContentDescription { get; set; }
         public Drawable Background { get; set; }
 
         /// <summary>The drawable resource set by SetBackgroundResource, or 0 (stand-in addition).</summary>
@@ -105,29 +101,12 @@ namespace Android.Views
         public int MeasuredWidth { get; private set; }
         public int MeasuredHeight { get; private set; }
         public bool HasFocus => _focused;
-        public bool IsFocused => _focused;
-        public IOnFocusChangeListener OnFocusChangeListener { get; set; }
 
         /// <summary>A window token once the view sits in a tree under an activity (stand-in: any attached view).</summary>
         public IBinder WindowToken => Parent != null ? WindowBinder : null;
         private static readonly Binder WindowBinder = new Binder();
 
-        public View RootView
-        {
-            get
-            {
-                var view = this;
-                while (view.Parent is View parent)
-                {
-                    view = parent;
-                }
-                return view;
-            }
-        }
-
         public event EventHandler Click;
-        public event EventHandler<LongClickEventArgs> LongClick;
-        public event EventHandler<FocusChangeEventArgs> FocusChange;
 
         public virtual bool PerformClick()
         {
@@ -136,54 +115,15 @@ namespace Android.Views
             return handler != null;
         }
 
-        public bool PerformLongClick()
-        {
-            var args = new LongClickEventArgs(true);
-            LongClick?.Invoke(this, args);
-            return LongClick != null && args.Handled;
-        }
-
-        public bool RequestFocus()
-        {
-            if (_focused)
-            {
-                return true;
-            }
-            RootView.ClearFocusTree();
-            SetFocused(true);
-            return true;
-        }
-
-        public void ClearFocus()
-        {
-            if (_focused)
-            {
-                SetFocused(false);
-            }
-        }
-
-        private void SetFocused(bool focused)
-        {
-            _focused = focused;
-            OnFocusChangeListener?.OnFocusChange(this, focused);
-            FocusChange?.Invoke(this, new FocusChangeEventArgs(true, focused));
-        }
-
-        internal virtual void ClearFocusTree() => ClearFocus();
-
         public virtual View FindViewById(int id) => Id == id ? this : null;
 
         public T FindViewById<T>(int id) where T : View => FindViewById(id) as T;
-
-        public View FindViewWithTag(Java.Lang.Object tag) => ReferenceEquals(Tag, tag) ? this : null;
 
         public bool Post(Action action)
         {
             Looper.MainLooper.Enqueue(action);
             return true;
         }
-
-        public bool PostDelayed(Action action, long delayMillis) => new Handler().PostDelayed(action, delayMillis);
 
         public void SetPadding(int left, int top, int right, int bottom)
         {
@@ -206,7 +146,6 @@ namespace Android.Views
         }
 
         public void Invalidate() { }
-        public void RequestLayout() { }
         public void RefreshDrawableState() => OnCreateDrawableState(0);
 
         public virtual int[] OnCreateDrawableState(int extraSpace) => new int[extraSpace];
@@ -220,21 +159,6 @@ namespace Android.Views
             }
             Array.Copy(additionalState, 0, baseState, i + 1, additionalState.Length);
             return baseState;
-        }
-
-        /// <summary>Measures (OnMeasure); the stand-in lays nothing out, so sizes stay as measured.</summary>
-        public void Measure(int widthMeasureSpec, int heightMeasureSpec) => OnMeasure(widthMeasureSpec, heightMeasureSpec);
-
-        /// <summary>Places the view; calls OnSizeChanged when the size changes.</summary>
-        public void Layout(int l, int t, int r, int b)
-        {
-            int oldWidth = Width, oldHeight = Height;
-            Width = r - l;
-            Height = b - t;
-            if (oldWidth != Width || oldHeight != Height)
-            {
-                OnSizeChanged(Width, Height, oldWidth, oldHeight);
-            }
         }
 
         protected virtual void OnMeasure(int widthMeasureSpec, int heightMeasureSpec)
@@ -258,43 +182,12 @@ namespace Android.Views
         public static class MeasureSpec
         {
             public static int GetSize(int measureSpec) => measureSpec & 0x3fffffff;
-            public static MeasureSpecMode GetMode(int measureSpec) => (MeasureSpecMode)(measureSpec & unchecked((int)0xc0000000));
-            public static int MakeMeasureSpec(int size, MeasureSpecMode mode) => (size & 0x3fffffff) | (int)mode;
         }
 
         public interface IOnFocusChangeListener
         {
             void OnFocusChange(View v, bool hasFocus);
         }
-
-        public class LongClickEventArgs : EventArgs
-        {
-            public LongClickEventArgs(bool handled)
-            {
-                Handled = handled;
-            }
-
-            public bool Handled { get; set; }
-        }
-
-        public class FocusChangeEventArgs : EventArgs
-        {
-            public FocusChangeEventArgs(bool handled, bool hasFocus)
-            {
-                Handled = handled;
-                HasFocus = hasFocus;
-            }
-
-            public bool Handled { get; set; }
-            public bool HasFocus { get; }
-        }
-    }
-
-    public enum MeasureSpecMode
-    {
-        Unspecified = 0,
-        Exactly = 0x40000000,
-        AtMost = unchecked((int)0x80000000)
     }
 
     public class ViewGroup : View, IViewParent
@@ -305,13 +198,9 @@ namespace Android.Views
 
         public ViewGroup(Context context, IAttributeSet attrs) : base(context, attrs) { }
 
-        public ViewGroup(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
-
         public int ChildCount => _children.Count;
 
         public View GetChildAt(int index) => index >= 0 && index < _children.Count ? _children[index] : null;
-
-        public int IndexOfChild(View child) => _children.IndexOf(child);
 
         public virtual void AddView(View child) => AddView(child, -1);
 
@@ -345,8 +234,6 @@ namespace Android.Views
             }
         }
 
-        public virtual void RemoveViewAt(int index) => RemoveView(_children[index]);
-
         public virtual void RemoveAllViews()
         {
             foreach (var child in _children)
@@ -373,15 +260,6 @@ namespace Android.Views
             return null;
         }
 
-        internal override void ClearFocusTree()
-        {
-            base.ClearFocusTree();
-            foreach (var child in _children)
-            {
-                child.ClearFocusTree();
-            }
-        }
-
         protected virtual LayoutParams GenerateDefaultLayoutParams() => new LayoutParams(LayoutParams.WrapContent, LayoutParams.WrapContent);
 
         /// <summary>Layout params for a child element of this group, from its layout_ attributes.</summary>
@@ -392,7 +270,6 @@ namespace Android.Views
         public class LayoutParams : Java.Lang.Object
         {
             public const int MatchParent = -1;
-            public const int FillParent = -1;
             public const int WrapContent = -2;
 
             public LayoutParams(int width, int height)
@@ -400,8 +277,6 @@ namespace Android.Views
                 Width = width;
                 Height = height;
             }
-
-            public LayoutParams(LayoutParams source) : this(source.Width, source.Height) { }
 
             public LayoutParams(Context context, IAttributeSet attrs)
                 : this(ReadSize(attrs, "layout_width"), ReadSize(attrs, "layout_height")) { }
@@ -431,42 +306,11 @@ namespace Android.Views
             public MarginLayoutParams(int width, int height) : base(width, height) { }
 
             public MarginLayoutParams(Context context, IAttributeSet attrs) : base(context, attrs) { }
-
-            public int LeftMargin { get; set; }
-            public int TopMargin { get; set; }
-            public int RightMargin { get; set; }
-            public int BottomMargin { get; set; }
-
-            public void SetMargins(int left, int top, int right, int bottom)
-            {
-                LeftMargin = left;
-                TopMargin = top;
-                RightMargin = right;
-                BottomMargin = bottom;
-            }
         }
-    }
-
-    public enum MotionEventActions
-    {
-        Down = 0,
-        Up = 1,
-        Move = 2,
-        Cancel = 3
     }
 
     public class MotionEvent : Java.Lang.Object
     {
-        public MotionEvent(MotionEventActions action, float x, float y)
-        {
-            Action = action;
-            X = x;
-            Y = y;
-        }
-
-        public MotionEventActions Action { get; }
-        public float X { get; }
-        public float Y { get; }
     }
 
     public enum Keycode
@@ -538,13 +382,6 @@ namespace Android.Views.InputMethods
         NotAlways = 2
     }
 
-    [Flags]
-    public enum ShowFlags
-    {
-        Implicit = 1,
-        Forced = 2
-    }
-
     /// <summary>No keyboard exists; it only records whether one was asked for.</summary>
     public class InputMethodManager : Java.Lang.Object
     {
@@ -557,12 +394,6 @@ namespace Android.Views.InputMethods
             var shown = IsSoftInputShown;
             IsSoftInputShown = false;
             return shown;
-        }
-
-        public bool ShowSoftInput(View view, ShowFlags flags)
-        {
-            IsSoftInputShown = true;
-            return true;
         }
     }
 }

@@ -1,10 +1,7 @@
 // Stand-in for Xamarin.Android's Android.Webkit: a WebView that keeps its URL, history, settings and clients and tells the clients about page loads; no page is fetched or drawn.
-using System;
 using System.Collections.Generic;
 using Android.Content;
 using Android.Graphics;
-using Android.OS;
-using Android.Runtime;
 using Android.Util;
 using Android.Views;
 
@@ -15,7 +12,6 @@ namespace Android.Webkit
         public bool JavaScriptEnabled { get; set; }
         public bool JavaScriptCanOpenWindowsAutomatically { get; set; }
         public bool GeolocationEnabled { get; private set; }
-        public bool DomStorageEnabled { get; set; }
 
         public void SetGeolocationEnabled(bool flag) => GeolocationEnabled = flag;
     }
@@ -46,9 +42,7 @@ namespace Android.Webkit
         private readonly List<string> _history = new List<string>();
         private int _index = -1;
 
-        public WebView(Context context) : base(context) { }
         public WebView(Context context, IAttributeSet attrs) : base(context, attrs) { }
-        public WebView(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
 
         public WebSettings Settings { get; } = new WebSettings();
         public WebViewClient WebViewClient { get; private set; }
@@ -65,15 +59,6 @@ namespace Android.Webkit
             _history.Add(url);
             _index = _history.Count - 1;
             NotifyLoad(url);
-        }
-
-        /// <summary>A tap on a link in the page (stand-in addition): the client may take it over, else it loads.</summary>
-        public void ClickLink(string url)
-        {
-            if (!(WebViewClient?.ShouldOverrideUrlLoading(this, url) ?? false))
-            {
-                LoadUrl(url);
-            }
         }
 
         public void Reload()

@@ -107,6 +107,21 @@ namespace DradaTra.Tests.App
             }
         }
 
+        /// <summary>Lets the app run, as a person waits, until the condition holds or 20 s pass.</summary>
+        public bool WaitUntil(Func<bool> condition)
+        {
+            return Run(() =>
+            {
+                var end = DateTime.UtcNow.AddSeconds(20);
+                while (!condition() && DateTime.UtcNow < end)
+                {
+                    Android.OS.Looper.MainLooper.RunPending();
+                    Thread.Sleep(50);
+                }
+                return condition();
+            });
+        }
+
         /// <summary>Opens a link as a person would in a browser.</summary>
         public string Open(string url)
         {

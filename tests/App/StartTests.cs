@@ -39,6 +39,15 @@ namespace DradaTra.Tests.App
         }
 
         [Fact]
+        public void AdvertShowsOverWelcomeForItsDurationAndIsRecordedAsShown()
+        {
+            _app.Home();
+            _app.UsePrivateService();
+
+            Assert.True(_app.WaitUntil(() => _app.Store.AdvertEvents.Contains((1, "shown"))));
+        }
+
+        [Fact]
         public void ProfileValidatesOnceItsConfirmationLinkIsOpened()
         {
             _app.Home();

@@ -1,8 +1,7 @@
-// Stand-in for MvvmCross's fluent binding API (CreateBindingSet, Bind().For().To().WithConversion(), Apply): bindings added to the owner's binding context.
+// Stand-in for MvvmCross's fluent binding API (CreateBindingSet, Bind().For().To(), Apply): bindings added to the owner's binding context.
 using System;
 using System.Collections.Generic;
 using System.Linq.Expressions;
-using MvvmCross.Platform.Converters;
 
 namespace MvvmCross.Binding.BindingContext
 {
@@ -73,20 +72,6 @@ namespace MvvmCross.Binding.BindingContext
         public MvxFluentBindingDescription<TTarget, TSource> To(Expression<Func<TSource, object>> sourceProperty)
         {
             return To(PathOf(sourceProperty.Body));
-        }
-
-        public MvxFluentBindingDescription<TTarget, TSource> WithConversion(string converterName, object converterParameter = null)
-        {
-            _description.ConverterName = converterName;
-            _description.ConverterParameter = converterParameter;
-            return this;
-        }
-
-        public MvxFluentBindingDescription<TTarget, TSource> WithConversion(IMvxValueConverter converter, object converterParameter = null)
-        {
-            _description.Converter = converter;
-            _description.ConverterParameter = converterParameter;
-            return this;
         }
 
         /// <summary>"A.B.C" from x => x.A.B.C (boxing conversions skipped).</summary>

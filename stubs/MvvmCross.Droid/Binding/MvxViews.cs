@@ -186,16 +186,6 @@ namespace MvvmCross.Binding.Droid.Views
             set => Adapter.ItemsSource = value;
         }
 
-        public int ItemTemplateId
-        {
-            get => Adapter.ItemTemplateId;
-            set
-            {
-                Adapter.ItemTemplateId = value;
-                Refill();
-            }
-        }
-
         public ICommand ItemClick
         {
             get => _itemClick;

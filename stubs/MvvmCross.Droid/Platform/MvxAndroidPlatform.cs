@@ -6,7 +6,6 @@ using Android.Content;
 using Android.OS;
 using MvvmCross.Core.ViewModels;
 using MvvmCross.Droid.Views;
-using MvvmCross.Platform;
 
 namespace MvvmCross.Platform.Droid
 {
@@ -22,10 +21,6 @@ namespace MvvmCross.Platform.Droid.Platform
 {
     public interface IMvxAndroidGlobals
     {
-        string ExecutableNamespace { get; }
-
-        Assembly ExecutableAssembly { get; }
-
         Context ApplicationContext { get; }
     }
 

@@ -20,8 +20,6 @@ namespace MvvmCross.Droid.Views
     /// <summary>View model type to activity type; filled by setup from the app assembly.</summary>
     public interface IMvxAndroidViewsContainer
     {
-        void Add(Type viewModelType, Type viewType);
-
         /// <summary>The activity type for the view model type; throws when there is none.</summary>
         Type GetViewType(Type viewModelType);
     }

@@ -23,13 +23,6 @@ namespace MvvmCross.Platform
 
         public static void RegisterType<TInterface, TType>() where TType : TInterface => Provider.RegisterType<TInterface, TType>();
 
-        public static void LazyConstructAndRegisterSingleton<TInterface, TType>() where TType : TInterface
-        {
-            Provider.LazyConstructAndRegisterSingleton<TInterface, TType>();
-        }
-
-        public static T IocConstruct<T>() => Provider.IoCConstruct<T>();
-
         public static object IocConstruct(Type type) => Provider.IoCConstruct(type);
     }
 }

@@ -6,11 +6,7 @@ namespace MvvmCross.Core.ViewModels
 {
     public interface IMvxCommand : ICommand
     {
-        void RaiseCanExecuteChanged();
-
         void Execute();
-
-        bool CanExecute();
     }
 
     public abstract class MvxCommandBase : IMvxCommand
@@ -25,11 +21,6 @@ namespace MvvmCross.Core.ViewModels
         public void Execute()
         {
             Execute(null);
-        }
-
-        public bool CanExecute()
-        {
-            return CanExecute(null);
         }
 
         public abstract bool CanExecute(object parameter);

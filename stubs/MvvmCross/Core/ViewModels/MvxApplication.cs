@@ -34,10 +34,5 @@ namespace MvvmCross.Core.ViewModels
         {
             Mvx.RegisterSingleton(appStart);
         }
-
-        protected void RegisterAppStart<TViewModel>() where TViewModel : IMvxViewModel
-        {
-            RegisterAppStart(new MvxAppStart<TViewModel>());
-        }
     }
 }

@@ -13,19 +13,11 @@ namespace MvvmCross.Platform.IoC
         /// <summary>Each resolve constructs a new TType by constructor injection.</summary>
         void RegisterType<TInterface, TType>() where TType : TInterface;
 
-        void LazyConstructAndRegisterSingleton<TInterface, TType>() where TType : TInterface;
-
         T Resolve<T>();
-
-        object Resolve(Type type);
 
         bool CanResolve<T>();
 
-        bool CanResolve(Type type);
-
         bool TryResolve<T>(out T resolved);
-
-        bool TryResolve(Type type, out object resolved);
 
         T IoCConstruct<T>();
 

@@ -39,12 +39,6 @@ namespace MvvmCross.Platform.IoC
             Register(typeof(TInterface), () => IoCConstruct(typeof(TType)));
         }
 
-        public void LazyConstructAndRegisterSingleton<TInterface, TType>() where TType : TInterface
-        {
-            var singleton = new LazySingleton(typeof(TInterface), () => IoCConstruct(typeof(TType)));
-            Register(typeof(TInterface), singleton.Get);
-        }
-
         public T Resolve<T>() => (T)Resolve(typeof(T));
 
         public object Resolve(Type type)

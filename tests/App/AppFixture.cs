@@ -156,6 +156,7 @@ namespace DradaTra.Tests.App
         {
             _work.CompleteAdding();
             _server.StopAsync().GetAwaiter().GetResult();
+            try { Directory.Delete(HomeFolder, true); } catch (IOException) { }
         }
     }
 

@@ -5,9 +5,14 @@ using System.Linq;
 using System.Net.Http;
 using System.Threading;
 using DradaTra.Device;
+using DradaTra.Mobile.Core.DataModels;
+using DradaTra.Mobile.Core.Services.Interfaces;
+using DradaTra.Mobile.Core.Resources;
+using DradaTra.Mobile.Core.ViewModels;
 using DradaTra.Server;
 using Microsoft.AspNetCore.Builder;
 using Microsoft.Extensions.DependencyInjection;
+using MvvmCross.Platform;
 using Xunit;
 
 namespace DradaTra.Tests.App
@@ -82,6 +87,10 @@ namespace DradaTra.Tests.App
             {
                 Input("tap tglPrivateService");
             }
+            // The restart loads categories, help texts and adverts in the background.
+            WaitUntil(() => Mvx.Resolve<ICategoryService>().AllCategories?.Any() == true
+                && Mvx.Resolve<ISupportMessages>().ProfilePageText != AppStrings.ProfilePageDefaultText
+                && Mvx.Resolve<IAdvertService>().GetAdvert(typeof(WelcomeViewModel)) != null);
             Home();
         }
 
@@ -94,6 +103,7 @@ namespace DradaTra.Tests.App
             Input("tap btnValidate");
             Open($"{ServerUrl}confirm?email={Uri.EscapeDataString(email)}&token={Store.Profile(email).Token}");
             Input("tap btnValidate");
+            WaitFor("\"Confirmed\"");
             Home();
         }
 
@@ -120,6 +130,13 @@ namespace DradaTra.Tests.App
                 }
                 return condition();
             });
+        }
+
+        /// <summary>Lets the app run until the screen shows the text, or 20 s pass; returns the screen.</summary>
+        public string WaitFor(string text)
+        {
+            WaitUntil(() => Phone.Screen().Contains(text));
+            return Run(() => Phone.Screen());
         }
 
         /// <summary>Opens a link as a person would in a browser.</summary>

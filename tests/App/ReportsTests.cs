@@ -19,8 +19,9 @@ namespace DradaTra.Tests.App
             _app.ReportSentElsewhere("publisher@example.com");
             _app.ValidateAccount("publisher@example.com");
 
-            var screen = _app.Input("tap btnReports");
+            _app.Input("tap btnReports");
 
+            var screen = _app.WaitFor("My published reports today (1)");
             Assert.Contains("My published reports today (1)", screen);
             Assert.Contains("TextView \"1. Pothole\"", screen);
         }
@@ -33,8 +34,9 @@ namespace DradaTra.Tests.App
             _app.ValidateAccount("officer@example-borough.example");
             _app.Input("tap btnReports");
 
-            var screen = _app.Input("tap btnAssigned");
+            _app.Input("tap btnAssigned");
 
+            var screen = _app.WaitFor("LcsLinearLayout (1 items)");
             Assert.Contains("Reports assigned to me", screen);
             Assert.Contains("LcsLinearLayout (1 items)", screen);
         }

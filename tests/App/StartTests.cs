@@ -55,10 +55,12 @@ namespace DradaTra.Tests.App
             _app.Input("tap btnSettings");
             _app.Input("text txtEmail resident@example.com");
 
-            Assert.Contains("[btnValidate] Button \"Confirm\"", _app.Input("tap btnValidate"));
+            _app.Input("tap btnValidate");
+            Assert.Contains("[btnValidate] Button \"Confirm\"", _app.WaitFor("\"Confirm\""));
             var token = _app.Store.Profile("resident@example.com").Token;
             _app.Open($"{_app.ServerUrl}confirm?email=resident%40example.com&token={token}");
-            Assert.Contains("[btnValidate] Button \"Confirmed\"", _app.Input("tap btnValidate"));
+            _app.Input("tap btnValidate");
+            Assert.Contains("[btnValidate] Button \"Confirmed\"", _app.WaitFor("\"Confirmed\""));
         }
     }
 }

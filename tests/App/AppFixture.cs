@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Concurrent;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Net.Http;
@@ -145,6 +146,40 @@ namespace DradaTra.Tests.App
             using (var client = new HttpClient())
             {
                 return client.GetStringAsync(url).GetAwaiter().GetResult();
+            }
+        }
+
+        /// <summary>
+        /// Starts the app again as a new device process (the app was closed and opened again) on the
+        /// home folder (default this app's), types the lines, and returns all that the device printed.
+        /// </summary>
+        public string Restart(string home, params string[] lines)
+        {
+            var start = new ProcessStartInfo("dotnet")
+            {
+                RedirectStandardInput = true,
+                RedirectStandardOutput = true,
+                RedirectStandardError = true,
+                UseShellExecute = false
+            };
+            foreach (var arg in new[] { typeof(DradaTra.Device.Program).Assembly.Location, "--home", home ?? HomeFolder })
+            {
+                start.ArgumentList.Add(arg);
+            }
+            using (var device = Process.Start(start))
+            {
+                var error = device.StandardError.ReadToEndAsync();
+                foreach (var line in lines.Concat(new[] { "quit" }))
+                {
+                    device.StandardInput.WriteLine(line);
+                }
+                device.StandardInput.Close();
+                var output = device.StandardOutput.ReadToEndAsync();
+                if (!device.WaitForExit(120000))
+                {
+                    device.Kill(true);
+                }
+                return output.GetAwaiter().GetResult() + error.GetAwaiter().GetResult();
             }
         }
 

@@ -79,6 +79,27 @@ namespace DradaTra.LoveCleanStreets.Droid
             public const int tglSmsNotify = 0x7f0a0027;
             public const int tglPrivateService = 0x7f0a0028;
             public const int txtServiceAddress = 0x7f0a0029;
+            public const int btnCategory = 0x7f0a0a00;
+            public const int btnRefreshCategories = 0x7f0a0a01;
+            public const int llCategories = 0x7f0a0a02;
+            public const int llQuestions = 0x7f0a0a03;
+            public const int llAddresses = 0x7f0a0a04;
+            public const int txtPostcode = 0x7f0a0a05;
+            public const int btnAddresses = 0x7f0a0a06;
+            public const int txtDescription = 0x7f0a0a07;
+            public const int txtTags = 0x7f0a0a08;
+            public const int tglCompleted = 0x7f0a0a09;
+            public const int tglUnjustified = 0x7f0a0a0a;
+            public const int txtAssignTo = 0x7f0a0a0b;
+            public const int btnNext = 0x7f0a0a0c;
+            public const int imageHeader = 0x7f0a0a0d;
+            public const int lstErrors = 0x7f0a0a0e;
+            public const int lstWarnings = 0x7f0a0a0f;
+            public const int prgSending = 0x7f0a0a10;
+            public const int btnCancelSend = 0x7f0a0a11;
+            public const int btnSendNow = 0x7f0a0a12;
+            public const int btnSendLater = 0x7f0a0a13;
+            public const int btnAbandon = 0x7f0a0a14;
         }
 
         public partial class Layout
@@ -103,6 +124,9 @@ namespace DradaTra.LoveCleanStreets.Droid
             public const int web_view = 0x7f030011;
             public const int welcome = 0x7f030012;
             public const int report_assigned = 0x7f030013;
+            public const int details = 0x7f030a00;
+            public const int send = 0x7f030a01;
+            public const int item_report_issue = 0x7f030a02;
         }
 
         public partial class Menu

@@ -63,6 +63,7 @@ namespace Android.Widget
 
     public class Button : TextView
     {
+        public Button(Context context) : base(context) { }
         public Button(Context context, IAttributeSet attrs) : base(context, attrs) { }
     }
 

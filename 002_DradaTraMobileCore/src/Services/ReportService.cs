@@ -254,8 +254,11 @@ namespace DradaTra.Mobile.Core.Services
             }
 
             // Runs only after everything above succeeded; an early failure keeps the temp video
-            // for a resume.
-            _photoService.DeleteTempVideo(report.Video);
+            // for a resume. A report without a video has none to delete.
+            if (report.Video != null)
+            {
+                _photoService.DeleteTempVideo(report.Video);
+            }
 
             progress.Report(100);
             return true;

@@ -79,6 +79,14 @@ namespace DradaTra.LoveCleanStreets.Droid
             public const int tglSmsNotify = 0x7f0a0027;
             public const int tglPrivateService = 0x7f0a0028;
             public const int txtServiceAddress = 0x7f0a0029;
+            public const int imgPreviews = 0x7f0a0900;
+            public const int btnTakePicture = 0x7f0a0901;
+            public const int btnChoosePicture = 0x7f0a0902;
+            public const int btnTakeVideo = 0x7f0a0903;
+            public const int btnChooseVideo = 0x7f0a0904;
+            public const int btnRotate = 0x7f0a0905;
+            public const int btnClear = 0x7f0a0906;
+            public const int btnNext = 0x7f0a0907;
         }
 
         public partial class Layout
@@ -103,6 +111,7 @@ namespace DradaTra.LoveCleanStreets.Droid
             public const int web_view = 0x7f030011;
             public const int welcome = 0x7f030012;
             public const int report_assigned = 0x7f030013;
+            public const int photo = 0x7f030900;
         }
 
         public partial class Menu

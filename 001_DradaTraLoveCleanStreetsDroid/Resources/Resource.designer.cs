@@ -79,6 +79,15 @@ namespace DradaTra.LoveCleanStreets.Droid
             public const int tglSmsNotify = 0x7f0a0027;
             public const int tglPrivateService = 0x7f0a0028;
             public const int txtServiceAddress = 0x7f0a0029;
+            public const int action_search = 0x7f0a0800;
+            public const int action_locate = 0x7f0a0801;
+            public const int gpsStatus = 0x7f0a0802;
+            public const int txtAddress = 0x7f0a0803;
+            public const int lblNoNearby = 0x7f0a0804;
+            public const int llNearby = 0x7f0a0805;
+            public const int lstNearby = 0x7f0a0806;
+            public const int btnNext = 0x7f0a0807;
+            public const int btnReportAsset = 0x7f0a0808;
         }
 
         public partial class Layout
@@ -103,12 +112,16 @@ namespace DradaTra.LoveCleanStreets.Droid
             public const int web_view = 0x7f030011;
             public const int welcome = 0x7f030012;
             public const int report_assigned = 0x7f030013;
+            public const int location = 0x7f030800;
+            public const int item_nearby = 0x7f030801;
+            public const int asset_details = 0x7f030802;
         }
 
         public partial class Menu
         {
             public const int create_update = 0x7f0b0000;
             public const int web_page = 0x7f0b0001;
+            public const int location = 0x7f0b0800;
         }
 
         public partial class String

@@ -255,13 +255,22 @@ namespace Android.Views
         int ItemId { get; }
         string Title { get; }
         bool IsVisible { get; }
+        IMenuItem SetTitle(string title);
         IMenuItem SetVisible(bool visible);
         IMenuItem SetEnabled(bool enabled);
         IMenuItem SetCheckable(bool checkable);
         IMenuItem SetIcon(int iconRes);
         IMenuItem SetActionView(View view);
         void SetShowAsAction(ShowAsAction actionEnum);
+        bool ExpandActionView();
         bool CollapseActionView();
+    }
+
+    /// <summary>An action view told when its menu item expands or collapses it (SearchView).</summary>
+    public interface ICollapsibleActionView
+    {
+        void OnActionViewExpanded();
+        void OnActionViewCollapsed();
     }
 
     /// <summary>The IMenu behind an activity's options menu.</summary>
@@ -310,12 +319,24 @@ namespace Android.Views
         /// <summary>Listener told when the action view expands or collapses (MenuItemCompat).</summary>
         internal Func<bool, bool> ExpandListener { get; set; }
 
+        public IMenuItem SetTitle(string title) { Title = title; return this; }
         public IMenuItem SetVisible(bool visible) { IsVisible = visible; return this; }
         public IMenuItem SetEnabled(bool enabled) { IsEnabled = enabled; return this; }
         public IMenuItem SetCheckable(bool checkable) { IsCheckable = checkable; return this; }
         public IMenuItem SetIcon(int iconRes) { IconResourceId = iconRes; return this; }
         public IMenuItem SetActionView(View view) { ActionView = view; return this; }
         public void SetShowAsAction(ShowAsAction actionEnum) => ShowAsAction = actionEnum;
+
+        public bool ExpandActionView()
+        {
+            if (ActionView == null || IsActionViewExpanded || !(ExpandListener?.Invoke(true) ?? true))
+            {
+                return false;
+            }
+            IsActionViewExpanded = true;
+            (ActionView as ICollapsibleActionView)?.OnActionViewExpanded();
+            return true;
+        }
 
         public bool CollapseActionView()
         {
@@ -324,6 +345,7 @@ namespace Android.Views
                 return false;
             }
             IsActionViewExpanded = false;
+            (ActionView as ICollapsibleActionView)?.OnActionViewCollapsed();
             return true;
         }
     }

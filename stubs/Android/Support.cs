@@ -26,6 +26,16 @@ namespace Android.Support.V4.View
         }
 
         public static bool CollapseActionView(IMenuItem item) => item.CollapseActionView();
+        public static Android.Views.View GetActionView(IMenuItem item) => (item as OptionsMenuItem)?.ActionView;
+
+        public static IMenuItem SetOnActionExpandListener(IMenuItem item, IOnActionExpandListener listener)
+        {
+            if (item is OptionsMenuItem menuItem)
+            {
+                menuItem.ExpandListener = expand => expand ? listener.OnMenuItemActionExpand(item) : listener.OnMenuItemActionCollapse(item);
+            }
+            return item;
+        }
     }
 
     public abstract class PagerAdapter : Java.Lang.Object
@@ -223,8 +233,13 @@ namespace Android.Support.V7.App
 
 namespace Android.Support.V7.Widget
 {
-    public class SearchView : LinearLayout
+    /// <summary>The query field: focused while its menu item is expanded, until ClearFocus.</summary>
+    public class SearchView : LinearLayout, ICollapsibleActionView
     {
+        private Android.Views.View.IOnFocusChangeListener _queryTextFocusListener;
+        private bool _focused;
+
+        public SearchView(Context context) : base(context) { }
         public SearchView(Context context, IAttributeSet attrs) : base(context, attrs) { }
 
         public string Query { get; private set; } = string.Empty;
@@ -232,14 +247,36 @@ namespace Android.Support.V7.Widget
         public event EventHandler<QueryTextChangeEventArgs> QueryTextChange;
         public event EventHandler<QueryTextSubmitEventArgs> QueryTextSubmit;
 
-        /// <summary>Sets the query (raising QueryTextChange) and, when submit is true, QueryTextSubmit.</summary>
+        /// <summary>Sets the query (raising QueryTextChange) and, when submit is true, QueryTextSubmit; as on Android, a blank query is not submitted.</summary>
         public void SetQuery(string query, bool submit)
         {
             Query = query ?? string.Empty;
             QueryTextChange?.Invoke(this, new QueryTextChangeEventArgs(false, Query));
-            if (submit)
+            if (submit && Query.Trim().Length > 0)
             {
                 QueryTextSubmit?.Invoke(this, new QueryTextSubmitEventArgs(false, Query));
+            }
+        }
+
+        public void SetOnQueryTextFocusChangeListener(Android.Views.View.IOnFocusChangeListener listener) => _queryTextFocusListener = listener;
+
+        public void ClearFocus() => SetFocused(false);
+
+        public void OnActionViewExpanded() => SetFocused(true);
+
+        /// <summary>Collapsing clears the query, then the focus.</summary>
+        public void OnActionViewCollapsed()
+        {
+            SetQuery(string.Empty, false);
+            SetFocused(false);
+        }
+
+        private void SetFocused(bool focused)
+        {
+            if (_focused != focused)
+            {
+                _focused = focused;
+                _queryTextFocusListener?.OnFocusChange(this, focused);
             }
         }
 

@@ -262,7 +262,18 @@ namespace DradaTra.Device
             var item = Enumerable.Range(0, menu?.Size() ?? 0).Select(i => menu.GetItem(i))
                 .FirstOrDefault(i => i.IsVisible && (Same(IdName(i.ItemId), name) || Same(i.Title, name)))
                 ?? throw new InvalidOperationException("No menu item " + name + ".");
-            activity.PerformOptionsItemSelected(item);
+            // An item the activity does not handle opens its action view (e.g. a SearchView), as Android does.
+            if (!activity.PerformOptionsItemSelected(item) && item is OptionsMenuItem actionItem && actionItem.ActionView != null)
+            {
+                actionItem.ExpandActionView();
+            }
+        }
+
+        /// <summary>The options menu items whose action view is open.</summary>
+        private IEnumerable<OptionsMenuItem> ExpandedItems()
+        {
+            var menu = Top?.OptionsMenu;
+            return Enumerable.Range(0, menu?.Size() ?? 0).Select(i => menu.GetItem(i)).OfType<OptionsMenuItem>().Where(i => i.IsActionViewExpanded);
         }
 
         private void Back()
@@ -277,7 +288,13 @@ namespace DradaTra.Device
                 return;
             }
             var top = _stack.LastOrDefault();
-            if (top?.Outside == true)
+            var expanded = ExpandedItems().FirstOrDefault();
+            if (expanded != null)
+            {
+                // Back first closes an open action view.
+                expanded.CollapseActionView();
+            }
+            else if (top?.Outside == true)
             {
                 Close(top);
             }

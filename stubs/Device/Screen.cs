@@ -45,6 +45,10 @@ namespace DradaTra.Device
                 {
                     text.AppendLine("-- menu: " + string.Join(", ", items.Select(i => "[" + IdName(i.ItemId) + "] " + i.Title)));
                 }
+                foreach (var item in ExpandedItems())
+                {
+                    text.AppendLine("-- open: [" + IdName(item.ItemId) + "] " + Describe(item.ActionView));
+                }
             }
             var dialog = Dialog;
             if (dialog != null)
@@ -209,7 +213,8 @@ namespace DradaTra.Device
             var dialog = Dialog;
             var root = dialog != null ? ((dialog as AlertDialog)?.View ?? dialog.Window.DecorView) : Top?.Window.DecorView;
             var views = Visible(root).ToList();
-            return views.FirstOrDefault(v => v.Id != -1 && Same(IdName(v.Id), target))
+            var actionView = dialog == null ? ExpandedItems().FirstOrDefault(i => Same(IdName(i.ItemId), target))?.ActionView : null;
+            return actionView ?? views.FirstOrDefault(v => v.Id != -1 && Same(IdName(v.Id), target))
                 ?? views.FirstOrDefault(v => Same(Text(v), target))
                 ?? views.FirstOrDefault(v => Text(v)?.IndexOf(target, System.StringComparison.OrdinalIgnoreCase) >= 0);
         }

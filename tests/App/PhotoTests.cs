@@ -1,0 +1,106 @@
+using System.IO;
+using System.Linq;
+using DradaTra.Mobile.Core.DataModels;
+using DradaTra.Mobile.Core.DataModels.Report;
+using MvvmCross.Platform;
+using SkiaSharp;
+using Xunit;
+
+namespace DradaTra.Tests.App
+{
+    [Collection("App")]
+    public class PhotoTests
+    {
+        private readonly AppFixture _app;
+
+        public PhotoTests(AppFixture app)
+        {
+            _app = app;
+        }
+
+        [Fact]
+        public void PicturesAndVideoAreAddedRotatedClearedAndLimitedThenNextGoesOn()
+        {
+            var configuration = Mvx.Resolve<IConfiguration>();
+            var capturesVideo = configuration.CaptureVideoReports;
+            var report = Mvx.Resolve<IProgressReport>();
+            var folder = Directory.CreateTempSubdirectory("lcs-photo-").FullName;
+            try
+            {
+                // This authority's branding takes no video: the test plays one whose branding does.
+                configuration.CaptureVideoReports = true;
+                report.ResetReport();
+                var picture = Picture(folder);
+                var clip = Clip(folder);
+                _app.Home();
+                _app.Input("tap btnBegin");
+                _app.Input("gps 51.492273 -0.225623");
+                Assert.Contains("== Photo - Photos", _app.Input("tap btnNext"));
+
+                _app.Input("tap btnChoosePicture");
+                _app.Input("pick " + picture);
+                _app.Input("tap btnTakePicture");
+                Assert.Contains("[details_previewTwo] ImageView (image)", _app.Input("pick " + picture));
+                // The picture added last is the selected one; a tapped preview is shown and selected.
+                _app.Input("tap btnRotate");
+                Assert.Contains("AspectRatioImageView (image)", _app.Input("tap details_previewOne"));
+                _app.Input("back");
+                Assert.DoesNotContain("details_previewTwo", _app.Input("tap btnClear"));
+                // The chooser scaled 600x300 to 400x200; the rotated one is left.
+                var left = SKBitmap.Decode(report.Images.Single());
+                Assert.Equal((200, 400), (left.Width, left.Height));
+
+                _app.Input("tap btnChooseVideo");
+                _app.Input("pick " + clip);
+                _app.Input("tap btnTakePicture");
+                Assert.Contains("[details_previewThree] ImageView (image)", _app.Input("pick " + picture));
+                Assert.Equal(5000, report.Video.Duration);
+                var refused = _app.Input("tap btnChoosePicture");
+                Assert.Contains("-- toast: You have reached the maximum number of photos.", refused);
+                Assert.Equal(2, report.Images.Count);
+
+                // Until the details step has a screen, the device says it has no view for it.
+                string next;
+                try
+                {
+                    next = _app.Input("tap btnNext");
+                }
+                catch (System.Exception e)
+                {
+                    next = e.Message;
+                }
+                Assert.True(next.Contains("== Details") || next.Contains("No view for DetailsViewModel"), next);
+            }
+            finally
+            {
+                configuration.CaptureVideoReports = capturesVideo;
+                report.ResetReport();
+                Directory.Delete(folder, true);
+            }
+        }
+
+        /// <summary>A 600x300 PNG picture.</summary>
+        private static string Picture(string folder)
+        {
+            var path = Path.Combine(folder, "street.png");
+            using (var bitmap = new SKBitmap(600, 300))
+            {
+                bitmap.Erase(SKColors.Gray);
+                File.WriteAllBytes(path, bitmap.Encode(SKEncodedImageFormat.Png, 100).ToArray());
+            }
+            return path;
+        }
+
+        /// <summary>An MP4 movie header only (timescale 1000, duration 5000): what the duration is read from.</summary>
+        private static string Clip(string folder)
+        {
+            var path = Path.Combine(folder, "clip.mp4");
+            var mvhd = new byte[108];
+            new byte[] { 0, 0, 0, 108, (byte)'m', (byte)'v', (byte)'h', (byte)'d' }.CopyTo(mvhd, 0);
+            new byte[] { 0, 0, 0x03, 0xe8, 0, 0, 0x13, 0x88 }.CopyTo(mvhd, 20);
+            var moov = new byte[] { 0, 0, 0, 116, (byte)'m', (byte)'o', (byte)'o', (byte)'v' }.Concat(mvhd).ToArray();
+            File.WriteAllBytes(path, moov);
+            return path;
+        }
+    }
+}

@@ -1,3 +1,4 @@
+using System;
 using System.IO;
 using System.Linq;
 using DradaTra.Mobile.Core.DataModels;
@@ -21,22 +22,8 @@ namespace DradaTra.Tests.App
         [Fact]
         public void PicturesAndVideoAreAddedRotatedClearedAndLimitedThenNextGoesOn()
         {
-            var configuration = Mvx.Resolve<IConfiguration>();
-            var capturesVideo = configuration.CaptureVideoReports;
-            var report = Mvx.Resolve<IProgressReport>();
-            var folder = Directory.CreateTempSubdirectory("lcs-photo-").FullName;
-            try
+            OnPhotoStep((report, picture, clip) =>
             {
-                // This authority's branding takes no video: the test plays one whose branding does.
-                configuration.CaptureVideoReports = true;
-                report.ResetReport();
-                var picture = Picture(folder);
-                var clip = Clip(folder);
-                _app.Home();
-                _app.Input("tap btnBegin");
-                _app.Input("gps 51.492273 -0.225623");
-                Assert.Contains("== Photo - Photos", _app.Input("tap btnNext"));
-
                 _app.Input("tap btnChoosePicture");
                 _app.Input("pick " + picture);
                 _app.Input("tap btnTakePicture");
@@ -65,11 +52,60 @@ namespace DradaTra.Tests.App
                 {
                     next = _app.Input("tap btnNext");
                 }
-                catch (System.Exception e)
+                catch (Exception e)
                 {
                     next = e.Message;
                 }
                 Assert.True(next.Contains("== Details") || next.Contains("No view for DetailsViewModel"), next);
+            });
+        }
+
+        [Fact]
+        public void VideoCancelledIsNotAddedASecondIsRefusedAndOneWhoseFileIsGoneIsDropped()
+        {
+            OnPhotoStep((report, picture, clip) =>
+            {
+                _app.Input("tap btnChooseVideo");
+                Assert.Contains("[details_previewOne] ImageView (no image)", _app.Input("back"));
+                Assert.Null(report.Video);
+
+                _app.Input("tap btnTakeVideo");
+                _app.Input("pick " + clip);
+                Assert.Contains("-- toast: A video is already attached. Remove it to add photos.", _app.Input("tap btnChooseVideo"));
+                // The video (selected as added) is cleared with its private copy.
+                var copy = report.Video.FilePath;
+                _app.Input("tap btnClear");
+                Assert.False(File.Exists(copy));
+
+                _app.Input("tap btnChooseVideo");
+                _app.Input("pick " + clip);
+                File.Delete(report.Video.FilePath);
+                _app.Input("back");
+                var again = _app.Input("tap btnNext");
+                Assert.Contains("-- toast: There was a problem loading the video, it has been removed from local storage.", again);
+                Assert.Contains("[details_previewOne] ImageView (no image)", again);
+            });
+        }
+
+        /// <summary>
+        /// Runs the steps on the photo step reached from Welcome through the location step, as an
+        /// authority whose branding takes video (this one's does not), with a new report.
+        /// </summary>
+        private void OnPhotoStep(Action<IProgressReport, string, string> steps)
+        {
+            var configuration = Mvx.Resolve<IConfiguration>();
+            var capturesVideo = configuration.CaptureVideoReports;
+            var report = Mvx.Resolve<IProgressReport>();
+            var folder = Directory.CreateTempSubdirectory("lcs-photo-").FullName;
+            try
+            {
+                configuration.CaptureVideoReports = true;
+                report.ResetReport();
+                _app.Home();
+                _app.Input("tap btnBegin");
+                _app.Input("gps 51.492273 -0.225623");
+                Assert.Contains("== Photo - Photos", _app.Input("tap btnNext"));
+                steps(report, Picture(folder), Clip(folder));
             }
             finally
             {

@@ -520,21 +520,24 @@ namespace DradaTra.Server
                 data.CleanUp(authorityId, id) == null ? Results.NotFound() : Results.Bytes(Blank, "image/png"));
 
             // Old-database parser. The body must be an SQLite file; the user's address is the first
-            // e-mail address stored in it as text, and Confirmed says whether this server holds that
-            // address as confirmed.
+            // text value in its tables that is an e-mail address, and Confirmed says whether this
+            // server holds that address as confirmed.
             app.MapPost("/api/database", async (HttpRequest request, Store store) =>
             {
                 var buffer = new MemoryStream();
                 await request.Body.CopyToAsync(buffer);
-                var text = Encoding.Latin1.GetString(buffer.ToArray());
-                if (!text.StartsWith("SQLite format 3\0", StringComparison.Ordinal))
+                string email;
+                try
+                {
+                    email = OldDatabaseEmail(buffer.ToArray());
+                }
+                catch (SQLite.SQLiteException)
                 {
                     return Results.Text("Not an SQLite database.", statusCode: 400);
                 }
 
-                var email = Regex.Match(text, @"[A-Za-z0-9._%+-]+@[A-Za-z0-9-]+(\.[A-Za-z0-9-]+)*\.[A-Za-z]{2,}");
-                return email.Success
-                    ? Results.Json(new { EmailAddress = email.Value, Confirmed = store.IsValidated(email.Value) })
+                return email != null
+                    ? Results.Json(new { EmailAddress = email, Confirmed = store.IsValidated(email) })
                     : Results.Text("No e-mail address in the database.", statusCode: 404);
             });
         }
@@ -542,6 +545,37 @@ namespace DradaTra.Server
         #endregion
 
         #region Helpers
+
+        /// <summary>The first text value in the SQLite file's tables that is an e-mail address, or null.</summary>
+        private static string OldDatabaseEmail(byte[] file)
+        {
+            var path = Path.GetTempFileName();
+            try
+            {
+                File.WriteAllBytes(path, file);
+                using (var db = new SQLite.SQLiteConnection(path, SQLite.SQLiteOpenFlags.ReadOnly))
+                {
+                    foreach (var table in db.QueryScalars<string>("select name from sqlite_master where type = 'table'"))
+                    {
+                        foreach (var column in db.GetTableInfo(table))
+                        {
+                            var email = db.QueryScalars<string>($"select \"{column.Name}\" from \"{table}\" where typeof(\"{column.Name}\") = 'text'")
+                                .FirstOrDefault(v => Regex.IsMatch(v, @"^[A-Za-z0-9._%+-]+@[A-Za-z0-9-]+(\.[A-Za-z0-9-]+)*\.[A-Za-z]{2,}$"));
+                            if (email != null)
+                            {
+                                return email;
+                            }
+                        }
+                    }
+                }
+
+                return null;
+            }
+            finally
+            {
+                File.Delete(path);
+            }
+        }
 
         private static string Root(HttpContext c)
         {

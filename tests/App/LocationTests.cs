@@ -1,0 +1,83 @@
+using System;
+using DradaTra.Mobile.Core.DataModels.Report;
+using MvvmCross.Platform;
+using Xunit;
+
+namespace DradaTra.Tests.App
+{
+    [Collection("App")]
+    public class LocationTests
+    {
+        private readonly AppFixture _app;
+
+        public LocationTests(AppFixture app)
+        {
+            _app = app;
+        }
+
+        [Fact]
+        public void GpsFixAndAddressSearchShowTheAddressNearbyReportsAndAssetsThenNextGoesToPhotos()
+        {
+            _app.Home();
+            _app.UsePrivateService();
+            ReportSentByConfirmedNeighbour("neighbour@example.com");
+            _app.Input("tap btnBegin");
+
+            _app.Input("menu action_locate");
+            _app.Input("gps 51.4932 -0.2234 8");
+            var screen = _app.WaitFor("\"Church Lane, Exampleton EX1 1AB\"");
+            Assert.Contains("[txtAddress] TextView \"Church Lane, Exampleton EX1 1AB\"", screen);
+            Assert.Contains("TextView \"Street light EX-114, Church Lane\"", screen);
+            Assert.Contains("TextView \"Deep pothole\"", screen);
+
+            // A blank query is not submitted: the report stays where it was.
+            _app.Input("menu action_search");
+            screen = _app.Input("text action_search \"\"");
+            Assert.Contains("-- open: [action_search] SearchView \"\"", screen);
+            Assert.Contains("[txtAddress] TextView \"Church Lane, Exampleton EX1 1AB\"", screen);
+            Assert.DoesNotContain("-- toast", screen);
+
+            _app.Input("text action_search Market Row");
+            screen = _app.WaitFor("\"Market Row, Sampleford SD2 3CD\"");
+            Assert.Contains("TextView \"Litter bin by Market Row bus stop\"", screen);
+            Assert.DoesNotContain("Deep pothole", screen);
+            Assert.DoesNotContain("-- open:", _app.Input("back"));
+
+            screen = _app.Input("item lstNearby 1");
+            Assert.Contains("== AssetDetails", screen);
+            Assert.Contains("TextView \"Litter bin by Market Row bus stop\"", screen);
+            _app.Input("back");
+
+            // The photo step: its screen, or the presenter's "No view" until it has one.
+            var error = Record.Exception(() => screen = _app.Input("tap btnNext"));
+            Assert.True(error == null ? screen.Contains("== Photo") : error.Message == "No view for PhotoViewModel", error?.Message ?? screen);
+            var location = Mvx.Resolve<IProgressReport>().Location;
+            Assert.Equal(51.592073, location.Latitude, 6);
+            Assert.Equal(-0.225123, location.Longitude, 6);
+        }
+
+        [Fact]
+        public void NextRefusesAFixAtZeroZero()
+        {
+            _app.Home();
+            _app.UsePrivateService();
+            _app.Input("tap btnBegin");
+
+            _app.Input("menu action_locate");
+            _app.Input("gps 0 0 8");
+            Assert.Contains("[txtAddress] TextView \"Unknown address\"", _app.WaitFor("Unknown address"));
+
+            var screen = _app.Input("tap btnNext");
+            Assert.Contains("-- toast: This location is outside the area we cover.", screen);
+            Assert.Contains("== Location", screen);
+        }
+
+        /// <summary>A report near Church Lane from another device, whose address is confirmed so nearby lists show it.</summary>
+        private void ReportSentByConfirmedNeighbour(string email)
+        {
+            _app.Open($"{_app.ServerUrl}MobileService.svc/Profile?email={Uri.EscapeDataString(email)}&sendValidationEmail=AlwaysSend&deviceId=neighbour&appKey=k");
+            _app.Open($"{_app.ServerUrl}confirm?email={Uri.EscapeDataString(email)}&token={_app.Store.Profile(email).Token}");
+            _app.ReportSentElsewhere(email);
+        }
+    }
+}

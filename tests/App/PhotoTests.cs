@@ -46,17 +46,10 @@ namespace DradaTra.Tests.App
                 Assert.Contains("-- toast: You have reached the maximum number of photos.", refused);
                 Assert.Equal(2, report.Images.Count);
 
-                // Until the details step has a screen, the device says it has no view for it.
-                string next;
-                try
-                {
-                    next = _app.Input("tap btnNext");
-                }
-                catch (Exception e)
-                {
-                    next = e.Message;
-                }
-                Assert.True(next.Contains("== Details") || next.Contains("No view for DetailsViewModel"), next);
+                // The details step: its screen, or the presenter's "No view" until it has one.
+                var next = string.Empty;
+                var error = Record.Exception(() => next = _app.Input("tap btnNext"));
+                Assert.True(error == null ? next.Contains("== Details") : error.Message == "No view for DetailsViewModel", error?.Message ?? next);
             });
         }
 

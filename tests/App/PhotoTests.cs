@@ -42,6 +42,9 @@ namespace DradaTra.Tests.App
                 _app.Input("tap btnTakePicture");
                 Assert.Contains("[details_previewThree] ImageView (image)", _app.Input("pick " + picture));
                 Assert.Equal(5000, report.Video.Duration);
+                // With the video first, the picture added is still the one selected and rotated.
+                _app.Input("tap btnRotate");
+                Assert.All(report.Images, image => Assert.Equal(200, SKBitmap.Decode(image).Width));
                 var refused = _app.Input("tap btnChoosePicture");
                 Assert.Contains("-- toast: You have reached the maximum number of photos.", refused);
                 Assert.Equal(2, report.Images.Count);

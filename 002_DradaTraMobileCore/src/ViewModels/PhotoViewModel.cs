@@ -295,7 +295,7 @@ namespace DradaTra.Mobile.Core.ViewModels
         {
 			Images.Add(image);
 			SetImages(Images);
-			SelectedImageIndex = Images.Count - 1;
+			SelectedImageIndex = Images.Count - (Video == null ? 1 : 0);
         }
 
         private void OnPicture(Stream obj)

@@ -79,6 +79,12 @@ namespace DradaTra.LoveCleanStreets.Droid
             public const int tglSmsNotify = 0x7f0a0027;
             public const int tglPrivateService = 0x7f0a0028;
             public const int txtServiceAddress = 0x7f0a0029;
+            public const int llCleanUps = 0x7f0a0d00;
+            public const int btnAddUpdate = 0x7f0a0d01;
+            public const int llUpdates = 0x7f0a0d02;
+            public const int llFeeds = 0x7f0a0d03;
+            public const int llFeedItems = 0x7f0a0d04;
+            public const int llFeedSettings = 0x7f0a0d05;
         }
 
         public partial class Layout
@@ -103,6 +109,16 @@ namespace DradaTra.LoveCleanStreets.Droid
             public const int web_view = 0x7f030011;
             public const int welcome = 0x7f030012;
             public const int report_assigned = 0x7f030013;
+            public const int local_info = 0x7f030d00;
+            public const int item_feed = 0x7f030d01;
+            public const int local_info_list = 0x7f030d02;
+            public const int local_info_calendar = 0x7f030d03;
+            public const int local_info_map = 0x7f030d04;
+            public const int item_feed_list = 0x7f030d05;
+            public const int item_feed_calendar = 0x7f030d06;
+            public const int item_feed_map = 0x7f030d07;
+            public const int feed_item = 0x7f030d08;
+            public const int item_feed_setting = 0x7f030d09;
         }
 
         public partial class Menu

@@ -82,9 +82,12 @@ namespace DradaTra.LoveCleanStreets.Droid
 
         protected override void OnCreate(Bundle bundle)
 		{
-			base.OnCreate(bundle);
-            // Cast once here. OnResume, OnPause and OnDestroy depend on this field being set.
+            // Cast once here. OnResume, OnPause and OnDestroy depend on this field being set. The
+            // view model starts in base.OnCreate, after the previous screen has paused, so this
+            // screen is made current first for its permission requests.
             _lcsApplication = (LcsApplication) ApplicationContext;
+            _lcsApplication.CurrentActivity = this;
+			base.OnCreate(bundle);
 		}
 
         protected async override void OnStart()

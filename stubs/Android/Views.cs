@@ -26,7 +26,7 @@ namespace Android.Views
     public class View : Java.Lang.Object
     {
         private ViewStates _visibility;
-        private bool _focused;
+        private static View _focused;
 
         public View(Context context)
         {
@@ -100,7 +100,14 @@ namespace Android.Views
         public int Height { get; private set; }
         public int MeasuredWidth { get; private set; }
         public int MeasuredHeight { get; private set; }
-        public bool HasFocus => _focused;
+        public bool HasFocus => _focused == this;
+
+        /// <summary>Gives this view the input focus (the one focused view of the device).</summary>
+        public bool RequestFocus()
+        {
+            _focused = this;
+            return true;
+        }
 
         /// <summary>A window token once the view sits in a tree under an activity (stand-in: any attached view).</summary>
         public IBinder WindowToken => Parent != null ? WindowBinder : null;

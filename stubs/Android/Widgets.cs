@@ -120,6 +120,11 @@ namespace Android.Widget
         public ToggleButton(Context context, IAttributeSet attrs) : base(context, attrs) { }
     }
 
+    public class CheckBox : CompoundButton
+    {
+        public CheckBox(Context context, IAttributeSet attrs) : base(context, attrs) { }
+    }
+
     public class ImageView : View
     {
         public ImageView(Context context) : base(context) { }

@@ -127,6 +127,7 @@ namespace DradaTra.Device
                     }
                     else
                     {
+                        view.RequestFocus();
                         ((view as TextView) ?? throw new InvalidOperationException(split.Item1 + " takes no text.")).Text = Unquote(split.Item2);
                     }
                     break;

@@ -203,7 +203,7 @@ namespace DradaTra.Device
 
         private static string Name(View view) => view.Id != -1 ? IdName(view.Id) : view.GetType().Name;
 
-        /// <summary>A visible view of the open dialog, else of the top activity: by id name, then by text (exact, then contained).</summary>
+        /// <summary>A visible view of the open dialog, else of the top activity: by id name, then by text (exact, then contained), then by kind.</summary>
         private View FindView(string target)
         {
             var dialog = Dialog;
@@ -211,7 +211,8 @@ namespace DradaTra.Device
             var views = Visible(root).ToList();
             return views.FirstOrDefault(v => v.Id != -1 && Same(IdName(v.Id), target))
                 ?? views.FirstOrDefault(v => Same(Text(v), target))
-                ?? views.FirstOrDefault(v => Text(v)?.IndexOf(target, System.StringComparison.OrdinalIgnoreCase) >= 0);
+                ?? views.FirstOrDefault(v => Text(v)?.IndexOf(target, System.StringComparison.OrdinalIgnoreCase) >= 0)
+                ?? views.FirstOrDefault(v => Same(v.GetType().Name, target));
         }
 
         private static string Text(View view) => view is TextView t && !string.IsNullOrEmpty(t.Text) ? t.Text : null;

@@ -12,6 +12,7 @@ using DradaTra.Mobile.Core.ViewModels;
 using DradaTra.Server;
 using Microsoft.AspNetCore.Builder;
 using Microsoft.Extensions.DependencyInjection;
+using MvvmCross.Core.ViewModels;
 using MvvmCross.Platform;
 using Xunit;
 
@@ -174,6 +175,21 @@ namespace DradaTra.Tests.App
             _work.CompleteAdding();
             _server.StopAsync().GetAwaiter().GetResult();
             try { Directory.Delete(HomeFolder, true); } catch (IOException) { }
+        }
+
+        /// <summary>
+        /// Changes the app's own configuration, as another council's build sets it, then shows the
+        /// first screen again through the app's start so that it reads it; returns that screen.
+        /// </summary>
+        public string Configure(Action<IConfiguration> change)
+        {
+            return Run(() =>
+            {
+                change(Mvx.Resolve<IConfiguration>());
+                Mvx.Resolve<IMvxAppStart>().Start();
+                Phone.Pump();
+                return Phone.Screen();
+            });
         }
     }
 

@@ -75,6 +75,12 @@ namespace DradaTra.LoveCleanStreets.Droid.Views.CommunityCleanUps
             set.Apply();
         }
 
+        protected override void OnResume()
+        {
+            base.OnResume();
+            ViewModel.Shown();
+        }
+
         #endregion
     }
 }

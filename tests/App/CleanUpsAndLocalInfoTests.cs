@@ -1,0 +1,132 @@
+using System;
+using System.IO;
+using System.Linq;
+using DradaTra.Mobile.Core.DataModels;
+using MvvmCross.Platform;
+using SkiaSharp;
+using Xunit;
+
+namespace DradaTra.Tests.App
+{
+    /// <summary>
+    /// Community clean-ups and local information, which show only where the configuration turns
+    /// them on: each test turns them on for council 251 and puts the configuration back after.
+    /// </summary>
+    [Collection("App")]
+    public class CleanUpsAndLocalInfoTests : IDisposable
+    {
+        private const string Gps = "gps 51.4919 -0.2248";
+
+        private readonly AppFixture _app;
+        private readonly bool _showCommunityCleanUps;
+        private readonly bool _showLocalInfo;
+        private readonly int _localInfoAuthorityId;
+
+        public CleanUpsAndLocalInfoTests(AppFixture app)
+        {
+            _app = app;
+            var configuration = Mvx.Resolve<IConfiguration>();
+            _showCommunityCleanUps = configuration.ShowCommunityCleanUps;
+            _showLocalInfo = configuration.ShowLocalInfo;
+            _localInfoAuthorityId = configuration.LocalInfoAuthorityId;
+        }
+
+        [Fact]
+        public void UpdateWithAPictureIsPublishedAndSeenAmongTheEventsUpdates()
+        {
+            TurnOn(c => c.ShowCommunityCleanUps = true);
+            Assert.Contains("High Street litter pick", _app.Input("tap btnCommunityCleanUps"));
+            Assert.Contains("Meet outside Exampleton Town Hall", _app.Input("item llCleanUps 1"));
+
+            // The update waits under a progress dialog for a GPS fix, as a person sees it.
+            _app.Phone.Timeout = TimeSpan.FromSeconds(3);
+            try
+            {
+                _app.Input("tap btnAddUpdate");
+            }
+            finally
+            {
+                _app.Phone.Timeout = TimeSpan.FromSeconds(20);
+            }
+            if (_app.Input(Gps).Contains("No Email Specified"))
+            {
+                _app.Input("text EditText helper@example.com");
+                _app.Input("tap Save");
+            }
+            _app.Input("tap imgPicture");
+            Assert.Contains("[imgPicture] ImageView (image)", _app.Input("pick " + Picture()));
+            _app.Input("text txtText Ten bags of litter collected");
+            _app.Input("menu action_send");
+
+            var screen = _app.WaitFor("- Ten bags of litter collected");
+            Assert.Contains("== CommunityCleanUpView", screen);
+            Assert.Contains(_app.Store.Reports(r => r.Sent.CategoryId == 502), r => r.ImageIndexes.Count == 1);
+        }
+
+        [Fact]
+        public void FeedsOfEachKindAndAnItemShowAndAFeedSwitchedOffInSettingsIsNotShown()
+        {
+            TurnOn(c => c.ShowLocalInfo = true);
+            _app.Input("tap btnLocalInfo");
+            Assert.Contains("2. TextView \"Bin collections\"", _app.Input(Gps));
+
+            Assert.Contains("== LocalInfoList - Bin collections", _app.Input("item llFeeds 2"));
+            Assert.Contains("Collections move one day later next week.", _app.Input("item llFeedItems 1"));
+            _app.Input("back");
+            _app.Input("back");
+            Assert.Contains("TextView \"51.490973\"", _app.Input("item llFeeds 3"));
+            _app.Input("back");
+            Assert.Contains("== LocalInfoCalendar - Events", _app.Input("item llFeeds 5"));
+            _app.Home();
+            _app.Input("tap btnSettings");
+            Assert.Contains("CheckBox \"Road works\" off", _app.Input("tap Road works"));
+            _app.Home();
+            _app.Input("tap btnLocalInfo");
+
+            var screen = _app.Input(Gps);
+            Assert.Contains("TextView \"Bin collections\"", screen);
+            Assert.DoesNotContain("Road works", screen);
+        }
+
+        public void Dispose()
+        {
+            _app.Home();
+            // Leaves the Welcome screen that read the changed configuration.
+            if (_app.Phone.Activities.Count(a => a.GetType().Name == "Welcome") > 1)
+            {
+                _app.Input("back");
+            }
+            var configuration = Mvx.Resolve<IConfiguration>();
+            configuration.ShowCommunityCleanUps = _showCommunityCleanUps;
+            configuration.ShowLocalInfo = _showLocalInfo;
+            configuration.LocalInfoAuthorityId = _localInfoAuthorityId;
+        }
+
+        /// <summary>Points the app at the server, then turns a job on for council 251.</summary>
+        private void TurnOn(Action<IConfiguration> change)
+        {
+            _app.Home();
+            _app.UsePrivateService();
+            _app.Configure(c =>
+            {
+                change(c);
+                c.LocalInfoAuthorityId = 251;
+            });
+        }
+
+        /// <summary>A photo file for the device's pick, made at test time.</summary>
+        private string Picture()
+        {
+            var path = Path.Combine(_app.HomeFolder, "litter.jpg");
+            using (var bitmap = new SKBitmap(64, 48))
+            {
+                bitmap.Erase(SKColors.ForestGreen);
+                using (var data = bitmap.Encode(SKEncodedImageFormat.Jpeg, 80))
+                {
+                    File.WriteAllBytes(path, data.ToArray());
+                }
+            }
+            return path;
+        }
+    }
+}

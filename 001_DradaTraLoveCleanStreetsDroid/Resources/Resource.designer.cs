@@ -79,6 +79,28 @@ namespace DradaTra.LoveCleanStreets.Droid
             public const int tglSmsNotify = 0x7f0a0027;
             public const int tglPrivateService = 0x7f0a0028;
             public const int txtServiceAddress = 0x7f0a0029;
+            public const int action_search = 0x7f0a0800;
+            public const int action_locate = 0x7f0a0801;
+            public const int gpsStatus = 0x7f0a0802;
+            public const int txtAddress = 0x7f0a0803;
+            public const int lblNoNearby = 0x7f0a0804;
+            public const int llNearby = 0x7f0a0805;
+            public const int lstNearby = 0x7f0a0806;
+            public const int btnNext = 0x7f0a0807;
+            public const int btnReportAsset = 0x7f0a0808;
+            public const int llCleanUps = 0x7f0a0d00;
+            public const int btnAddUpdate = 0x7f0a0d01;
+            public const int llUpdates = 0x7f0a0d02;
+            public const int llFeeds = 0x7f0a0d03;
+            public const int llFeedItems = 0x7f0a0d04;
+            public const int llFeedSettings = 0x7f0a0d05;
+            public const int imgPreviews = 0x7f0a0900;
+            public const int btnTakePicture = 0x7f0a0901;
+            public const int btnChoosePicture = 0x7f0a0902;
+            public const int btnTakeVideo = 0x7f0a0903;
+            public const int btnChooseVideo = 0x7f0a0904;
+            public const int btnRotate = 0x7f0a0905;
+            public const int btnClear = 0x7f0a0906;
             public const int btnCategory = 0x7f0a0a00;
             public const int btnRefreshCategories = 0x7f0a0a01;
             public const int llCategories = 0x7f0a0a02;
@@ -91,7 +113,6 @@ namespace DradaTra.LoveCleanStreets.Droid
             public const int tglCompleted = 0x7f0a0a09;
             public const int tglUnjustified = 0x7f0a0a0a;
             public const int txtAssignTo = 0x7f0a0a0b;
-            public const int btnNext = 0x7f0a0a0c;
             public const int imageHeader = 0x7f0a0a0d;
             public const int lstErrors = 0x7f0a0a0e;
             public const int lstWarnings = 0x7f0a0a0f;
@@ -124,6 +145,20 @@ namespace DradaTra.LoveCleanStreets.Droid
             public const int web_view = 0x7f030011;
             public const int welcome = 0x7f030012;
             public const int report_assigned = 0x7f030013;
+            public const int location = 0x7f030800;
+            public const int item_nearby = 0x7f030801;
+            public const int asset_details = 0x7f030802;
+            public const int local_info = 0x7f030d00;
+            public const int item_feed = 0x7f030d01;
+            public const int local_info_list = 0x7f030d02;
+            public const int local_info_calendar = 0x7f030d03;
+            public const int local_info_map = 0x7f030d04;
+            public const int item_feed_list = 0x7f030d05;
+            public const int item_feed_calendar = 0x7f030d06;
+            public const int item_feed_map = 0x7f030d07;
+            public const int feed_item = 0x7f030d08;
+            public const int item_feed_setting = 0x7f030d09;
+            public const int photo = 0x7f030900;
             public const int details = 0x7f030a00;
             public const int send = 0x7f030a01;
             public const int item_report_issue = 0x7f030a02;
@@ -133,6 +168,7 @@ namespace DradaTra.LoveCleanStreets.Droid
         {
             public const int create_update = 0x7f0b0000;
             public const int web_page = 0x7f0b0001;
+            public const int location = 0x7f0b0800;
         }
 
         public partial class String

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using Android.Content;
 using DradaTra.LoveCleanStreets.Droid.Implementation;
-using DradaTra.Mobile.Core.DataModels.Report;
 using DradaTra.Mobile.Core.Messages;
 using DradaTra.Mobile.Core.Navigation;
 using DradaTra.Mobile.Core.ViewModels;
@@ -49,14 +48,6 @@ namespace DradaTra.LoveCleanStreets.Droid
             }
             else if (hint is BackToWelcomeHint || hint is ResetBackStackHint)
             {
-                if (hint is BackToWelcomeHint)
-                {
-                    // The report is over (sent, saved or abandoned): the next one starts blank. The
-                    // category goes first, so the answers a send still reads are left as they are.
-                    var report = Mvx.Resolve<IProgressReport>();
-                    report.Category = null;
-                    report.ResetReport();
-                }
                 BackTo(typeof(WelcomeViewModel));
                 var advertProcess = (hint as IAdvertPresentationHint)?.AdvertProcess;
                 var welcome = Activity as LcsActionBarActivity<WelcomeViewModel>;

@@ -1,4 +1,5 @@
 using DradaTra.Mobile.Core.DataModels;
+using DradaTra.Mobile.Core.DataModels.Report;
 using DradaTra.Mobile.Core.Navigation;
 using DradaTra.Mobile.Core.Services.Interfaces;
 using MvvmCross.Core.ViewModels;
@@ -15,12 +16,14 @@ namespace DradaTra.Mobile.Core.ViewModels
         private readonly IConfiguration _configuration;
         private readonly IBrandingService _brandingService;
         private readonly ISupportMessages _supportMessages;
+        private readonly IProgressReport _progressReport;
 
-        public WelcomeViewModel(IConfiguration configuration, IBrandingService brandingService, ISupportMessages supportMessages)
+        public WelcomeViewModel(IConfiguration configuration, IBrandingService brandingService, ISupportMessages supportMessages, IProgressReport progressReport)
         {
             _configuration = configuration;
             _brandingService = brandingService;
             _supportMessages = supportMessages;
+            _progressReport = progressReport;
         }
 
         public override string Language_PageTitle => _configuration.ApplicationTitle ?? base.Language_PageTitle;
@@ -32,7 +35,15 @@ namespace DradaTra.Mobile.Core.ViewModels
         public bool ShowLocalInfo => _configuration.ShowLocalInfo;
         public bool ShowCommunityCleanUps => _configuration.ShowCommunityCleanUps;
 
-        public IMvxCommand BeginCommand => new MvxCommand(() => ShowViewModel<LocationViewModel>());
+        /// <summary>
+        /// A report begun here is a new one: the report in progress is reset first (one built at
+        /// start-up would otherwise count as an update).
+        /// </summary>
+        public IMvxCommand BeginCommand => new MvxCommand(() =>
+        {
+            _progressReport.ResetReport();
+            ShowViewModel<LocationViewModel>();
+        });
         public IMvxCommand ReportsCommand => new MvxCommand(() => ShowViewModel<ReportsViewModel>());
         public IMvxCommand SettingsCommand => new MvxCommand(() => ShowViewModel<ProfileViewModel>());
         public IMvxCommand LocalInformationCommand => new MvxCommand(() => ShowViewModel<LocalInfoViewModel>());

@@ -57,14 +57,18 @@ namespace DradaTra.Tests.App
                 _app.Home();
 
                 // Without a category the report can't be sent; the error's tap opens the categories.
-                var refused = ToDetails(folder, false);
+                // A missing picture is only a warning.
+                ToDetails(folder, false);
+                var refused = _app.Input("tap btnNext");
                 Assert.Contains("TextView \"Please choose a category.\"", refused);
                 Assert.DoesNotContain("btnSendNow", refused);
                 _app.Input("item lstErrors 1");
                 _app.Input("tap Roads and pavements (2)");
                 _app.Input("tap Pothole");
                 _app.Input("text txtDescription Deep pothole by the school");
-                _app.Input("tap btnNext");
+                var warned = _app.Input("tap btnNext");
+                Assert.Contains("[lstWarnings] LcsLinearLayout (1 items)", warned);
+                Assert.Contains("[btnSendNow] Button \"Send now\"", warned);
                 Assert.Contains("-- toast: Your report has been saved.", _app.Input("tap btnSendLater"));
                 _app.Input("tap btnReports");
                 Assert.Contains("TextView \"Pothole\"", _app.Input("tap btnSaved"));
@@ -82,30 +86,26 @@ namespace DradaTra.Tests.App
             }
         }
 
-        /// <summary>
-        /// From Welcome through the location and photo steps with a new picture (and video), to
-        /// the details step; without a category, on to the send step. Returns the last screen.
-        /// </summary>
-        private string ToDetails(string folder, bool withCategory)
+        /// <summary>From Welcome through the location and photo steps (with a picture and a video) to the details step.</summary>
+        private void ToDetails(string folder, bool withMedia)
         {
-            var picture = Path.Combine(folder, "street.png");
-            using (var bitmap = new SKBitmap(64, 48))
-            {
-                bitmap.Erase(SKColors.Gray);
-                File.WriteAllBytes(picture, bitmap.Encode(SKEncodedImageFormat.Png, 100).ToArray());
-            }
             _app.Input("tap btnBegin");
             _app.Input("gps 51.492273 -0.225623");
             _app.Input("tap btnNext");
-            _app.Input("tap btnChoosePicture");
-            _app.Input("pick " + picture);
-            if (withCategory)
+            if (withMedia)
             {
+                var picture = Path.Combine(folder, "street.png");
+                using (var bitmap = new SKBitmap(64, 48))
+                {
+                    bitmap.Erase(SKColors.Gray);
+                    File.WriteAllBytes(picture, bitmap.Encode(SKEncodedImageFormat.Png, 100).ToArray());
+                }
+                _app.Input("tap btnChoosePicture");
+                _app.Input("pick " + picture);
                 _app.Input("tap btnChooseVideo");
                 _app.Input("pick " + Clip(folder));
             }
-            var details = _app.Input("tap btnNext");
-            return withCategory ? details : _app.Input("tap btnNext");
+            _app.Input("tap btnNext");
         }
 
         /// <summary>An MP4 movie header only (timescale 1000, duration 5000 ms).</summary>

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using System.Threading.Tasks;
 using DradaTra.Mobile.Core.DataModels;
 using DradaTra.Mobile.Core.DataModels.Report;
@@ -74,6 +75,8 @@ namespace DradaTra.Tests.Core
             var report = NewReport(categories);
             var rule = new ReportCategoryNotForCurrentLocation(report, "wrong place");
             report.Location = new Location(53.8, -1.55);
+            // No category is left to ReportNeedsCategory.
+            Assert.Null(rule.CheckForIssue());
             report.Category = Litter;
             Assert.Null(rule.CheckForIssue());
 
@@ -128,15 +131,21 @@ namespace DradaTra.Tests.Core
         }
 
         [Fact]
-        public void MandatoryQuestion_FailsUntilAnswered_NamingTheQuestion()
+        public void MandatoryQuestion_FailsUntilItIsAnswered_NamingIt_OnlyMandatoryKindsCount()
         {
             var question = new Question { Id = 3, Title = "Size" };
             var answers = new List<Answer>();
             var rule = new ExtraQuestionIsMandatory(question, answers, "Please answer: ");
 
             Assert.Equal("Please answer: Size", rule.CheckForIssue().Message);
+            answers.Add(new Answer { QuestionId = 4, ChoiceId = 41 });
+            Assert.NotNull(rule.CheckForIssue());
             answers.Add(new Answer { QuestionId = 3, Text = "Large" });
             Assert.Null(rule.CheckForIssue());
+
+            // The send adds this rule only for the two mandatory kinds of question.
+            Assert.Equal(new[] { EQuestionType.MandatoryList, EQuestionType.MandatoryStreetAddress },
+                System.Enum.GetValues(typeof(EQuestionType)).Cast<EQuestionType>().Where(t => new Question { Type = t }.Mandatory));
         }
 
         [Fact]

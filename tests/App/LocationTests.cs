@@ -48,9 +48,7 @@ namespace DradaTra.Tests.App
             Assert.Contains("TextView \"Litter bin by Market Row bus stop\"", screen);
             _app.Input("back");
 
-            // The photo step: its screen, or the presenter's "No view" until it has one.
-            var error = Record.Exception(() => screen = _app.Input("tap btnNext"));
-            Assert.True(error == null ? screen.Contains("== Photo") : error.Message == "No view for PhotoViewModel", error?.Message ?? screen);
+            Assert.Contains("== Photo", _app.Input("tap btnNext"));
             var location = Mvx.Resolve<IProgressReport>().Location;
             Assert.Equal(51.592073, location.Latitude, 6);
             Assert.Equal(-0.225123, location.Longitude, 6);

@@ -112,8 +112,8 @@ namespace DradaTra.LoveCleanStreets.Droid.Views
         }
 
         /// <summary>
-        /// The category's questions that have choices; a street address question offers the
-        /// addresses found for the place or the postcode typed.
+        /// The category's questions that have choices, and their links; a street address question
+        /// offers the addresses found for the place or the postcode typed.
         /// </summary>
         private void ShowQuestions()
         {
@@ -135,16 +135,14 @@ namespace DradaTra.LoveCleanStreets.Droid.Views
                     shown = new Question { Id = question.Id, Title = question.Title, Type = question.Type, Choices = choices };
                     answer = answer == null ? null : new Answer { QuestionId = question.Id, ChoiceId = choices.First(c => c.Title == answer.Text).Id };
                 }
-                else if (question.Choices == null || !question.Choices.Any())
+
+                if (question.Type == EQuestionType.MandatoryStreetAddress || question.Choices?.Any() == true)
                 {
-                    continue;
+                    var highlight = ViewModel.ReportDetailToShow?.Question?.Id == question.Id;
+                    var view = new ListQuestionView(this, shown, answer, highlight, true);
+                    view.ChoiceSelected += (s, e) => Answer(shown, e.ChoiceId);
+                    _questions.AddView(view);
                 }
-
-                var highlight = ViewModel.ReportDetailToShow?.Question?.Id == question.Id;
-                var view = new ListQuestionView(this, shown, answer, highlight, true);
-                view.ChoiceSelected += (s, e) => Answer(shown, e.ChoiceId);
-                _questions.AddView(view);
-
                 if (!string.IsNullOrEmpty(question.ExternalLink))
                 {
                     _questions.AddView(NewButton(question.ExternalLink, () => ViewModel.ShowWebPageCommand(question.ExternalLink)));

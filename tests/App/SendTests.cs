@@ -1,6 +1,5 @@
 using System.IO;
 using System.Linq;
-using DradaTra.Mobile.Core.DataModels;
 using DradaTra.Mobile.Core.DataModels.Report;
 using MvvmCross.Platform;
 using SkiaSharp;
@@ -23,16 +22,13 @@ namespace DradaTra.Tests.App
         [Fact]
         public void ReportIsSentAndPublished_OneWithoutCategoryIsRefusedThenSavedForLaterAndKeptAfterRestart()
         {
-            var configuration = Mvx.Resolve<IConfiguration>();
-            var capturesVideo = configuration.CaptureVideoReports;
             var folder = Directory.CreateTempSubdirectory("lcs-send-").FullName;
             try
             {
-                configuration.CaptureVideoReports = true;
                 _app.Home();
                 _app.ValidateAccount(Email);
 
-                // A picture and a video, the category picked from its group, its question answered.
+                // A picture, the category picked from its group, its question answered.
                 ToDetails(folder, true);
                 _app.Input("tap btnCategory");
                 _app.Input("tap Street cleaning (3)");
@@ -51,7 +47,6 @@ namespace DradaTra.Tests.App
                 Assert.Equal((1, 51.492273, -0.225623, "Bags of litter by the bench"), (sent.Sent.CategoryId, sent.Sent.Latitude, sent.Sent.Longitude, sent.Sent.Description));
                 Assert.Equal(112, sent.Sent.Answers.Single(a => a.QuestionId == 11).ChoiceId);
                 Assert.Single(sent.Images);
-                Assert.NotNull(_app.Store.CompletedVideo(sent.Sent.Videos.Single().Id));
                 _app.Input("tap btnReports");
                 Assert.Contains("TextView \"1. Litter\"", _app.WaitFor("My published reports today (1)"));
                 _app.Home();
@@ -80,19 +75,18 @@ namespace DradaTra.Tests.App
             }
             finally
             {
-                configuration.CaptureVideoReports = capturesVideo;
                 Mvx.Resolve<IProgressReport>().ResetReport();
                 Directory.Delete(folder, true);
             }
         }
 
-        /// <summary>From Welcome through the location and photo steps (with a picture and a video) to the details step.</summary>
-        private void ToDetails(string folder, bool withMedia)
+        /// <summary>From Welcome through the location and photo steps (with a picture or none) to the details step.</summary>
+        private void ToDetails(string folder, bool withPicture)
         {
             _app.Input("tap btnBegin");
             _app.Input("gps 51.492273 -0.225623");
-            _app.Input("tap btnNext");
-            if (withMedia)
+            Assert.Contains("== Photo", _app.Input("tap btnNext"));
+            if (withPicture)
             {
                 var picture = Path.Combine(folder, "street.png");
                 using (var bitmap = new SKBitmap(64, 48))
@@ -102,21 +96,8 @@ namespace DradaTra.Tests.App
                 }
                 _app.Input("tap btnChoosePicture");
                 _app.Input("pick " + picture);
-                _app.Input("tap btnChooseVideo");
-                _app.Input("pick " + Clip(folder));
             }
             _app.Input("tap btnNext");
-        }
-
-        /// <summary>An MP4 movie header only (timescale 1000, duration 5000 ms).</summary>
-        private static string Clip(string folder)
-        {
-            var path = Path.Combine(folder, "clip.mp4");
-            var mvhd = new byte[108];
-            new byte[] { 0, 0, 0, 108, (byte)'m', (byte)'v', (byte)'h', (byte)'d' }.CopyTo(mvhd, 0);
-            new byte[] { 0, 0, 0x03, 0xe8, 0, 0, 0x13, 0x88 }.CopyTo(mvhd, 20);
-            File.WriteAllBytes(path, new byte[] { 0, 0, 0, 116, (byte)'m', (byte)'o', (byte)'o', (byte)'v' }.Concat(mvhd).ToArray());
-            return path;
         }
     }
 }

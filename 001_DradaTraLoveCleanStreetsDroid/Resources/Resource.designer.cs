@@ -79,6 +79,18 @@ namespace DradaTra.LoveCleanStreets.Droid
             public const int tglSmsNotify = 0x7f0a0027;
             public const int tglPrivateService = 0x7f0a0028;
             public const int txtServiceAddress = 0x7f0a0029;
+            public const int imgHeader = 0x7f0a0b00;
+            public const int imgLarge = 0x7f0a0b01;
+            public const int lblStatus = 0x7f0a0b02;
+            public const int lstUpdates = 0x7f0a0b03;
+            public const int btnUpdate = 0x7f0a0b04;
+            public const int btnNudge = 0x7f0a0b05;
+            public const int txtNudge = 0x7f0a0b06;
+            public const int btnSendNudge = 0x7f0a0b07;
+            public const int notificationSaved = 0x7f0a0b08;
+            public const int lstPublished = 0x7f0a0b09;
+            public const int lstSaved = 0x7f0a0b0a;
+            public const int lstAssigned = 0x7f0a0b0b;
         }
 
         public partial class Layout
@@ -103,6 +115,9 @@ namespace DradaTra.LoveCleanStreets.Droid
             public const int web_view = 0x7f030011;
             public const int welcome = 0x7f030012;
             public const int report_assigned = 0x7f030013;
+            public const int report_info = 0x7f030b00;
+            public const int item_report_update = 0x7f030b01;
+            public const int nudge = 0x7f030b02;
         }
 
         public partial class Menu

@@ -1,4 +1,4 @@
-// Stand-in for Xamarin.Android's Android.Views view tree: views keep their state (id, visibility, focus, layout params, children) and raise their events; nothing is drawn.
+// Stand-in for Xamarin.Android's Android.Views view tree: views keep their state (id, visibility, focus, layout params, children) and raise their events; a view is drawn only when the device asks for its text.
 using System;
 using System.Collections.Generic;
 using Android.Content;
@@ -171,6 +171,20 @@ namespace Android.Views
             MeasuredWidth = measuredWidth;
             MeasuredHeight = measuredHeight;
         }
+
+        /// <summary>Places the view; a new size is passed to OnSizeChanged.</summary>
+        public void Layout(int l, int t, int r, int b)
+        {
+            int oldWidth = Width, oldHeight = Height;
+            Width = r - l;
+            Height = b - t;
+            if (Width != oldWidth || Height != oldHeight)
+            {
+                OnSizeChanged(Width, Height, oldWidth, oldHeight);
+            }
+        }
+
+        public void Draw(Canvas canvas) => OnDraw(canvas);
 
         protected virtual void OnSizeChanged(int w, int h, int oldw, int oldh) { }
         protected virtual void OnDraw(Canvas canvas) { }

@@ -179,14 +179,37 @@ namespace DradaTra.Device
                     detail = "(" + Children(group).Count(c => c.Visibility == ViewStates.Visible) + " items)";
                     break;
                 default:
-                    if (id.Length == 0)
+                    var drawn = DrawnText(view);
+                    if (id.Length == 0 && drawn == null)
                     {
                         return null;
                     }
-                    detail = string.Empty;
+                    detail = drawn == null ? string.Empty : Quote(drawn);
                     break;
             }
             return (id + kind + " " + detail).TrimEnd() + (view.Enabled ? string.Empty : " (disabled)");
+        }
+
+        /// <summary>The text that a view drawing itself (its own OnDraw) puts on the screen, or null.</summary>
+        private static string DrawnText(View view)
+        {
+            var onDraw = view.GetType().GetMethod("OnDraw", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+            if (onDraw == null || onDraw.DeclaringType == typeof(View))
+            {
+                return null;
+            }
+            view.Layout(0, 0, 100, 40);
+            var canvas = new TextCanvas();
+            view.Draw(canvas);
+            return canvas.Texts.Count == 0 ? null : string.Join(" ", canvas.Texts);
+        }
+
+        /// <summary>A canvas that keeps the texts drawn on it.</summary>
+        private sealed class TextCanvas : Android.Graphics.Canvas
+        {
+            public List<string> Texts { get; } = new List<string>();
+
+            public override void DrawText(string text, float x, float y, Android.Graphics.Paint paint) => Texts.Add(text);
         }
 
         private static string Quote(string text) => "\"" + (text ?? string.Empty).Replace("\n", " ") + "\"";

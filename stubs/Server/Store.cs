@@ -188,13 +188,33 @@ namespace DradaTra.Server
             }
         }
 
-        /// <summary>Records the nudge; true when the report is known and not completed.</summary>
+        /// <summary>
+        /// Keeps a nudge of a known, open report as an update from its reporter, shown with the
+        /// report; false, and nothing kept, for an unknown or completed report or a blank comment.
+        /// </summary>
         public bool AddNudge(Guid reportId, string comment)
         {
             lock (_lock)
             {
-                Nudges.Add(new Nudge { ReportId = reportId, Comment = comment, When = DateTime.UtcNow });
-                return _reports.TryGetValue(reportId, out var report) && !report.Completed;
+                if (!_reports.TryGetValue(reportId, out var report) || report.Completed || string.IsNullOrWhiteSpace(comment))
+                {
+                    return false;
+                }
+
+                var nudge = new Nudge { ReportId = reportId, Comment = comment, When = DateTime.UtcNow };
+                Nudges.Add(nudge);
+                report.History.Add(new Update
+                {
+                    Sent = new ReportIn
+                    {
+                        Description = comment,
+                        DateTimeRecorded = nudge.When,
+                        Email = report.Sent.Email,
+                        Latitude = report.Sent.Latitude,
+                        Longitude = report.Sent.Longitude
+                    }
+                });
+                return true;
             }
         }
 

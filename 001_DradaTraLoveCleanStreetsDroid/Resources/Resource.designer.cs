@@ -91,6 +91,8 @@ namespace DradaTra.LoveCleanStreets.Droid
             public const int lstPublished = 0x7f0a0b09;
             public const int lstSaved = 0x7f0a0b0a;
             public const int lstAssigned = 0x7f0a0b0b;
+            public const int btnEdit = 0x7f0a0b0c;
+            public const int btnDelete = 0x7f0a0b0d;
         }
 
         public partial class Layout
@@ -118,6 +120,7 @@ namespace DradaTra.LoveCleanStreets.Droid
             public const int report_info = 0x7f030b00;
             public const int item_report_update = 0x7f030b01;
             public const int nudge = 0x7f030b02;
+            public const int saved_report_info = 0x7f030b03;
         }
 
         public partial class Menu
@@ -129,6 +132,8 @@ namespace DradaTra.LoveCleanStreets.Droid
         public partial class String
         {
             public const int application_name = 0x7f050000;
+            public const int saved_report_edit = 0x7f050b00;
+            public const int saved_report_delete = 0x7f050b01;
         }
 
         public partial class Style

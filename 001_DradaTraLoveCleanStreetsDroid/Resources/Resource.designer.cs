@@ -93,6 +93,22 @@ namespace DradaTra.LoveCleanStreets.Droid
             public const int lstAssigned = 0x7f0a0b0b;
             public const int btnEdit = 0x7f0a0b0c;
             public const int btnDelete = 0x7f0a0b0d;
+            public const int action_search = 0x7f0a0800;
+            public const int action_locate = 0x7f0a0801;
+            public const int gpsStatus = 0x7f0a0802;
+            public const int txtAddress = 0x7f0a0803;
+            public const int lblNoNearby = 0x7f0a0804;
+            public const int llNearby = 0x7f0a0805;
+            public const int lstNearby = 0x7f0a0806;
+            public const int btnNext = 0x7f0a0807;
+            public const int btnReportAsset = 0x7f0a0808;
+            public const int imgPreviews = 0x7f0a0900;
+            public const int btnTakePicture = 0x7f0a0901;
+            public const int btnChoosePicture = 0x7f0a0902;
+            public const int btnTakeVideo = 0x7f0a0903;
+            public const int btnChooseVideo = 0x7f0a0904;
+            public const int btnRotate = 0x7f0a0905;
+            public const int btnClear = 0x7f0a0906;
         }
 
         public partial class Layout
@@ -121,12 +137,17 @@ namespace DradaTra.LoveCleanStreets.Droid
             public const int item_report_update = 0x7f030b01;
             public const int nudge = 0x7f030b02;
             public const int saved_report_info = 0x7f030b03;
+            public const int location = 0x7f030800;
+            public const int item_nearby = 0x7f030801;
+            public const int asset_details = 0x7f030802;
+            public const int photo = 0x7f030900;
         }
 
         public partial class Menu
         {
             public const int create_update = 0x7f0b0000;
             public const int web_page = 0x7f0b0001;
+            public const int location = 0x7f0b0800;
         }
 
         public partial class String

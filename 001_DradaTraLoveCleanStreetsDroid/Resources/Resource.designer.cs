@@ -102,6 +102,12 @@ namespace DradaTra.LoveCleanStreets.Droid
             public const int lstNearby = 0x7f0a0806;
             public const int btnNext = 0x7f0a0807;
             public const int btnReportAsset = 0x7f0a0808;
+            public const int llCleanUps = 0x7f0a0d00;
+            public const int btnAddUpdate = 0x7f0a0d01;
+            public const int llUpdates = 0x7f0a0d02;
+            public const int llFeeds = 0x7f0a0d03;
+            public const int llFeedItems = 0x7f0a0d04;
+            public const int llFeedSettings = 0x7f0a0d05;
             public const int imgPreviews = 0x7f0a0900;
             public const int btnTakePicture = 0x7f0a0901;
             public const int btnChoosePicture = 0x7f0a0902;
@@ -109,12 +115,26 @@ namespace DradaTra.LoveCleanStreets.Droid
             public const int btnChooseVideo = 0x7f0a0904;
             public const int btnRotate = 0x7f0a0905;
             public const int btnClear = 0x7f0a0906;
-            public const int llCleanUps = 0x7f0a0d00;
-            public const int btnAddUpdate = 0x7f0a0d01;
-            public const int llUpdates = 0x7f0a0d02;
-            public const int llFeeds = 0x7f0a0d03;
-            public const int llFeedItems = 0x7f0a0d04;
-            public const int llFeedSettings = 0x7f0a0d05;
+            public const int btnCategory = 0x7f0a0a00;
+            public const int btnRefreshCategories = 0x7f0a0a01;
+            public const int llCategories = 0x7f0a0a02;
+            public const int llQuestions = 0x7f0a0a03;
+            public const int llAddresses = 0x7f0a0a04;
+            public const int txtPostcode = 0x7f0a0a05;
+            public const int btnAddresses = 0x7f0a0a06;
+            public const int txtDescription = 0x7f0a0a07;
+            public const int txtTags = 0x7f0a0a08;
+            public const int tglCompleted = 0x7f0a0a09;
+            public const int tglUnjustified = 0x7f0a0a0a;
+            public const int txtAssignTo = 0x7f0a0a0b;
+            public const int imageHeader = 0x7f0a0a0d;
+            public const int lstErrors = 0x7f0a0a0e;
+            public const int lstWarnings = 0x7f0a0a0f;
+            public const int prgSending = 0x7f0a0a10;
+            public const int btnCancelSend = 0x7f0a0a11;
+            public const int btnSendNow = 0x7f0a0a12;
+            public const int btnSendLater = 0x7f0a0a13;
+            public const int btnAbandon = 0x7f0a0a14;
         }
 
         public partial class Layout
@@ -157,6 +177,9 @@ namespace DradaTra.LoveCleanStreets.Droid
             public const int item_feed_map = 0x7f030d07;
             public const int feed_item = 0x7f030d08;
             public const int item_feed_setting = 0x7f030d09;
+            public const int details = 0x7f030a00;
+            public const int send = 0x7f030a01;
+            public const int item_report_issue = 0x7f030a02;
         }
 
         public partial class Menu

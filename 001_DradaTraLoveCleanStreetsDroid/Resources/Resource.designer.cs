@@ -79,6 +79,20 @@ namespace DradaTra.LoveCleanStreets.Droid
             public const int tglSmsNotify = 0x7f0a0027;
             public const int tglPrivateService = 0x7f0a0028;
             public const int txtServiceAddress = 0x7f0a0029;
+            public const int imgHeader = 0x7f0a0b00;
+            public const int imgLarge = 0x7f0a0b01;
+            public const int lblStatus = 0x7f0a0b02;
+            public const int lstUpdates = 0x7f0a0b03;
+            public const int btnUpdate = 0x7f0a0b04;
+            public const int btnNudge = 0x7f0a0b05;
+            public const int txtNudge = 0x7f0a0b06;
+            public const int btnSendNudge = 0x7f0a0b07;
+            public const int notificationSaved = 0x7f0a0b08;
+            public const int lstPublished = 0x7f0a0b09;
+            public const int lstSaved = 0x7f0a0b0a;
+            public const int lstAssigned = 0x7f0a0b0b;
+            public const int btnEdit = 0x7f0a0b0c;
+            public const int btnDelete = 0x7f0a0b0d;
             public const int action_search = 0x7f0a0800;
             public const int action_locate = 0x7f0a0801;
             public const int gpsStatus = 0x7f0a0802;
@@ -145,9 +159,14 @@ namespace DradaTra.LoveCleanStreets.Droid
             public const int web_view = 0x7f030011;
             public const int welcome = 0x7f030012;
             public const int report_assigned = 0x7f030013;
+            public const int report_info = 0x7f030b00;
+            public const int item_report_update = 0x7f030b01;
+            public const int nudge = 0x7f030b02;
+            public const int saved_report_info = 0x7f030b03;
             public const int location = 0x7f030800;
             public const int item_nearby = 0x7f030801;
             public const int asset_details = 0x7f030802;
+            public const int photo = 0x7f030900;
             public const int local_info = 0x7f030d00;
             public const int item_feed = 0x7f030d01;
             public const int local_info_list = 0x7f030d02;
@@ -158,7 +177,6 @@ namespace DradaTra.LoveCleanStreets.Droid
             public const int item_feed_map = 0x7f030d07;
             public const int feed_item = 0x7f030d08;
             public const int item_feed_setting = 0x7f030d09;
-            public const int photo = 0x7f030900;
             public const int details = 0x7f030a00;
             public const int send = 0x7f030a01;
             public const int item_report_issue = 0x7f030a02;
@@ -174,6 +192,8 @@ namespace DradaTra.LoveCleanStreets.Droid
         public partial class String
         {
             public const int application_name = 0x7f050000;
+            public const int saved_report_edit = 0x7f050b00;
+            public const int saved_report_delete = 0x7f050b01;
         }
 
         public partial class Style

@@ -70,11 +70,13 @@ namespace DradaTra.Tests.App
             _app.Input("tap btnLocalInfo");
             Assert.Contains("2. TextView \"Bin collections\"", _app.Input(Gps));
 
-            Assert.Contains("== LocalInfoList - Bin collections", _app.Input("item llFeeds 2"));
+            _app.Input("item llFeeds 2");
+            Assert.Contains("== LocalInfoList - Bin collections", _app.WaitFor("Bank holiday collections"));
             Assert.Contains("Collections move one day later next week.", _app.Input("item llFeedItems 1"));
             _app.Input("back");
             _app.Input("back");
-            Assert.Contains("TextView \"51.490973\"", _app.Input("item llFeeds 3"));
+            _app.Input("item llFeeds 3");
+            Assert.Contains("TextView \"51.490973\"", _app.WaitFor("51.490973"));
             _app.Input("back");
             Assert.Contains("== LocalInfoCalendar - Events", _app.Input("item llFeeds 5"));
             _app.Home();

@@ -25,7 +25,8 @@ namespace DradaTra.Tests.App
 
             _app.Input("menu action_locate");
             _app.Input("gps 51.4932 -0.2234 8");
-            var screen = _app.WaitFor("\"Church Lane, Exampleton EX1 1AB\"");
+            _app.WaitFor("\"Church Lane, Exampleton EX1 1AB\"");
+            var screen = _app.WaitFor("Deep pothole");
             Assert.Contains("[txtAddress] TextView \"Church Lane, Exampleton EX1 1AB\"", screen);
             Assert.Contains("TextView \"Street light EX-114, Church Lane\"", screen);
             Assert.Contains("TextView \"Deep pothole\"", screen);

@@ -27,7 +27,8 @@ namespace DradaTra.Device
                 Console.WriteLine("error: " + e.Message);
             }
             Console.Write(phone.Screen());
-            while (!phone.Closed)
+            // A closed app still gets pushes and notification taps, so input goes on until quit.
+            while (true)
             {
                 if (!Console.IsInputRedirected)
                 {

@@ -1,4 +1,4 @@
-// Stand-in for MvvmCross's binding engine: MvxBind text parsing, source paths followed through INotifyPropertyChanged, converters by name, and view targets (two-way Text/Checked, Click commands, Visibility, properties by reflection).
+// Stand-in for MvvmCross's binding engine: MvxBind text parsing, source paths followed through INotifyPropertyChanged, converters by name, and view targets (two-way Text/Checked/SelectedItem, Click commands, Visibility, properties by reflection).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -599,6 +599,8 @@ namespace MvvmCross.Binding
                     return new VisibilityTarget(view);
                 case "DrawableId" when target is ImageView imageView:
                     return new DrawableIdTarget(imageView);
+                case "SelectedItem" when target is MvvmCross.Binding.Droid.Views.MvxSpinner spinner:
+                    return new SelectedItemTarget(spinner);
             }
             var property = MvxPathObserver.FindProperty(target.GetType(), name) ?? throw new ArgumentException($"No bindable property {name} on {target.GetType().Name}");
             return new PropertyTarget(target, property);
@@ -741,6 +743,30 @@ namespace MvvmCross.Binding
                     : value is bool visible ? (visible ? ViewStates.Visible : ViewStates.Gone)
                     : value == null ? ViewStates.Gone : ViewStates.Visible;
             }
+        }
+
+        /// <summary>Two-way by default (ItemSelected back to the source).</summary>
+        private sealed class SelectedItemTarget : MvxTargetBinding
+        {
+            private readonly MvvmCross.Binding.Droid.Views.MvxSpinner _view;
+
+            public SelectedItemTarget(MvvmCross.Binding.Droid.Views.MvxSpinner view)
+            {
+                _view = view;
+                _view.ItemSelected += OnItemSelected;
+            }
+
+            public override bool DefaultTwoWay => true;
+
+            public override void SetValue(object value) => _view.SelectedItem = value;
+
+            public override void Dispose()
+            {
+                _view.ItemSelected -= OnItemSelected;
+                base.Dispose();
+            }
+
+            private void OnItemSelected(object sender, EventArgs e) => RaiseValueChanged(_view.SelectedItem);
         }
 
         private sealed class DrawableIdTarget : MvxTargetBinding

@@ -1,4 +1,4 @@
-// Stand-in for MvvmCross's bindable Android views: MvxImageView (keeps its ImageUrl), MvxLinearLayout (one bound item view per ItemsSource element), list item views and their adapter.
+// Stand-in for MvvmCross's bindable Android views: MvxImageView (keeps its ImageUrl), MvxLinearLayout (one bound item view per ItemsSource element), MvxSpinner (pick one of ItemsSource), list item views and their adapter.
 using System;
 using System.Collections;
 using System.Collections.Specialized;
@@ -227,6 +227,57 @@ namespace MvvmCross.Binding.Droid.Views
                         }
                     };
                 }
+                AddView(view);
+            }
+        }
+    }
+
+    /// <summary>
+    /// A spinner with its choices opened: one item per ItemsSource element, the SelectedItem's
+    /// checked; a tap on an item selects it and raises ItemSelected.
+    /// </summary>
+    public class MvxSpinner : LinearLayout
+    {
+        private IEnumerable _itemsSource;
+        private object _selectedItem;
+
+        public MvxSpinner(Context context, IAttributeSet attrs) : base(context, attrs)
+        {
+        }
+
+        public IEnumerable ItemsSource
+        {
+            get => _itemsSource;
+            set
+            {
+                _itemsSource = value;
+                Refill();
+            }
+        }
+
+        public object SelectedItem
+        {
+            get => _selectedItem;
+            set
+            {
+                _selectedItem = value;
+                Refill();
+            }
+        }
+
+        public event EventHandler ItemSelected;
+
+        private void Refill()
+        {
+            RemoveAllViews();
+            foreach (var item in _itemsSource?.Cast<object>() ?? Enumerable.Empty<object>())
+            {
+                var view = new ToggleButton(Context, null) { Text = item?.ToString(), Checked = Equals(item, _selectedItem) };
+                view.Click += (s, e) =>
+                {
+                    SelectedItem = item;
+                    ItemSelected?.Invoke(this, EventArgs.Empty);
+                };
                 AddView(view);
             }
         }

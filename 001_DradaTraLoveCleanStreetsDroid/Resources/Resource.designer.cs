@@ -79,6 +79,18 @@ namespace DradaTra.LoveCleanStreets.Droid
             public const int tglSmsNotify = 0x7f0a0027;
             public const int tglPrivateService = 0x7f0a0028;
             public const int txtServiceAddress = 0x7f0a0029;
+            public const int tglNearbyReports = 0x7f0a0c00;
+            public const int tglLocationServices = 0x7f0a0c01;
+            public const int spnMapMode = 0x7f0a0c02;
+            public const int tglSafetyAlert = 0x7f0a0c03;
+            public const int btnLanguage = 0x7f0a0c04;
+            public const int btnHelpPage = 0x7f0a0c05;
+            public const int btnPrivacyPage = 0x7f0a0c06;
+            public const int lstLanguages = 0x7f0a0c07;
+            public const int btnGerman = 0x7f0a0c08;
+            public const int btnEnglish = 0x7f0a0c09;
+            public const int btnDefault = 0x7f0a0c0a;
+            public const int btnContinue = 0x7f0a0c0b;
         }
 
         public partial class Layout
@@ -103,6 +115,9 @@ namespace DradaTra.LoveCleanStreets.Droid
             public const int web_view = 0x7f030011;
             public const int welcome = 0x7f030012;
             public const int report_assigned = 0x7f030013;
+            public const int language_select = 0x7f030c00;
+            public const int item_language = 0x7f030c01;
+            public const int deprecated = 0x7f030c02;
         }
 
         public partial class Menu

@@ -1,12 +1,17 @@
 using Android.App;
+using Android.Content;
 using Android.Content.PM;
+using Android.Widget;
+using DradaTra.Mobile.Core.Services.Interfaces;
 using DradaTra.Mobile.Core.ViewModels;
+using MvvmCross.Platform;
 
 namespace DradaTra.LoveCleanStreets.Droid.Views
 {
     /// <summary>
-    /// The profile and settings page: e-mail validation, notifications, the private service, help
-    /// and privacy texts, all bound to the profile view model's sections.
+    /// The profile and settings page: e-mail validation, notifications, the settings and the
+    /// private service, the language, help and privacy texts, all bound to the profile view
+    /// model's sections. The settings are saved when the page is left.
     /// </summary>
     [Activity(Label = "@string/application_name", Theme = "@style/Theme.App", ScreenOrientation = ScreenOrientation.Portrait)]
     public class Profile : LcsActionBarActivity<ProfileViewModel>
@@ -15,6 +20,14 @@ namespace DradaTra.LoveCleanStreets.Droid.Views
         {
             base.OnViewModelSet();
             SetContentView(Resource.Layout.profile);
+            FindViewById<Button>(Resource.Id.btnLanguage).Click += (sender, e) => StartActivity(new Intent(this, typeof(LanguageSelect)));
+        }
+
+        protected override void OnPause()
+        {
+            // Saved as the app's fragments save it when paused (LcsFragment).
+            Mvx.Resolve<IStateService>().SaveState();
+            base.OnPause();
         }
     }
 }

@@ -68,6 +68,12 @@ namespace DradaTra.LoveCleanStreets.Droid.Views
             return base.OnKeyDown(keyCode, e);
         }
 
+        public override bool OnCreateOptionsMenu(IMenu menu)
+        {
+            MenuInflater.Inflate(Resource.Menu.web_page, menu);
+            return true;
+        }
+
         public override bool OnOptionsItemSelected(IMenuItem item)
         {
             switch (item.ItemId)
@@ -79,6 +85,10 @@ namespace DradaTra.LoveCleanStreets.Droid.Views
                         base.OnBackPressed();
                     }
 
+                    return true;
+                case Resource.Id.menu_open:
+                    // Opens the page's address in the device's browser, outside the app.
+                    StartActivity(new Intent(Intent.ActionView, Android.Net.Uri.Parse(ViewModel.Url)));
                     return true;
             }
             return base.OnOptionsItemSelected(item);

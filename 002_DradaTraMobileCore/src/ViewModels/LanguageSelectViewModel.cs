@@ -41,8 +41,8 @@ namespace DradaTra.Mobile.Core.ViewModels
 
         public ICommand GermanCommand
         {
-            // The locale key passed here is "De", while the German entry added above uses "de".
-            get { return new MvxCommand(() => PickLanguage("De")); }
+            // The locale key is the German entry's "de", the name of the German text folder.
+            get { return new MvxCommand(() => PickLanguage("de")); }
         }
 
         public ICommand EnglishCommand
@@ -57,9 +57,12 @@ namespace DradaTra.Mobile.Core.ViewModels
             get { return new MvxCommand(() => PickLanguage(String.Empty)); }
         }
 
+        /// <summary>
+        /// The empty key stands for the English folder, "en", which the app loads at its start.
+        /// </summary>
         private void PickLanguage(string which)
         {
-            _builder.LoadResources(which);
+            _builder.LoadResources(string.IsNullOrEmpty(which) ? "en" : which);
         }
     }
 }

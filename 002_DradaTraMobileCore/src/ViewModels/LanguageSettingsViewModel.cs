@@ -6,7 +6,7 @@ namespace DradaTra.Mobile.Core.ViewModels
     /// <summary>
     /// Holds the languages a settings screen offers.
     /// </summary>
-    public class LanguageSettingsViewModel : MvxViewModel
+    public class LanguageSettingsViewModel : BaseViewModel
     {
         public ObservableCollection<Language> Languages { get; } = new ObservableCollection<Language>();
 

@@ -204,6 +204,9 @@ namespace DradaTra.Tests.App
             return result;
         }
 
+        /// <summary>The server stand-in's data files as it loaded them; a test that changes them restores them.</summary>
+        public Data Data => _server.Services.GetRequiredService<Data>();
+
         public void Dispose()
         {
             _work.CompleteAdding();

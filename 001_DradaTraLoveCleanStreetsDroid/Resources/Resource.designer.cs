@@ -91,6 +91,28 @@ namespace DradaTra.LoveCleanStreets.Droid
             public const int btnEnglish = 0x7f0a0c09;
             public const int btnDefault = 0x7f0a0c0a;
             public const int btnContinue = 0x7f0a0c0b;
+            public const int action_search = 0x7f0a0800;
+            public const int action_locate = 0x7f0a0801;
+            public const int gpsStatus = 0x7f0a0802;
+            public const int txtAddress = 0x7f0a0803;
+            public const int lblNoNearby = 0x7f0a0804;
+            public const int llNearby = 0x7f0a0805;
+            public const int lstNearby = 0x7f0a0806;
+            public const int btnNext = 0x7f0a0807;
+            public const int btnReportAsset = 0x7f0a0808;
+            public const int llCleanUps = 0x7f0a0d00;
+            public const int btnAddUpdate = 0x7f0a0d01;
+            public const int llUpdates = 0x7f0a0d02;
+            public const int llFeeds = 0x7f0a0d03;
+            public const int llFeedItems = 0x7f0a0d04;
+            public const int llFeedSettings = 0x7f0a0d05;
+            public const int imgPreviews = 0x7f0a0900;
+            public const int btnTakePicture = 0x7f0a0901;
+            public const int btnChoosePicture = 0x7f0a0902;
+            public const int btnTakeVideo = 0x7f0a0903;
+            public const int btnChooseVideo = 0x7f0a0904;
+            public const int btnRotate = 0x7f0a0905;
+            public const int btnClear = 0x7f0a0906;
         }
 
         public partial class Layout
@@ -118,12 +140,27 @@ namespace DradaTra.LoveCleanStreets.Droid
             public const int language_select = 0x7f030c00;
             public const int item_language = 0x7f030c01;
             public const int deprecated = 0x7f030c02;
+            public const int location = 0x7f030800;
+            public const int item_nearby = 0x7f030801;
+            public const int asset_details = 0x7f030802;
+            public const int local_info = 0x7f030d00;
+            public const int item_feed = 0x7f030d01;
+            public const int local_info_list = 0x7f030d02;
+            public const int local_info_calendar = 0x7f030d03;
+            public const int local_info_map = 0x7f030d04;
+            public const int item_feed_list = 0x7f030d05;
+            public const int item_feed_calendar = 0x7f030d06;
+            public const int item_feed_map = 0x7f030d07;
+            public const int feed_item = 0x7f030d08;
+            public const int item_feed_setting = 0x7f030d09;
+            public const int photo = 0x7f030900;
         }
 
         public partial class Menu
         {
             public const int create_update = 0x7f0b0000;
             public const int web_page = 0x7f0b0001;
+            public const int location = 0x7f0b0800;
         }
 
         public partial class String

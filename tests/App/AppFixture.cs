@@ -13,6 +13,7 @@ using DradaTra.Mobile.Core.ViewModels;
 using DradaTra.Server;
 using Microsoft.AspNetCore.Builder;
 using Microsoft.Extensions.DependencyInjection;
+using MvvmCross.Core.ViewModels;
 using MvvmCross.Platform;
 using Xunit;
 
@@ -102,6 +103,8 @@ namespace DradaTra.Tests.App
             Input("tap btnSettings");
             Input("text txtEmail " + email);
             Input("tap btnValidate");
+            // The validation e-mail comes once the server has the request, as a person waits for it.
+            WaitUntil(() => Store.Profile(email) != null);
             Open($"{ServerUrl}confirm?email={Uri.EscapeDataString(email)}&token={Store.Profile(email).Token}");
             Input("tap btnValidate");
             WaitFor("\"Confirmed\"");
@@ -204,15 +207,30 @@ namespace DradaTra.Tests.App
             return result;
         }
 
-        /// <summary>The server stand-in's data files as it loaded them; a test that changes them restores them.</summary>
-        public Data Data => _server.Services.GetRequiredService<Data>();
-
         public void Dispose()
         {
             _work.CompleteAdding();
             _server.StopAsync().GetAwaiter().GetResult();
             try { Directory.Delete(HomeFolder, true); } catch (IOException) { }
         }
+
+        /// <summary>
+        /// Changes the app's own configuration, as another council's build sets it, then shows the
+        /// first screen again through the app's start so that it reads it; returns that screen.
+        /// </summary>
+        public string Configure(Action<IConfiguration> change)
+        {
+            return Run(() =>
+            {
+                change(Mvx.Resolve<IConfiguration>());
+                Mvx.Resolve<IMvxAppStart>().Start();
+                Phone.Pump();
+                return Phone.Screen();
+            });
+        }
+
+        /// <summary>The server stand-in's data files as it loaded them; a test that changes them restores them.</summary>
+        public Data Data => _server.Services.GetRequiredService<Data>();
     }
 
     [CollectionDefinition("App")]

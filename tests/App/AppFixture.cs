@@ -103,6 +103,8 @@ namespace DradaTra.Tests.App
             Input("tap btnSettings");
             Input("text txtEmail " + email);
             Input("tap btnValidate");
+            // The validation e-mail comes once the server has the request, as a person waits for it.
+            WaitUntil(() => Store.Profile(email) != null);
             Open($"{ServerUrl}confirm?email={Uri.EscapeDataString(email)}&token={Store.Profile(email).Token}");
             Input("tap btnValidate");
             WaitFor("\"Confirmed\"");
@@ -226,6 +228,9 @@ namespace DradaTra.Tests.App
                 return Phone.Screen();
             });
         }
+
+        /// <summary>The server stand-in's data files as it loaded them; a test that changes them restores them.</summary>
+        public Data Data => _server.Services.GetRequiredService<Data>();
     }
 
     [CollectionDefinition("App")]

@@ -4,7 +4,9 @@ using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Net.Http;
+using System.Text;
 using System.Threading;
+using System.Threading.Tasks;
 using DradaTra.Device;
 using DradaTra.Mobile.Core.DataModels;
 using DradaTra.Mobile.Core.Services.Interfaces;
@@ -155,6 +157,9 @@ namespace DradaTra.Tests.App
         /// <summary>
         /// Starts the app again as a new device process (the app was closed and opened again) on the
         /// home folder (default this app's), types the lines, and returns all that the device printed.
+        /// A line "wait &lt;text&gt;" types blank lines, as a person waits, until the device shows the text
+        /// (or 20 s pass): the device runs the app only while it takes input. "wait &lt;text&gt; | back |
+        /// tap btnSettings" also types those lines each time, to look at the screen again.
         /// </summary>
         public string Restart(string home, params string[] lines)
         {
@@ -172,17 +177,63 @@ namespace DradaTra.Tests.App
             using (var device = Process.Start(start))
             {
                 var error = device.StandardError.ReadToEndAsync();
+                var output = new StringBuilder();
+                var reading = Task.Run(() =>
+                {
+                    var buffer = new char[4096];
+                    int read;
+                    while ((read = device.StandardOutput.Read(buffer, 0, buffer.Length)) > 0)
+                    {
+                        lock (output) { output.Append(buffer, 0, read); }
+                    }
+                });
+                var typed = 0;
                 foreach (var line in lines.Concat(new[] { "quit" }))
                 {
+                    if (line.StartsWith("wait "))
+                    {
+                        var parts = line.Substring(5).Split(" | ");
+                        WaitFor(device, output, ref typed, parts[0], parts.Skip(1).ToArray());
+                        continue;
+                    }
                     device.StandardInput.WriteLine(line);
+                    typed++;
                 }
                 device.StandardInput.Close();
-                var output = device.StandardOutput.ReadToEndAsync();
                 if (!device.WaitForExit(120000))
                 {
                     device.Kill(true);
                 }
-                return output.GetAwaiter().GetResult() + error.GetAwaiter().GetResult();
+                reading.Wait();
+                return output + error.GetAwaiter().GetResult();
+            }
+        }
+
+        /// <summary>Types a blank line (after the lines again, from the second time) until the screen printed last shows the text, or 20 s pass.</summary>
+        private static void WaitFor(Process device, StringBuilder output, ref int typed, string text, string[] again)
+        {
+            var end = DateTime.UtcNow.AddSeconds(20);
+            for (var round = 0; DateTime.UtcNow < end; round++)
+            {
+                foreach (var line in (round == 0 ? new string[0] : again).Append(string.Empty))
+                {
+                    device.StandardInput.WriteLine(line);
+                    typed++;
+                }
+                // Each line typed is echoed ("> line") once the screens before it are printed.
+                string printed;
+                do
+                {
+                    Thread.Sleep(50);
+                    lock (output) { printed = output.ToString(); }
+                }
+                while (printed.Split("\n> ").Length - 1 < typed && DateTime.UtcNow < end);
+                var last = printed.LastIndexOf("\n> ");
+                var before = last > 0 ? printed.LastIndexOf("\n> ", last - 1) : -1;
+                if (last >= 0 && printed.Substring(before + 1, last - before).Contains(text))
+                {
+                    return;
+                }
             }
         }
 
@@ -231,6 +282,17 @@ namespace DradaTra.Tests.App
 
         /// <summary>The server stand-in's data files as it loaded them; a test that changes them restores them.</summary>
         public Data Data => _server.Services.GetRequiredService<Data>();
+
+        /// <summary>
+        /// Lets the app run until its published reports are those the server holds for the address
+        /// (an account validated before leaves its own listed until the answer comes); returns the screen.
+        /// </summary>
+        public string WaitForPublishedReports(string email)
+        {
+            var ids = Store.Reports(r => r.Sent.Email == email).Select(r => r.Id).OrderBy(id => id).ToList();
+            WaitUntil(() => Mvx.Resolve<IPublishedReportsService>().PublishedReports.Select(r => r.Id).OrderBy(id => id).SequenceEqual(ids));
+            return Input(string.Empty);
+        }
     }
 
     [CollectionDefinition("App")]

@@ -35,8 +35,10 @@ namespace DradaTra.Tests.App
         public void UpdateWithAPictureIsPublishedAndSeenAmongTheEventsUpdates()
         {
             TurnOn(c => c.ShowCommunityCleanUps = true);
-            Assert.Contains("High Street litter pick", _app.Input("tap btnCommunityCleanUps"));
-            Assert.Contains("Meet outside Exampleton Town Hall", _app.Input("item llCleanUps 1"));
+            _app.Input("tap btnCommunityCleanUps");
+            Assert.Contains("High Street litter pick", _app.WaitFor("High Street litter pick"));
+            _app.Input("item llCleanUps 1");
+            Assert.Contains("Meet outside Exampleton Town Hall", _app.WaitFor("Meet outside Exampleton Town Hall"));
 
             // The update waits under a progress dialog for a GPS fix, as a person sees it.
             _app.Phone.Timeout = TimeSpan.FromSeconds(3);
@@ -68,7 +70,8 @@ namespace DradaTra.Tests.App
         {
             TurnOn(c => c.ShowLocalInfo = true);
             _app.Input("tap btnLocalInfo");
-            Assert.Contains("2. TextView \"Bin collections\"", _app.Input(Gps));
+            _app.Input(Gps);
+            Assert.Contains("2. TextView \"Bin collections\"", _app.WaitFor("\"Bin collections\""));
 
             _app.Input("item llFeeds 2");
             Assert.Contains("== LocalInfoList - Bin collections", _app.WaitFor("Bank holiday collections"));
@@ -85,7 +88,8 @@ namespace DradaTra.Tests.App
             _app.Home();
             _app.Input("tap btnLocalInfo");
 
-            var screen = _app.Input(Gps);
+            _app.Input(Gps);
+            var screen = _app.WaitFor("\"Bin collections\"");
             Assert.Contains("TextView \"Bin collections\"", screen);
             Assert.DoesNotContain("Road works", screen);
         }

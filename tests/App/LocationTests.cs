@@ -39,7 +39,9 @@ namespace DradaTra.Tests.App
             Assert.DoesNotContain("-- toast", screen);
 
             _app.Input("text action_search Market Row");
-            screen = _app.WaitFor("\"Market Row, Sampleford SD2 3CD\"");
+            _app.WaitFor("\"Market Row, Sampleford SD2 3CD\"");
+            screen = _app.WaitFor("Litter bin by Market Row bus stop");
+            Assert.Contains("[txtAddress] TextView \"Market Row, Sampleford SD2 3CD\"", screen);
             Assert.Contains("TextView \"Litter bin by Market Row bus stop\"", screen);
             Assert.DoesNotContain("Deep pothole", screen);
             Assert.DoesNotContain("-- open:", _app.Input("back"));

@@ -21,7 +21,7 @@ namespace DradaTra.Tests.App
             const string email = "old.user@example.com";
             _app.Store.Confirm(email, _app.Store.RequestValidation(email).Token);
 
-            var screens = FirstStart(home => CreateOldDatabase(Path.Combine(home, "LCS_DB"), email), "tap btnSettings");
+            var screens = FirstStart(home => CreateOldDatabase(Path.Combine(home, "LCS_DB"), email), "tap btnSettings", "wait \"Confirmed\" | back | tap btnSettings");
 
             Assert.Contains("[txtEmail] EditText \"old.user@example.com\"", screens);
             Assert.Contains("[btnValidate] Button \"Confirmed\"", screens);

@@ -87,6 +87,7 @@ namespace DradaTra.Tests.App
             _app.ReportSentElsewhere(email);
             _app.ValidateAccount(email);
             _app.Input("tap btnReports");
+            _app.WaitForPublishedReports(email);
             _app.WaitFor("[lstPublished] LcsLinearLayout (1 items)");
             _app.Input("item lstPublished 1");
         }

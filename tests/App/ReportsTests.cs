@@ -20,6 +20,7 @@ namespace DradaTra.Tests.App
             _app.ValidateAccount("publisher@example.com");
 
             _app.Input("tap btnReports");
+            _app.WaitForPublishedReports("publisher@example.com");
 
             var screen = _app.WaitFor("My published reports today (1)");
             Assert.Contains("My published reports today (1)", screen);

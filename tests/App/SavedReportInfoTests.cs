@@ -43,6 +43,8 @@ namespace DradaTra.Tests.App
                 Assert.Contains("== Location", _app.Input("tap btnEdit"));
                 _app.Input("tap btnNext");
                 _app.Input("tap btnNext");
+                // The place's categories come in the background; until then the step stays.
+                _app.WaitFor("Choose the type of problem");
                 _app.Input("tap btnNext");
                 _app.Input("tap btnSendNow");
                 _app.WaitFor("has been sent successfully!");
@@ -50,6 +52,7 @@ namespace DradaTra.Tests.App
                 var sent = _app.Store.Reports(r => r.Sent.Email == Email).Single();
                 Assert.Equal((5, "Light out by the school"), (sent.Sent.CategoryId, sent.Sent.Description));
                 _app.Input("tap btnReports");
+                _app.WaitForPublishedReports(Email);
                 Assert.Contains("TextView \"1. Broken street light\"", _app.WaitFor("My published reports today (1)"));
                 var saved = _app.Input("tap btnSaved");
                 Assert.DoesNotContain("Light out by the school", saved);

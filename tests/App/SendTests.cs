@@ -48,6 +48,7 @@ namespace DradaTra.Tests.App
                 Assert.Equal(112, sent.Sent.Answers.Single(a => a.QuestionId == 11).ChoiceId);
                 Assert.Single(sent.Images);
                 _app.Input("tap btnReports");
+                _app.WaitForPublishedReports(Email);
                 Assert.Contains("TextView \"1. Litter\"", _app.WaitFor("My published reports today (1)"));
                 _app.Home();
 
@@ -98,6 +99,8 @@ namespace DradaTra.Tests.App
                 _app.Input("pick " + picture);
             }
             _app.Input("tap btnNext");
+            // The place's categories come in the background; until then the step stays.
+            _app.WaitFor("Choose the type of problem");
         }
     }
 }

@@ -104,7 +104,7 @@ namespace DradaTra.Tests.App
             {
                 var home = PrivateServiceHome();
 
-                var screen = _app.Restart(home, "tap btnContinue");
+                var screen = _app.Restart(home, "wait == Deprecated", "tap btnContinue");
 
                 Assert.Contains("== Deprecated", screen);
                 Assert.Contains("TextView \"This version is out of date.\"", screen);
@@ -126,7 +126,7 @@ namespace DradaTra.Tests.App
             {
                 var home = PrivateServiceHome();
 
-                var screen = _app.Restart(home, "back", "menu menu_open");
+                var screen = _app.Restart(home, "wait == EndOfLife", "back", "menu menu_open");
 
                 var link = (string)branding["AppSettings"]["MoreInfoLink"];
                 Assert.Contains("== EndOfLife", screen);

@@ -372,7 +372,15 @@ namespace MvvmCross.Binding
                     return false;
                 }
                 type = property.PropertyType;
-                value = property.GetValue(current);
+                try
+                {
+                    value = property.GetValue(current);
+                }
+                catch (TargetInvocationException)
+                {
+                    // A getter that throws (e.g. on data not loaded yet) reads as unset, not as a crash.
+                    return false;
+                }
                 return true;
             }
             var key = ((IndexKey)step).Key;

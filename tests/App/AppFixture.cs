@@ -17,6 +17,7 @@ using Microsoft.AspNetCore.Builder;
 using Microsoft.Extensions.DependencyInjection;
 using MvvmCross.Core.ViewModels;
 using MvvmCross.Platform;
+using MvvmCross.Plugins.Location;
 using Xunit;
 
 namespace DradaTra.Tests.App
@@ -292,6 +293,13 @@ namespace DradaTra.Tests.App
             var ids = Store.Reports(r => r.Sent.Email == email).Select(r => r.Id).OrderBy(id => id).ToList();
             WaitUntil(() => Mvx.Resolve<IPublishedReportsService>().PublishedReports.Select(r => r.Id).OrderBy(id => id).SequenceEqual(ids));
             return Input(string.Empty);
+        }
+
+        /// <summary>Types a "gps" line once the app listens for a fix (the first time, it asks for the permission first); returns the screen.</summary>
+        public string Fix(string line)
+        {
+            WaitUntil(() => Mvx.Resolve<IMvxLocationWatcher>().Started);
+            return Input(line);
         }
     }
 

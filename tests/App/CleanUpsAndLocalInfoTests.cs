@@ -50,7 +50,7 @@ namespace DradaTra.Tests.App
             {
                 _app.Phone.Timeout = TimeSpan.FromSeconds(20);
             }
-            if (_app.Input(Gps).Contains("No Email Specified"))
+            if (_app.Fix(Gps).Contains("No Email Specified"))
             {
                 _app.Input("text EditText helper@example.com");
                 _app.Input("tap Save");
@@ -70,7 +70,7 @@ namespace DradaTra.Tests.App
         {
             TurnOn(c => c.ShowLocalInfo = true);
             _app.Input("tap btnLocalInfo");
-            _app.Input(Gps);
+            _app.Fix(Gps);
             Assert.Contains("2. TextView \"Bin collections\"", _app.WaitFor("\"Bin collections\""));
 
             _app.Input("item llFeeds 2");
@@ -88,7 +88,7 @@ namespace DradaTra.Tests.App
             _app.Home();
             _app.Input("tap btnLocalInfo");
 
-            _app.Input(Gps);
+            _app.Fix(Gps);
             var screen = _app.WaitFor("\"Bin collections\"");
             Assert.Contains("TextView \"Bin collections\"", screen);
             Assert.DoesNotContain("Road works", screen);

@@ -24,7 +24,7 @@ namespace DradaTra.Tests.App
             _app.Input("tap btnBegin");
 
             _app.Input("menu action_locate");
-            _app.Input("gps 51.4932 -0.2234 8");
+            _app.Fix("gps 51.4932 -0.2234 8");
             _app.WaitFor("\"Church Lane, Exampleton EX1 1AB\"");
             var screen = _app.WaitFor("Deep pothole");
             Assert.Contains("[txtAddress] TextView \"Church Lane, Exampleton EX1 1AB\"", screen);
@@ -65,7 +65,7 @@ namespace DradaTra.Tests.App
             _app.Input("tap btnBegin");
 
             _app.Input("menu action_locate");
-            _app.Input("gps 0 0 8");
+            _app.Fix("gps 0 0 8");
             Assert.Contains("[txtAddress] TextView \"Unknown address\"", _app.WaitFor("Unknown address"));
 
             var screen = _app.Input("tap btnNext");

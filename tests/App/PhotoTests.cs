@@ -99,7 +99,7 @@ namespace DradaTra.Tests.App
                 report.ResetReport();
                 _app.Home();
                 _app.Input("tap btnBegin");
-                _app.Input("gps 51.492273 -0.225623");
+                _app.Fix("gps 51.492273 -0.225623");
                 Assert.Contains("== Photo - Photos", _app.Input("tap btnNext"));
                 steps(report, Picture(folder), Clip(folder));
             }

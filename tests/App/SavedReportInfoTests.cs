@@ -75,7 +75,7 @@ namespace DradaTra.Tests.App
                 File.WriteAllBytes(picture, bitmap.Encode(SKEncodedImageFormat.Png, 100).ToArray());
             }
             _app.Input("tap btnBegin");
-            _app.Input("gps 51.492273 -0.225623");
+            _app.Fix("gps 51.492273 -0.225623");
             _app.Input("tap btnNext");
             // The place's categories come in the background once the location step is left.
             _app.WaitUntil(() => Mvx.Resolve<IProgressReport>().AuthorityCategories?.Categories?.Any() == true);

@@ -85,7 +85,7 @@ namespace DradaTra.Tests.App
         private void ToDetails(string folder, bool withPicture)
         {
             _app.Input("tap btnBegin");
-            _app.Input("gps 51.492273 -0.225623");
+            _app.Fix("gps 51.492273 -0.225623");
             Assert.Contains("== Photo", _app.Input("tap btnNext"));
             if (withPicture)
             {

@@ -18,6 +18,7 @@ using Microsoft.Extensions.DependencyInjection;
 using MvvmCross.Core.ViewModels;
 using MvvmCross.Platform;
 using MvvmCross.Plugins.Location;
+using SkiaSharp;
 using Xunit;
 
 namespace DradaTra.Tests.App
@@ -144,6 +145,18 @@ namespace DradaTra.Tests.App
         {
             WaitUntil(() => Phone.Screen().Contains(text));
             return Run(() => Phone.Screen());
+        }
+
+        /// <summary>A plain PNG picture of the size in the folder, for the device's pick.</summary>
+        public string Picture(string folder, int width = 64, int height = 48)
+        {
+            var path = Path.Combine(folder, $"picture-{width}x{height}.png");
+            using (var bitmap = new SKBitmap(width, height))
+            {
+                bitmap.Erase(SKColors.Gray);
+                File.WriteAllBytes(path, bitmap.Encode(SKEncodedImageFormat.Png, 100).ToArray());
+            }
+            return path;
         }
 
         /// <summary>Opens a link as a person would in a browser.</summary>

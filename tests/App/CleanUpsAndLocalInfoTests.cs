@@ -3,7 +3,6 @@ using System.IO;
 using System.Linq;
 using DradaTra.Mobile.Core.DataModels;
 using MvvmCross.Platform;
-using SkiaSharp;
 using Xunit;
 
 namespace DradaTra.Tests.App
@@ -56,7 +55,7 @@ namespace DradaTra.Tests.App
                 _app.Input("tap Save");
             }
             _app.Input("tap imgPicture");
-            Assert.Contains("[imgPicture] ImageView (image)", _app.Input("pick " + Picture()));
+            Assert.Contains("[imgPicture] ImageView (image)", _app.Input("pick " + _app.Picture(_app.HomeFolder)));
             _app.Input("text txtText Ten bags of litter collected");
             _app.Input("menu action_send");
 
@@ -118,21 +117,6 @@ namespace DradaTra.Tests.App
                 change(c);
                 c.LocalInfoAuthorityId = 251;
             });
-        }
-
-        /// <summary>A photo file for the device's pick, made at test time.</summary>
-        private string Picture()
-        {
-            var path = Path.Combine(_app.HomeFolder, "litter.jpg");
-            using (var bitmap = new SKBitmap(64, 48))
-            {
-                bitmap.Erase(SKColors.ForestGreen);
-                using (var data = bitmap.Encode(SKEncodedImageFormat.Jpeg, 80))
-                {
-                    File.WriteAllBytes(path, data.ToArray());
-                }
-            }
-            return path;
         }
     }
 }

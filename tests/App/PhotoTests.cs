@@ -101,7 +101,7 @@ namespace DradaTra.Tests.App
                 _app.Input("tap btnBegin");
                 _app.Fix("gps 51.492273 -0.225623");
                 Assert.Contains("== Photo - Photos", _app.Input("tap btnNext"));
-                steps(report, Picture(folder), Clip(folder));
+                steps(report, _app.Picture(folder, 600, 300), Clip(folder));
             }
             finally
             {
@@ -109,18 +109,6 @@ namespace DradaTra.Tests.App
                 report.ResetReport();
                 Directory.Delete(folder, true);
             }
-        }
-
-        /// <summary>A 600x300 PNG picture.</summary>
-        private static string Picture(string folder)
-        {
-            var path = Path.Combine(folder, "street.png");
-            using (var bitmap = new SKBitmap(600, 300))
-            {
-                bitmap.Erase(SKColors.Gray);
-                File.WriteAllBytes(path, bitmap.Encode(SKEncodedImageFormat.Png, 100).ToArray());
-            }
-            return path;
         }
 
         /// <summary>An MP4 movie header only (timescale 1000, duration 5000): what the duration is read from.</summary>

@@ -3,7 +3,6 @@ using System.Linq;
 using DradaTra.Mobile.Core.DataModels.Report;
 using DradaTra.Mobile.Core.Services.Interfaces;
 using MvvmCross.Platform;
-using SkiaSharp;
 using Xunit;
 
 namespace DradaTra.Tests.App
@@ -47,12 +46,7 @@ namespace DradaTra.Tests.App
             var folder = Directory.CreateTempSubdirectory("lcs-update-").FullName;
             try
             {
-                var picture = Path.Combine(folder, "update.png");
-                using (var bitmap = new SKBitmap(64, 48))
-                {
-                    bitmap.Erase(SKColors.Gray);
-                    File.WriteAllBytes(picture, bitmap.Encode(SKEncodedImageFormat.Png, 100).ToArray());
-                }
+                var picture = _app.Picture(folder);
                 OpenPublishedReport("updater@example.com");
 
                 _app.Input("tap btnUpdate");

@@ -2,7 +2,6 @@ using System.IO;
 using System.Linq;
 using DradaTra.Mobile.Core.DataModels.Report;
 using MvvmCross.Platform;
-using SkiaSharp;
 using Xunit;
 
 namespace DradaTra.Tests.App
@@ -25,9 +24,6 @@ namespace DradaTra.Tests.App
             var folder = Directory.CreateTempSubdirectory("lcs-saved-").FullName;
             try
             {
-                // A report never reset (as on the app's first start) counts as an update, as the
-                // photo and location tests also find.
-                Mvx.Resolve<IProgressReport>().ResetReport();
                 _app.Home();
                 _app.ValidateAccount(Email);
                 SaveForLater(folder, "Broken street light", "Light out by the school");
@@ -68,12 +64,7 @@ namespace DradaTra.Tests.App
         /// <summary>A report with a picture in the category of Roads and pavements, saved for later from the send step.</summary>
         private void SaveForLater(string folder, string category, string description)
         {
-            var picture = Path.Combine(folder, "street.png");
-            using (var bitmap = new SKBitmap(64, 48))
-            {
-                bitmap.Erase(SKColors.Gray);
-                File.WriteAllBytes(picture, bitmap.Encode(SKEncodedImageFormat.Png, 100).ToArray());
-            }
+            var picture = _app.Picture(folder);
             _app.Input("tap btnBegin");
             _app.Fix("gps 51.492273 -0.225623");
             _app.Input("tap btnNext");

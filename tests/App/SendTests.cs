@@ -2,7 +2,6 @@ using System.IO;
 using System.Linq;
 using DradaTra.Mobile.Core.DataModels.Report;
 using MvvmCross.Platform;
-using SkiaSharp;
 using Xunit;
 
 namespace DradaTra.Tests.App
@@ -89,12 +88,7 @@ namespace DradaTra.Tests.App
             Assert.Contains("== Photo", _app.Input("tap btnNext"));
             if (withPicture)
             {
-                var picture = Path.Combine(folder, "street.png");
-                using (var bitmap = new SKBitmap(64, 48))
-                {
-                    bitmap.Erase(SKColors.Gray);
-                    File.WriteAllBytes(picture, bitmap.Encode(SKEncodedImageFormat.Png, 100).ToArray());
-                }
+                var picture = _app.Picture(folder);
                 _app.Input("tap btnChoosePicture");
                 _app.Input("pick " + picture);
             }

@@ -308,6 +308,28 @@ namespace DradaTra.Tests.App
             return Input(string.Empty);
         }
 
+        /// <summary>From Welcome through the location step (a fix where the server's data have categories) to the photo step; returns its screen.</summary>
+        public string ToPhoto()
+        {
+            Input("tap btnBegin");
+            Fix("gps 51.492273 -0.225623");
+            return Input("tap btnNext");
+        }
+
+        /// <summary>From Welcome through the location and photo steps (with a picture in the folder, or none) to the details step.</summary>
+        public void ToDetails(string folder, bool withPicture)
+        {
+            Assert.Contains("== Photo", ToPhoto());
+            if (withPicture)
+            {
+                Input("tap btnChoosePicture");
+                Input("pick " + Picture(folder));
+            }
+            Input("tap btnNext");
+            // The place's categories come in the background; until then the step stays.
+            WaitFor("Choose the type of problem");
+        }
+
         /// <summary>Types a "gps" line once the app listens for a fix (the first time, it asks for the permission first); returns the screen.</summary>
         public string Fix(string line)
         {

@@ -96,11 +96,8 @@ namespace DradaTra.Tests.App
             try
             {
                 configuration.CaptureVideoReports = true;
-                report.ResetReport();
                 _app.Home();
-                _app.Input("tap btnBegin");
-                _app.Fix("gps 51.492273 -0.225623");
-                Assert.Contains("== Photo - Photos", _app.Input("tap btnNext"));
+                Assert.Contains("== Photo - Photos", _app.ToPhoto());
                 steps(report, _app.Picture(folder, 600, 300), Clip(folder));
             }
             finally

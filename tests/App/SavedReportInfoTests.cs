@@ -64,15 +64,7 @@ namespace DradaTra.Tests.App
         /// <summary>A report with a picture in the category of Roads and pavements, saved for later from the send step.</summary>
         private void SaveForLater(string folder, string category, string description)
         {
-            var picture = _app.Picture(folder);
-            _app.Input("tap btnBegin");
-            _app.Fix("gps 51.492273 -0.225623");
-            _app.Input("tap btnNext");
-            // The place's categories come in the background once the location step is left.
-            _app.WaitUntil(() => Mvx.Resolve<IProgressReport>().AuthorityCategories?.Categories?.Any() == true);
-            _app.Input("tap btnChoosePicture");
-            _app.Input("pick " + picture);
-            _app.Input("tap btnNext");
+            _app.ToDetails(folder, true);
             _app.Input("tap btnCategory");
             _app.Input("tap Roads and pavements (2)");
             _app.Input("tap " + category);

@@ -28,7 +28,7 @@ namespace DradaTra.Tests.App
                 _app.ValidateAccount(Email);
 
                 // A picture, the category picked from its group, its question answered.
-                ToDetails(folder, true);
+                _app.ToDetails(folder, true);
                 _app.Input("tap btnCategory");
                 _app.Input("tap Street cleaning (3)");
                 Assert.Contains("[listQuestion_title] TextView \"How much litter is there? (required)\"", _app.Input("tap Litter"));
@@ -53,7 +53,7 @@ namespace DradaTra.Tests.App
 
                 // Without a category the report can't be sent; the error's tap opens the categories.
                 // A missing picture is only a warning.
-                ToDetails(folder, false);
+                _app.ToDetails(folder, false);
                 var refused = _app.Input("tap btnNext");
                 Assert.Contains("TextView \"Please choose a category.\"", refused);
                 Assert.DoesNotContain("btnSendNow", refused);
@@ -78,23 +78,6 @@ namespace DradaTra.Tests.App
                 Mvx.Resolve<IProgressReport>().ResetReport();
                 Directory.Delete(folder, true);
             }
-        }
-
-        /// <summary>From Welcome through the location and photo steps (with a picture or none) to the details step.</summary>
-        private void ToDetails(string folder, bool withPicture)
-        {
-            _app.Input("tap btnBegin");
-            _app.Fix("gps 51.492273 -0.225623");
-            Assert.Contains("== Photo", _app.Input("tap btnNext"));
-            if (withPicture)
-            {
-                var picture = _app.Picture(folder);
-                _app.Input("tap btnChoosePicture");
-                _app.Input("pick " + picture);
-            }
-            _app.Input("tap btnNext");
-            // The place's categories come in the background; until then the step stays.
-            _app.WaitFor("Choose the type of problem");
         }
     }
 }

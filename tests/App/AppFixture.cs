@@ -107,8 +107,9 @@ namespace DradaTra.Tests.App
             Input("tap btnSettings");
             Input("text txtEmail " + email);
             Input("tap btnValidate");
-            // The validation e-mail comes once the server has the request, as a person waits for it.
-            WaitUntil(() => Store.Profile(email) != null);
+            // The validation e-mail comes once the server has the request, as a person waits for it;
+            // Validate is enabled again once the app has the reply.
+            WaitUntil(() => Store.Profile(email) != null && Phone.Screen().Contains("[btnValidate] Button \"Confirm"));
             Open($"{ServerUrl}confirm?email={Uri.EscapeDataString(email)}&token={Store.Profile(email).Token}");
             Input("tap btnValidate");
             WaitFor("\"Confirmed\"");

@@ -38,6 +38,23 @@ namespace DradaTra.Tests.App
         }
 
         [Fact]
+        public void NotificationChoiceIsKeptAndAMalformedAddressIsNotSubmitted()
+        {
+            const string email = "ann.walker@example.org";
+            _app.ValidateAccount(email);
+            var home = PrivateServiceHome();
+
+            var screen = _app.Restart(home, "tap btnSettings", "text txtEmail not-an-address", "tap btnValidate",
+                "text txtEmail " + email, "tap btnValidate", "wait \"Confirmed\"", "tap tglEmailNotify", "back",
+                "tap btnSettings", "wait [tglEmailNotify] ToggleButton on | back | tap btnSettings", "back");
+
+            Assert.Contains("TextView \"Please enter a valid e-mail address.\"", screen);
+            Assert.Contains("(btnValidate is disabled: nothing happens)", screen);
+            Assert.Null(_app.Store.Profile("not-an-address"));
+            Assert.Contains("[tglEmailNotify] ToggleButton on", _app.Restart(home, "tap btnSettings"));
+        }
+
+        [Fact]
         public void LanguageSwitchesToGermanAndBackToEnglish()
         {
             _app.Home();

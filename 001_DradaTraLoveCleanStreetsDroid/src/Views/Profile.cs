@@ -11,7 +11,7 @@ namespace DradaTra.LoveCleanStreets.Droid.Views
     /// <summary>
     /// The profile and settings page: e-mail validation, notifications, the settings and the
     /// private service, the language, help and privacy texts, all bound to the profile view
-    /// model's sections. The settings are saved when the page is left.
+    /// model's sections. The profile and the settings are saved when the page is left.
     /// </summary>
     [Activity(Label = "@string/application_name", Theme = "@style/Theme.App", ScreenOrientation = ScreenOrientation.Portrait)]
     public class Profile : LcsActionBarActivity<ProfileViewModel>
@@ -25,7 +25,9 @@ namespace DradaTra.LoveCleanStreets.Droid.Views
 
         protected override void OnPause()
         {
-            // Saved as the app's fragments save it when paused (LcsFragment).
+            // The profile section is saved before the state, which is saved as the app's fragments
+            // save it when paused (LcsFragment).
+            ViewModel.Profile.SaveProfile();
             Mvx.Resolve<IStateService>().SaveState();
             base.OnPause();
         }

@@ -24,7 +24,8 @@ namespace DradaTra.LoveCleanStreets.Droid
 {
 	/// <summary>
 	/// Base activity for every screen. It shows timed adverts over the layout root, tracks the
-	/// current activity on the application and sends runtime permission requests one at a time.
+	/// current activity on the application, saves the state when paused and sends runtime permission
+	/// requests one at a time.
 	/// </summary>
 	public class LcsActionBarActivity<T> : MvxAppCompatActivity<T>, ILcsActivity where T : BaseViewModel
 	{
@@ -124,6 +125,8 @@ namespace DradaTra.LoveCleanStreets.Droid
         {
             // Runs before base.OnPause so the application stops pointing at a paused activity.
             ClearReferences();
+            // Every screen saves the state when paused, as the app's fragments do (LcsFragment).
+            Mvx.Resolve<IStateService>().SaveState();
             base.OnPause();
         }
 

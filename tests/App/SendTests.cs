@@ -19,7 +19,7 @@ namespace DradaTra.Tests.App
         }
 
         [Fact]
-        public void ReportIsSentAndPublished_OneWithoutCategoryIsRefusedThenSavedForLaterAndKeptAfterRestart()
+        public void ReportIsSentAndPublished_OneWithoutCategoryIsRefusedThenSavedForLater()
         {
             var folder = Directory.CreateTempSubdirectory("lcs-send-").FullName;
             try
@@ -69,14 +69,32 @@ namespace DradaTra.Tests.App
                 Assert.Contains("TextView \"Pothole\"", _app.Input("tap btnSaved"));
                 _app.Home();
                 Assert.Single(_app.Store.Reports(r => r.Sent.Email == Email));
-
-                var restarted = _app.Restart(null, "tap btnReports", "tap btnSaved");
-                Assert.Contains("TextView \"Pothole\"", restarted.Substring(restarted.LastIndexOf("> tap btnSaved")));
             }
             finally
             {
                 Mvx.Resolve<IProgressReport>().ResetReport();
                 Directory.Delete(folder, true);
+            }
+        }
+
+        [Fact]
+        public void ReportSavedForLaterIsKeptWhenTheAppIsClosedFromWelcome()
+        {
+            var home = Directory.CreateTempSubdirectory("lcs-later-").FullName;
+            try
+            {
+                _app.Restart(home, "tap btnSettings", "text txtServiceAddress " + _app.ServerUrl, "tap tglPrivateService", "back",
+                    "tap btnBegin", "wait Church Lane | gps 51.4932 -0.2234 8", "tap btnNext", "tap btnNext", "wait Choose the type of problem",
+                    "tap btnCategory", "tap Roads and pavements (2)", "tap Pothole", "text txtDescription Deep pothole by the school",
+                    "tap btnNext", "tap btnSendLater", "back");
+
+                var restarted = _app.Restart(home, "tap btnReports", "tap btnSaved");
+
+                Assert.Contains("TextView \"Deep pothole by the school\"", restarted.Substring(restarted.LastIndexOf("> tap btnSaved")));
+            }
+            finally
+            {
+                Directory.Delete(home, true);
             }
         }
     }

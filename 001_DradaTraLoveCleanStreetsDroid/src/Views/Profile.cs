@@ -2,9 +2,7 @@ using Android.App;
 using Android.Content;
 using Android.Content.PM;
 using Android.Widget;
-using DradaTra.Mobile.Core.Services.Interfaces;
 using DradaTra.Mobile.Core.ViewModels;
-using MvvmCross.Platform;
 
 namespace DradaTra.LoveCleanStreets.Droid.Views
 {
@@ -25,10 +23,8 @@ namespace DradaTra.LoveCleanStreets.Droid.Views
 
         protected override void OnPause()
         {
-            // The profile section is saved before the state, which is saved as the app's fragments
-            // save it when paused (LcsFragment).
+            // The profile section is saved before the state, which every screen saves when paused.
             ViewModel.Profile.SaveProfile();
-            Mvx.Resolve<IStateService>().SaveState();
             base.OnPause();
         }
     }

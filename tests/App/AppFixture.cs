@@ -109,7 +109,7 @@ namespace DradaTra.Tests.App
             Input("tap btnValidate");
             // The validation e-mail comes once the server has the request, as a person waits for it;
             // Validate is enabled again once the app has the reply.
-            WaitUntil(() => Store.Profile(email) != null && Phone.Screen().Contains("[btnValidate] Button \"Confirm"));
+            WaitFor("[btnValidate] Button \"Confirm");
             Open($"{ServerUrl}confirm?email={Uri.EscapeDataString(email)}&token={Store.Profile(email).Token}");
             Input("tap btnValidate");
             WaitFor("\"Confirmed\"");
@@ -146,6 +146,14 @@ namespace DradaTra.Tests.App
         {
             WaitUntil(() => Phone.Screen().Contains(text));
             return Run(() => Phone.Screen());
+        }
+
+        /// <summary>A new home folder whose app was pointed at the server once, so its next start loads from it.</summary>
+        public string PrivateServiceHome()
+        {
+            var home = Path.Combine(Path.GetTempPath(), "lcs-tests-" + Guid.NewGuid().ToString("N"));
+            Restart(home, "tap btnSettings", "text txtServiceAddress " + ServerUrl, "tap tglPrivateService", "back");
+            return home;
         }
 
         /// <summary>A plain PNG picture of the size in the folder, for the device's pick.</summary>

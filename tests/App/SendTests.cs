@@ -80,11 +80,10 @@ namespace DradaTra.Tests.App
         [Fact]
         public void ReportSavedForLaterIsKeptWhenTheAppIsClosedFromWelcome()
         {
-            var home = Directory.CreateTempSubdirectory("lcs-later-").FullName;
+            var home = _app.PrivateServiceHome();
             try
             {
-                _app.Restart(home, "tap btnSettings", "text txtServiceAddress " + _app.ServerUrl, "tap tglPrivateService", "back",
-                    "tap btnBegin", "wait Church Lane | gps 51.4932 -0.2234 8", "tap btnNext", "tap btnNext", "wait Choose the type of problem",
+                _app.Restart(home, "tap btnBegin", "wait Church Lane | gps 51.4932 -0.2234 8", "tap btnNext", "tap btnNext", "wait Choose the type of problem",
                     "tap btnCategory", "tap Roads and pavements (2)", "tap Pothole", "text txtDescription Deep pothole by the school",
                     "tap btnNext", "tap btnSendLater", "back");
 

@@ -42,7 +42,7 @@ namespace DradaTra.Tests.App
         {
             const string email = "ann.walker@example.org";
             _app.ValidateAccount(email);
-            var home = PrivateServiceHome();
+            var home = _app.PrivateServiceHome();
 
             var screen = _app.Restart(home, "tap btnSettings", "text txtEmail not-an-address", "tap btnValidate",
                 "text txtEmail " + email, "tap btnValidate", "wait \"Confirmed\"", "tap tglEmailNotify", "back",
@@ -119,7 +119,7 @@ namespace DradaTra.Tests.App
             texts["DeprecatedMessage"] = "This version is out of date.";
             try
             {
-                var home = PrivateServiceHome();
+                var home = _app.PrivateServiceHome();
 
                 var screen = _app.Restart(home, "wait == Deprecated", "tap btnContinue");
 
@@ -141,7 +141,7 @@ namespace DradaTra.Tests.App
             branding["SwitchOffVThree"] = true;
             try
             {
-                var home = PrivateServiceHome();
+                var home = _app.PrivateServiceHome();
 
                 var screen = _app.Restart(home, "wait == EndOfLife", "back", "menu menu_open");
 
@@ -184,14 +184,6 @@ namespace DradaTra.Tests.App
         private static string NewHome()
         {
             return Path.Combine(Path.GetTempPath(), "lcs-tests-" + Guid.NewGuid().ToString("N"));
-        }
-
-        /// <summary>A home folder whose app was pointed at the server once, so its next start loads from it.</summary>
-        private string PrivateServiceHome()
-        {
-            var home = NewHome();
-            _app.Restart(home, "tap btnSettings", "text txtServiceAddress " + _app.ServerUrl, "tap tglPrivateService", "back");
-            return home;
         }
     }
 }

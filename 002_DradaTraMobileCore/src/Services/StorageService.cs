@@ -19,7 +19,7 @@ namespace DradaTra.Mobile.Core.Services
         private readonly IDatabaseConnection _connection;
 
         /// <summary>
-        ///     Represents the object to lock during a write transaction.
+        ///     Represents the object to lock during a write transaction, and while reading.
         /// </summary>
         /// <remarks>
         ///     The writing should be marked as
@@ -89,14 +89,23 @@ namespace DradaTra.Mobile.Core.Services
             lock (_writeLock)
             {
                 _connection.BeginTransaction();
-                // Dropping and recreating replaces every row of this type; an empty sequence
-                // leaves the table empty.
-                _connection.DropTable<T>();
-                _connection.CreateTable<T>();
-                // runInTransaction is false because the outer transaction already covers the
-                // inserts.
-                _connection.InsertAll(entities, runInTransaction: false);
-                _connection.Commit();
+                try
+                {
+                    // Dropping and recreating replaces every row of this type; an empty sequence
+                    // leaves the table empty.
+                    _connection.DropTable<T>();
+                    _connection.CreateTable<T>();
+                    // runInTransaction is false because the outer transaction already covers the
+                    // inserts.
+                    _connection.InsertAll(entities, runInTransaction: false);
+                    _connection.Commit();
+                }
+                catch
+                {
+                    // A failed refresh keeps the rows it started from and leaves no transaction open.
+                    _connection.Rollback();
+                    throw;
+                }
             }
         }
 
@@ -110,7 +119,10 @@ namespace DradaTra.Mobile.Core.Services
         public List<T> SelectAll<T>()
             where T : class, new()
         {
-            return _connection.Table<T>().ToList();
+            lock (_writeLock)
+            {
+                return _connection.Table<T>().ToList();
+            }
         }
 
         /// <summary>
@@ -124,7 +136,10 @@ namespace DradaTra.Mobile.Core.Services
             where T : class, new()
         {
             // Returns null when the table is empty, which callers use to mean nothing was stored.
-            return _connection.Table<T>().FirstOrDefault();
+            lock (_writeLock)
+            {
+                return _connection.Table<T>().FirstOrDefault();
+            }
         }
 
         #endregion

@@ -25,6 +25,11 @@ namespace DradaTra.Mobile.Core.DataModels.Storage
             _connection.Commit();
         }
 
+        public void Rollback()
+        {
+            _connection.Rollback();
+        }
+
         public CreateTableResult CreateTable<T>() where T : class, new()
         {
             return _connection.CreateTable<T>();

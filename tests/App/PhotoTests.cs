@@ -3,6 +3,8 @@ using System.IO;
 using System.Linq;
 using DradaTra.Mobile.Core.DataModels;
 using DradaTra.Mobile.Core.DataModels.Report;
+using DradaTra.Mobile.Core.DataModels.Storage;
+using DradaTra.Mobile.Core.Services.Interfaces;
 using MvvmCross.Platform;
 using SkiaSharp;
 using Xunit;
@@ -68,12 +70,16 @@ namespace DradaTra.Tests.App
                 _app.Input("tap btnTakeVideo");
                 _app.Input("pick " + clip);
                 Assert.Contains("-- toast: A video is already attached. Remove it to add photos.", _app.Input("tap btnChooseVideo"));
-                // The video (selected as added) is cleared with its private copy.
+                // The video (selected as added) is cleared with its private copy, and from the state
+                // saved on leaving the step (the camera, cancelled, saved it with the video).
                 var copy = report.Video.FilePath;
+                _app.Input("tap btnTakePicture");
+                _app.Input("back");
                 _app.Input("tap btnClear");
                 Assert.False(File.Exists(copy));
 
                 _app.Input("tap btnChooseVideo");
+                Assert.Null(Mvx.Resolve<IStorageService>().SelectSingle<ProgressReportVideo>());
                 _app.Input("pick " + clip);
                 File.Delete(report.Video.FilePath);
                 _app.Input("back");

@@ -126,11 +126,15 @@ namespace DradaTra.Mobile.Core.Services
             // progress report
             _storageService.Refresh(new ProgressReport(_progressReport));
             _storageService.Refresh(_progressReport.Images.Select(i => new ProgressReportImage(i)));
-            // When there is no video, the video table is not refreshed, so a video row from an
-            // earlier save stays and is reloaded by LoadState.
+            // When there is no video, the video table is emptied, so a video removed since an
+            // earlier save is not reloaded by LoadState.
             if (_progressReport.Video != null)
             {
                 _storageService.Refresh(new ProgressReportVideo(_progressReport.Video));
+            }
+            else
+            {
+                _storageService.Refresh(Enumerable.Empty<ProgressReportVideo>());
             }
 
             var unsentReports = new System.Collections.Generic.List<UnsentReport>();

@@ -55,6 +55,28 @@ namespace DradaTra.Tests.App
         }
 
         [Fact]
+        public void ValidateAgainstAServiceAnsweringWithAPlainPageSaysTheReplyIsInvalid()
+        {
+            _app.Home();
+            _app.UsePrivateService();
+            try
+            {
+                _app.Input("tap btnSettings");
+                _app.Input("text txtServiceAddress " + _app.ServerUrl + "cleanup/251/501/description?");
+                _app.Input("text txtEmail plain.page@example.org");
+
+                var screen = _app.Input("tap btnValidate");
+
+                Assert.Contains("-- toast: Your profile could not be validated - The server sent an invalid reply.", screen);
+            }
+            finally
+            {
+                _app.Home();
+                _app.UsePrivateService();
+            }
+        }
+
+        [Fact]
         public void LanguageSwitchesToGermanAndBackToEnglish()
         {
             _app.Home();

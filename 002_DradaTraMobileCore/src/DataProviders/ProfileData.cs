@@ -3,6 +3,7 @@ namespace DradaTra.Mobile.Core.DataProviders
     using System;
     using System.Globalization;
     using System.Threading.Tasks;
+    using System.Xml;
     using System.Xml.Linq;
 
     using DradaTra.Mobile.Core.DataModels;
@@ -50,8 +51,8 @@ namespace DradaTra.Mobile.Core.DataProviders
             {
                 try
                 {
-                    // Root is read without a null check; XmlHelper dereferences it, so an empty
-                    // document would throw outside the NotSupportedException handler.
+                    // A body that is not well-formed XML, an empty one included, makes Parse throw
+                    // XmlException, which is reported as InvalidReply below.
                     var root = XDocument.Parse(success.ReadContentAsAString()).Root;
                     // A missing Validated element counts as false, so the reply is treated as an
                     // unvalidated profile.
@@ -98,7 +99,7 @@ namespace DradaTra.Mobile.Core.DataProviders
                             Message = XmlHelper.GetStringValue(root, "Messages")
                         };
                 }
-                catch (NotSupportedException)
+                catch (Exception e) when (e is NotSupportedException || e is XmlException)
                 {
                     return new EventArguments.ProfileValidateResult
                            {
@@ -152,7 +153,7 @@ namespace DradaTra.Mobile.Core.DataProviders
                          Email = email
                      };
              }
-             catch (NotSupportedException)
+             catch (Exception e) when (e is NotSupportedException || e is XmlException)
              {
                  return new EventArguments.CanAssignToResult
                  {

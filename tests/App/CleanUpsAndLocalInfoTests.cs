@@ -93,6 +93,54 @@ namespace DradaTra.Tests.App
             Assert.DoesNotContain("Road works", screen);
         }
 
+        [Fact]
+        public void EventWhoseDescriptionIsNotADateOpens()
+        {
+            var cleanUp = _app.Data.CleanUps.First(c => (int)c["Id"] == 502);
+            cleanUp["Description"] = "Date to follow";
+            try
+            {
+                TurnOn(c => c.ShowCommunityCleanUps = true);
+                _app.Input("tap btnCommunityCleanUps");
+                var list = _app.WaitFor("High Street litter pick");
+
+                _app.Input("item llCleanUps " + (list.IndexOf("High Street") < list.IndexOf("Exampleton Park") ? 1 : 2));
+
+                Assert.Contains("== CommunityCleanUpView", _app.WaitFor("Meet outside Exampleton Town Hall"));
+            }
+            finally
+            {
+                cleanUp["Description"] = "2026-05-09 09:30";
+            }
+        }
+
+        [Fact]
+        public void FeedsWithNoCouncilNorPositionSayThereAreNone()
+        {
+            TurnOn(c =>
+            {
+                c.ShowLocalInfo = true;
+                c.LocalInfoAuthorityId = 0;
+            });
+            _app.Input("tap btnSettings");
+            _app.Input("tap tglLocationServices");
+            try
+            {
+                _app.Home();
+                _app.Input("tap btnLocalInfo");
+
+                var screen = _app.WaitFor("There are no feeds available");
+                Assert.Contains("TextView \"There are no feeds available for the current Local Authority.\"", screen);
+                Assert.DoesNotContain("prgLoading", screen);
+            }
+            finally
+            {
+                _app.Home();
+                _app.Input("tap btnSettings");
+                _app.Input("tap tglLocationServices");
+            }
+        }
+
         public void Dispose()
         {
             _app.Home();
@@ -107,15 +155,15 @@ namespace DradaTra.Tests.App
             configuration.LocalInfoAuthorityId = _localInfoAuthorityId;
         }
 
-        /// <summary>Points the app at the server, then turns a job on for council 251.</summary>
+        /// <summary>Points the app at the server, then turns a job on for council 251 (unless the change sets another).</summary>
         private void TurnOn(Action<IConfiguration> change)
         {
             _app.Home();
             _app.UsePrivateService();
             _app.Configure(c =>
             {
-                change(c);
                 c.LocalInfoAuthorityId = 251;
+                change(c);
             });
         }
     }

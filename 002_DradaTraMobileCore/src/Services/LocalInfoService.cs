@@ -113,7 +113,7 @@ namespace DradaTra.Mobile.Core.Services
             var queryValues = new List<string>();
 
             // A url is built only if there is an authority id or a GPS fix. Without either, no
-            // request is made and DataLoadInProgress stays true.
+            // request is made and the load ends with the feeds already held.
             if (_configuration.LocalInfoAuthorityId > 0)
                 queryValues.Add("authorityid=" + _configuration.LocalInfoAuthorityId);
 
@@ -146,6 +146,11 @@ namespace DradaTra.Mobile.Core.Services
                     // updated and the error text is shown.
                     ParseFeeds(new List<FeedCategory>(0));
                 }
+            }
+            else
+            {
+                DataLoadInProgress = false;
+                PublishUpdate();
             }
         }
 

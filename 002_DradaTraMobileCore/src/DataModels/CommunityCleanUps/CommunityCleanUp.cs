@@ -28,9 +28,10 @@ namespace DradaTra.Mobile.Core.DataModels.CommunityCleanUps
 
             Id = category.Id;
             Title = category.Name;
-            // Throws FormatException if the description is not a parseable date, and the parse
-            // follows the current culture.
-            Date = DateTime.Parse(category.Description);
+            // The parse follows the current culture; a description that is not a date gives
+            // DateTime.MinValue, as in the list.
+            DateTime date;
+            Date = DateTime.TryParse(category.Description, out date) ? date : DateTime.MinValue;
             Updates = new NotifyCollectionChanged<ApiReport>(this, () => Updates);
             ImageUrl = GenerateImageUrl(_configuration.LocalInfoAuthorityId, Id);
 

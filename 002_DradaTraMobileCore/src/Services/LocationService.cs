@@ -76,23 +76,25 @@ namespace DradaTra.Mobile.Core.Services
 
         private void OnError(MvxLocationError error)
         {
-            // OnError pops the queue without locationLock, so it is not serialized with
-            // OnLocation.
-            if (_watcher.Started)
+            // OnError pops the queue under locationLock, so it is serialized with OnLocation.
+            lock (locationLock)
             {
-                _watcher.Stop();
-            }
-
-            // Requests are drained into a list before being invoked, so a callback that queues a
-            // new request is not picked up in this pass.
-            if (_locationRequests.Count > 0)
-            {
-                var requests = new List<Action<GpsLocation>>();
-                while (_locationRequests.Count > 0)
-                    requests.Add(_locationRequests.Pop());
-                foreach (var request in requests)
+                if (_watcher.Started)
                 {
-                    request.Invoke(null);
+                    _watcher.Stop();
+                }
+
+                // Requests are drained into a list before being invoked, so a callback that queues a
+                // new request is not picked up in this pass.
+                if (_locationRequests.Count > 0)
+                {
+                    var requests = new List<Action<GpsLocation>>();
+                    while (_locationRequests.Count > 0)
+                        requests.Add(_locationRequests.Pop());
+                    foreach (var request in requests)
+                    {
+                        request.Invoke(null);
+                    }
                 }
             }
         }
@@ -126,7 +128,10 @@ namespace DradaTra.Mobile.Core.Services
 			var locationSource = new TaskCompletionSource<GpsLocation>();
 			// The request is queued before the watcher starts, so an immediate fix or error still
 			// completes it. SetResult throws if the same request is completed twice.
-			_locationRequests.Push((gpsLocation => locationSource.SetResult(gpsLocation)));
+			lock (locationLock)
+			{
+				_locationRequests.Push((gpsLocation => locationSource.SetResult(gpsLocation)));
+			}
             await EnsureWatcherStarted();            
 			return await locationSource.Task;
         }       

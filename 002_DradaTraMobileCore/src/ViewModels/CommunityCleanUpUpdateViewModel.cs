@@ -21,8 +21,8 @@ namespace DradaTra.Mobile.Core.ViewModels
         private readonly ICommunityCleanUpsFactory _communityCleanUpFactory;
 
         /// <summary>
-        /// Async void: exceptions thrown after the first await escape to the synchronisation
-        /// context rather than to the caller.
+        /// Async void: a failure to create the update is handled here like a missing update, since
+        /// an exception would escape to the synchronisation context rather than to the caller.
         /// </summary>
         public async void Init(Guid key)
         {
@@ -43,7 +43,8 @@ namespace DradaTra.Mobile.Core.ViewModels
             }
             catch
             {
-                throw;
+                RedirectForProblem();
+                return;
             }
 
             // Subscribed only after a non-null update exists, so the send command's availability

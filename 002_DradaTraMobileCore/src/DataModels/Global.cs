@@ -123,10 +123,16 @@ namespace DradaTra.Mobile.Core.DataModels
 
             set
             {
-                // A collection assigned here does not get the CollectionChanged handler, so later
-                // edits to it raise no notifications.
+                // A collection assigned here gets the CollectionChanged handler too, so later
+                // edits to it are announced.
                 _savedReportsAll = value;
+                if (_savedReportsAll != null)
+                {
+                    _savedReportsAll.CollectionChanged += SavedReportsAll_CollectionChanged;
+                }
+
                 RaisePropertyChanged("SavedReportsAll");
+                RaisePropertyChanged("SavedReportsUnsent");
             }
         }
 

@@ -64,9 +64,8 @@ namespace DradaTra.Mobile.Core.DataProviders
                 }
             }
 
-            // A non-success status yields a response built with a null error, so callers cannot
-            // tell which status came back.
-            return new RestServiceResponse<T>((ILcsHttpRequestError) null);
+            // A non-success status yields an InvalidReply error, as a reply that can't be read does.
+            return new RestServiceResponse<T>(new InvalidReply(new HttpRequestException("The server answered with a failure status.")));
         }
 
         public async Task<RestServiceResponse<TResponse>> Post<TResponse>(PostHttpRequestOptions options)
@@ -101,8 +100,8 @@ namespace DradaTra.Mobile.Core.DataProviders
                         return new RestServiceResponse<TResponse>(new InvalidReply(e));
                     }
             }
-            // Same as Get: a non-success status carries a null error.
-            return new RestServiceResponse<TResponse>((ILcsHttpRequestError)null);
+            // Same as Get: a non-success status carries an InvalidReply error.
+            return new RestServiceResponse<TResponse>(new InvalidReply(new HttpRequestException("The server answered with a failure status.")));
         }
 
         // ReSharper disable once UnusedParameter.Global

@@ -36,9 +36,8 @@ namespace DradaTra.Mobile.Core.DataModels.LocalInformation
 
         public Feed Promotion
         {
-            // Returns the first feed of the first promotional category even if that feed is
-            // disabled, so long as another feed there is enabled.
-            get { return AnyPromotion() ? _feedCategories.First(feedCategory => feedCategory.Promotional).Feeds.First() : Feed.Empty; }
+            // Returns the first enabled feed of the first promotional category that has one.
+            get { return AnyPromotion() ? _feedCategories.First(feedCategory => feedCategory.Promotional && feedCategory.Feeds.Any(feed => feed.Enabled)).Feeds.First(feed => feed.Enabled) : Feed.Empty; }
         }
 
         public IEnumerator<FeedCategory> GetEnumerator()

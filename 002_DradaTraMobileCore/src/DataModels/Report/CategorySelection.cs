@@ -32,8 +32,7 @@ namespace DradaTra.Mobile.Core.DataModels.Report
         {
             get
             {
-                // Category is read before the null checks, so a null Category throws here.
-                return string.IsNullOrWhiteSpace(Category.DescriptionAlways) ? Category != null ? Category.Name : string.Empty : Category != null ? Category.Description : string.Empty;
+                return string.IsNullOrWhiteSpace(Category?.DescriptionAlways) ? Category != null ? Category.Name : string.Empty : Category != null ? Category.Description : string.Empty;
             }
         }
         public Type Type { get { return GetType(); } }

@@ -78,6 +78,38 @@ namespace DradaTra.Tests.App
         }
 
         [Fact]
+        public void CategoryWithoutAQuestionListIsKeptWhenThePlaceIsConfirmedAgain()
+        {
+            var folder = Directory.CreateTempSubdirectory("lcs-send-").FullName;
+            var category = _app.Data.Categories.Single(c => (string)c["Name"] == "Broken street light");
+            var questions = category["Questions"];
+            category["Questions"] = null;
+            try
+            {
+                _app.Home();
+                _app.UsePrivateService();
+                _app.ToDetails(folder, false);
+                _app.Input("tap btnCategory");
+                _app.Input("tap Roads and pavements (2)");
+                Assert.DoesNotContain("-- error:", _app.Input("tap Broken street light"));
+
+                _app.Input("back");
+                _app.Input("back");
+                Assert.DoesNotContain("-- error:", _app.Input("tap btnNext"));
+                _app.Input("tap btnNext");
+                var screen = _app.WaitFor("[btnCategory] Button");
+                Assert.DoesNotContain("-- error:", screen);
+                Assert.Contains("[btnCategory] Button \"Broken street light\"", screen);
+            }
+            finally
+            {
+                category["Questions"] = questions;
+                Mvx.Resolve<IProgressReport>().ResetReport();
+                Directory.Delete(folder, true);
+            }
+        }
+
+        [Fact]
         public void ReportSavedForLaterIsKeptWhenTheAppIsClosedFromWelcome()
         {
             var home = _app.PrivateServiceHome();

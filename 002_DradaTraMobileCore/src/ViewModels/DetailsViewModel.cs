@@ -203,9 +203,9 @@ namespace DradaTra.Mobile.Core.ViewModels
     public System.DateTime LastUpdated => _progressReport.AuthorityCategories.Created;
 
     /// <summary>
-    /// With no category, an empty list is returned so bindings never see null.
+    /// With no category or no question list, an empty list is returned so bindings never see null.
     /// </summary>
-    public IList<Question> Questions => Category == null ? new List<Question>(0) : Category.Questions;
+    public IList<Question> Questions => Category?.Questions ?? new List<Question>(0);
 
     public IList<Answer> Answers
     {

@@ -66,8 +66,8 @@ namespace DradaTra.Mobile.Core.DataModels.Report
                     // A new location makes old addresses and street-address answers stale.
                     Addresses = null;
 
-                    // Category.Questions is not null-checked here as it is in the Category branch.
-                    foreach (var questionId in Category.Questions.Where(q => q.Type == EQuestionType.MandatoryStreetAddress).Select(q => q.Id))
+                    // A category may have no question list, as in the Category branch.
+                    foreach (var questionId in Category.Questions?.Where(q => q.Type == EQuestionType.MandatoryStreetAddress).Select(q => q.Id) ?? Enumerable.Empty<int>())
                     {
                         Answer itemToRemove = null;
                         itemToRemove = Answers.FirstOrDefault(a => a.QuestionId == questionId);
@@ -113,10 +113,16 @@ namespace DradaTra.Mobile.Core.DataModels.Report
                             if (AuthorityCategories.Categories.Any(c => c.Id == Category.Id))
                             {
                                 // We have selected a category that still applies in this authority - load addresses if needs be
-                                var anyAddresses = Category.Questions.Any(q => q.Type == EQuestionType.MandatoryStreetAddress);
+                                var anyAddresses = Category.Questions?.Any(q => q.Type == EQuestionType.MandatoryStreetAddress) == true;
                                 if (anyAddresses)
                                 {
-                                    Addresses = await _addressService.GetAddressesAsync(Latitude, Longitude);
+                                    var category = Category;
+                                    var location = Location;
+                                    var addresses = await _addressService.GetAddressesAsync(Latitude, Longitude);
+                                    if (category == Category && location == Location)
+                                    {
+                                        Addresses = addresses;
+                                    }
                                 }
                             }
                             else

@@ -58,6 +58,23 @@ namespace DradaTra.Tests.App
         }
 
         [Fact]
+        public void AddressSearchBeforeTheFirstFixFindsTheAddressAndTheLaterFixLeavesIt()
+        {
+            _app.Home();
+            _app.UsePrivateService();
+            _app.Input("tap btnBegin");
+
+            _app.Input("menu action_search");
+            _app.Input("text action_search Market Row");
+            Assert.Contains("[txtAddress] TextView \"Market Row, Sampleford SD2 3CD\"", _app.WaitFor("\"Market Row, Sampleford SD2 3CD\""));
+            _app.Input("back");
+
+            var screen = _app.Fix("gps 51.4932 -0.2234 8");
+            Assert.Contains("[txtAddress] TextView \"Market Row, Sampleford SD2 3CD\"", screen);
+            Assert.Contains("== Photo", _app.Input("tap btnNext"));
+        }
+
+        [Fact]
         public void NextRefusesAFixAtZeroZero()
         {
             _app.Home();

@@ -201,9 +201,10 @@ namespace DradaTra.Mobile.Core.ViewModels
 		{
             StopLocation = true;
             // StopLocation is set first so a GPS retry still in flight cannot overwrite the
-            // searched address. The current Location is passed along with the query and must not
-            // be null here.
-            var fullLocationTask = _geocoderService.LookUpLocationAsync(address, _configuration.AuthorityId, Location.Latitude, Location.Longitude);
+            // searched address. The current Location, or the configured default before the first
+            // fix, is passed along with the query.
+            var near = Location ?? _configuration.Location;
+            var fullLocationTask = _geocoderService.LookUpLocationAsync(address, _configuration.AuthorityId, near.Latitude, near.Longitude);
             await LookupLocationUpdate(fullLocationTask);
             
 		}

@@ -472,15 +472,21 @@ namespace DradaTra.Mobile.Core.ViewModels
 
     /// <summary>
     /// ValidationInProgress is raised around the call so CanValidate disables the button while it
-    /// runs.
+    /// runs, and is cleared even if the call throws.
     /// </summary>
     public async Task ValidateCommand()
     {
       ValidationInProgress = true;
 
-      var result = await _profileData.RetrieveCanAssignTo(AssignedTo, _device.DeviceId, _configuration.AppKey);
-
-      ValidationInProgress = false;
+      CanAssignToResult result;
+      try
+      {
+        result = await _profileData.RetrieveCanAssignTo(AssignedTo, _device.DeviceId, _configuration.AppKey);
+      }
+      finally
+      {
+        ValidationInProgress = false;
+      }
 
       // The dialog text uses the e-mail returned by the service, not the typed value.
       _messenger.Publish(
@@ -531,7 +537,7 @@ namespace DradaTra.Mobile.Core.ViewModels
 
     /// <summary>
     /// The flag stops overlapping refreshes. A second call while one runs returns at once without
-    /// waiting for it.
+    /// waiting for it. The flag is cleared even if the refresh throws.
     /// </summary>
     public async Task RefreshCategoriesCommand()
     {
@@ -540,19 +546,24 @@ namespace DradaTra.Mobile.Core.ViewModels
 
       RefreshingCategories = true;
 
-      await _progressReport.RefreshAuthorityCategories();
+      try
+      {
+        await _progressReport.RefreshAuthorityCategories();
 
-      // Refreshes the subtext that identifies where the data is from - and refreshes the report authority type
-      RaisePropertyChanged(() => CategoryButtonText);
-      RaisePropertyChanged(() => CategorySubTitleText);
-      RaisePropertyChanged(() => ReportAuthority);
-      RaisePropertyChanged(() => LastUpdated);
+        // Refreshes the subtext that identifies where the data is from - and refreshes the report authority type
+        RaisePropertyChanged(() => CategoryButtonText);
+        RaisePropertyChanged(() => CategorySubTitleText);
+        RaisePropertyChanged(() => ReportAuthority);
+        RaisePropertyChanged(() => LastUpdated);
 
-      // Other pages listening for DetailsPage_Refresh are told only after the new data is in
-      // place.
-      _messenger.Publish(new DetailsPage_Refresh(this));
-
-      RefreshingCategories = false;
+        // Other pages listening for DetailsPage_Refresh are told only after the new data is in
+        // place.
+        _messenger.Publish(new DetailsPage_Refresh(this));
+      }
+      finally
+      {
+        RefreshingCategories = false;
+      }
     }
 
     private MvxAsyncCommand<string> _refreshAddressesCommand;

@@ -241,14 +241,20 @@ namespace DradaTra.Mobile.Core.DataModels.Report
         }
 
         /// <summary>
-        /// The flag goes back to false only if GetCategories returns; an exception leaves it true.
+        /// The flag goes back to false whether GetCategories returns or throws.
         /// </summary>
         public async Task RefreshAuthorityCategories()
         {
             // Load up the categories
             RefreshingAuthorityCategories = true;
-            AuthorityCategories = await _categoryService.GetCategories(Location);
-            RefreshingAuthorityCategories = false;
+            try
+            {
+                AuthorityCategories = await _categoryService.GetCategories(Location);
+            }
+            finally
+            {
+                RefreshingAuthorityCategories = false;
+            }
         }
     }
 }

@@ -193,6 +193,7 @@ namespace DradaTra.Mobile.Core.ViewModels
 	                        await _nearbyReportsService.GetNearByReports(Location.Latitude, Location.Longitude, this);
 	                }
 	                RaisePropertyChanged(() => ListEntries);
+	                RaisePropertyChanged(() => ShowDetailsTable);
 	                break;
 	        }
 	    }
@@ -322,9 +323,9 @@ namespace DradaTra.Mobile.Core.ViewModels
 	        set
 	        {
 	            _useEstimatedLocation = value;
-                // Moves the pin to the last fix received, which may be less accurate than required
-                // or null if none has arrived yet.
-                if (value)
+                // Moves the pin to the last fix received, which may be less accurate than required;
+                // with none received yet the pin stays where it is.
+                if (value && _lastLocation != null)
                     Location = _lastLocation;
 
                 RaisePropertyChanged(() => UseEstimatedLocation);
@@ -482,7 +483,7 @@ namespace DradaTra.Mobile.Core.ViewModels
 
         /// <summary>
         /// Runs on every Location change. Nearby reports are fetched only when enabled, while
-        /// assets are always reloaded; ListEntries is then refreshed.
+        /// assets are always reloaded; ListEntries and ShowDetailsTable are then refreshed.
         /// </summary>
         private async Task LocationChanged(Location location)
 	    {
@@ -492,6 +493,7 @@ namespace DradaTra.Mobile.Core.ViewModels
 	        Assets = (await _assetService.GetAssets(location.Latitude, location.Longitude))
                 .Select(a => new AssetWrapper(a, this)).ToList();
             RaisePropertyChanged(() => ListEntries);
+            RaisePropertyChanged(() => ShowDetailsTable);
             IsGettingLocation = false;
 	    }
 

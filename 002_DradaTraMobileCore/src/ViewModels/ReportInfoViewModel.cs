@@ -60,15 +60,14 @@ namespace DradaTra.Mobile.Core.ViewModels
             }
             else
             {
-                // Unlike the other branches, a miss here yields null and the History access below
-                // throws.
+                // As in the published branch, a miss here leaves CurrentReport null.
                 var report = _assignedReportsService.AssignedReports.FirstOrDefault( r => r.Id == reportId && r.Pin == pinNumber );
 
                 if ( !_profile.CanIncludeUnapproved )
                 {
                     // This edits the cached assigned report's history in place, so unapproved
                     // entries stay gone for later viewers of the same object.
-                    report.History.RemoveAll( h => !h.IsApproved );
+                    report?.History.RemoveAll( h => !h.IsApproved );
                 }
 
                 CurrentReport = report;

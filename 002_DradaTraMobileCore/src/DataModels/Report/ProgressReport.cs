@@ -31,8 +31,8 @@ namespace DradaTra.Mobile.Core.DataModels.Report
         }
 
         /// <summary>
-        /// async void, so exceptions from the services are not returned to the caller, and a slow
-        /// address call can finish after a later change and overwrite Addresses.
+        /// async void, so exceptions from the services are not returned to the caller; a slow
+        /// address call that finishes after a later category or location change is dropped.
         /// </summary>
         async void ProgressReport_PropertyChanged(object sender, PropertyChangedEventArgs e)
         {
@@ -46,7 +46,14 @@ namespace DradaTra.Mobile.Core.DataModels.Report
 
                     if (anyAddresses)
                     {
-                        Addresses = await _addressService.GetAddressesAsync(Latitude, Longitude);
+                        // A result for a category or location changed meanwhile is dropped.
+                        var category = Category;
+                        var location = Location;
+                        var addresses = await _addressService.GetAddressesAsync(Latitude, Longitude);
+                        if (category == Category && location == Location)
+                        {
+                            Addresses = addresses;
+                        }
                     }
                     else
                     {

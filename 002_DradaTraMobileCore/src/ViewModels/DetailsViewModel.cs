@@ -203,9 +203,9 @@ namespace DradaTra.Mobile.Core.ViewModels
     public System.DateTime LastUpdated => _progressReport.AuthorityCategories.Created;
 
     /// <summary>
-    /// With no category, an empty list is returned so bindings never see null.
+    /// With no category or no question list, an empty list is returned so bindings never see null.
     /// </summary>
-    public IList<Question> Questions => Category == null ? new List<Question>(0) : Category.Questions;
+    public IList<Question> Questions => Category?.Questions ?? new List<Question>(0);
 
     public IList<Answer> Answers
     {
@@ -472,15 +472,21 @@ namespace DradaTra.Mobile.Core.ViewModels
 
     /// <summary>
     /// ValidationInProgress is raised around the call so CanValidate disables the button while it
-    /// runs.
+    /// runs, and is cleared even if the call throws.
     /// </summary>
     public async Task ValidateCommand()
     {
       ValidationInProgress = true;
 
-      var result = await _profileData.RetrieveCanAssignTo(AssignedTo, _device.DeviceId, _configuration.AppKey);
-
-      ValidationInProgress = false;
+      CanAssignToResult result;
+      try
+      {
+        result = await _profileData.RetrieveCanAssignTo(AssignedTo, _device.DeviceId, _configuration.AppKey);
+      }
+      finally
+      {
+        ValidationInProgress = false;
+      }
 
       // The dialog text uses the e-mail returned by the service, not the typed value.
       _messenger.Publish(
@@ -531,7 +537,7 @@ namespace DradaTra.Mobile.Core.ViewModels
 
     /// <summary>
     /// The flag stops overlapping refreshes. A second call while one runs returns at once without
-    /// waiting for it.
+    /// waiting for it. The flag is cleared even if the refresh throws.
     /// </summary>
     public async Task RefreshCategoriesCommand()
     {
@@ -540,19 +546,24 @@ namespace DradaTra.Mobile.Core.ViewModels
 
       RefreshingCategories = true;
 
-      await _progressReport.RefreshAuthorityCategories();
+      try
+      {
+        await _progressReport.RefreshAuthorityCategories();
 
-      // Refreshes the subtext that identifies where the data is from - and refreshes the report authority type
-      RaisePropertyChanged(() => CategoryButtonText);
-      RaisePropertyChanged(() => CategorySubTitleText);
-      RaisePropertyChanged(() => ReportAuthority);
-      RaisePropertyChanged(() => LastUpdated);
+        // Refreshes the subtext that identifies where the data is from - and refreshes the report authority type
+        RaisePropertyChanged(() => CategoryButtonText);
+        RaisePropertyChanged(() => CategorySubTitleText);
+        RaisePropertyChanged(() => ReportAuthority);
+        RaisePropertyChanged(() => LastUpdated);
 
-      // Other pages listening for DetailsPage_Refresh are told only after the new data is in
-      // place.
-      _messenger.Publish(new DetailsPage_Refresh(this));
-
-      RefreshingCategories = false;
+        // Other pages listening for DetailsPage_Refresh are told only after the new data is in
+        // place.
+        _messenger.Publish(new DetailsPage_Refresh(this));
+      }
+      finally
+      {
+        RefreshingCategories = false;
+      }
     }
 
     private MvxAsyncCommand<string> _refreshAddressesCommand;

@@ -31,8 +31,8 @@ namespace DradaTra.Mobile.Core.DataModels.Report
         }
 
         /// <summary>
-        /// async void, so exceptions from the services are not returned to the caller, and a slow
-        /// address call can finish after a later change and overwrite Addresses.
+        /// async void, so exceptions from the services are not returned to the caller; a slow
+        /// address call that finishes after a later category or location change is dropped.
         /// </summary>
         async void ProgressReport_PropertyChanged(object sender, PropertyChangedEventArgs e)
         {
@@ -46,7 +46,14 @@ namespace DradaTra.Mobile.Core.DataModels.Report
 
                     if (anyAddresses)
                     {
-                        Addresses = await _addressService.GetAddressesAsync(Latitude, Longitude);
+                        // A result for a category or location changed meanwhile is dropped.
+                        var category = Category;
+                        var location = Location;
+                        var addresses = await _addressService.GetAddressesAsync(Latitude, Longitude);
+                        if (category == Category && location == Location)
+                        {
+                            Addresses = addresses;
+                        }
                     }
                     else
                     {
@@ -66,8 +73,8 @@ namespace DradaTra.Mobile.Core.DataModels.Report
                     // A new location makes old addresses and street-address answers stale.
                     Addresses = null;
 
-                    // Category.Questions is not null-checked here as it is in the Category branch.
-                    foreach (var questionId in Category.Questions.Where(q => q.Type == EQuestionType.MandatoryStreetAddress).Select(q => q.Id))
+                    // A category may have no question list, as in the Category branch.
+                    foreach (var questionId in Category.Questions?.Where(q => q.Type == EQuestionType.MandatoryStreetAddress).Select(q => q.Id) ?? Enumerable.Empty<int>())
                     {
                         Answer itemToRemove = null;
                         itemToRemove = Answers.FirstOrDefault(a => a.QuestionId == questionId);
@@ -113,10 +120,16 @@ namespace DradaTra.Mobile.Core.DataModels.Report
                             if (AuthorityCategories.Categories.Any(c => c.Id == Category.Id))
                             {
                                 // We have selected a category that still applies in this authority - load addresses if needs be
-                                var anyAddresses = Category.Questions.Any(q => q.Type == EQuestionType.MandatoryStreetAddress);
+                                var anyAddresses = Category.Questions?.Any(q => q.Type == EQuestionType.MandatoryStreetAddress) == true;
                                 if (anyAddresses)
                                 {
-                                    Addresses = await _addressService.GetAddressesAsync(Latitude, Longitude);
+                                    var category = Category;
+                                    var location = Location;
+                                    var addresses = await _addressService.GetAddressesAsync(Latitude, Longitude);
+                                    if (category == Category && location == Location)
+                                    {
+                                        Addresses = addresses;
+                                    }
                                 }
                             }
                             else
@@ -235,14 +248,20 @@ namespace DradaTra.Mobile.Core.DataModels.Report
         }
 
         /// <summary>
-        /// The flag goes back to false only if GetCategories returns; an exception leaves it true.
+        /// The flag goes back to false whether GetCategories returns or throws.
         /// </summary>
         public async Task RefreshAuthorityCategories()
         {
             // Load up the categories
             RefreshingAuthorityCategories = true;
-            AuthorityCategories = await _categoryService.GetCategories(Location);
-            RefreshingAuthorityCategories = false;
+            try
+            {
+                AuthorityCategories = await _categoryService.GetCategories(Location);
+            }
+            finally
+            {
+                RefreshingAuthorityCategories = false;
+            }
         }
     }
 }

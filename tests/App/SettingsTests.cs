@@ -1,6 +1,8 @@
 using System;
 using System.IO;
 using System.Linq;
+using Microsoft.AspNetCore.Builder;
+using Microsoft.AspNetCore.Http;
 using MvvmCross.Platform;
 using MvvmCross.Plugins.JsonLocalization;
 using Xunit;
@@ -52,6 +54,31 @@ namespace DradaTra.Tests.App
             Assert.Contains("(btnValidate is disabled: nothing happens)", screen);
             Assert.Null(_app.Store.Profile("not-an-address"));
             Assert.Contains("[tglEmailNotify] ToggleButton on", _app.Restart(home, "tap btnSettings"));
+        }
+
+        [Fact]
+        public void ValidationWhoseReplyIsAWebPageSaysSoAndCanBeTriedAgain()
+        {
+            // A service address that answers every request with a web page, as a Wi-Fi sign-in does.
+            var portal = WebApplication.Create();
+            portal.Urls.Add("http://127.0.0.1:0");
+            portal.MapFallback(() => Results.Content("<html><body>Sign in to use the Wi-Fi<br></body></html>", "text/html"));
+            portal.StartAsync().GetAwaiter().GetResult();
+            var home = NewHome();
+            try
+            {
+                var screen = _app.Restart(home, "tap btnSettings", "text txtServiceAddress " + portal.Urls.First() + "/", "tap tglPrivateService",
+                    "text txtEmail ann.walker@example.org", "tap btnValidate", "text txtEmail ann.walker@example.org");
+
+                Assert.Contains("-- toast: Your profile could not be validated", screen);
+                Assert.DoesNotContain("-- error", screen);
+                Assert.Contains("[btnValidate] Button \"Validate\"" + Environment.NewLine, screen.Substring(screen.LastIndexOf("> text txtEmail")));
+            }
+            finally
+            {
+                portal.StopAsync().GetAwaiter().GetResult();
+                Directory.Delete(home, true);
+            }
         }
 
         [Fact]

@@ -301,14 +301,21 @@ namespace DradaTra.Mobile.Core.ViewModels
         }
 
         /// <summary>
-        /// async void so it can be bound as a command; an exception from Validate is not caught
-        /// here and leaves ValidationInProgress true.
+        /// async void so it can be bound as a command; a Validate that throws (a reply that can't be
+        /// read) fails as an invalid reply does, and validation can be tried again.
         /// </summary>
         public async void ValidateCommand()
         {
             ValidationInProgress = true;
 
-            await _profileService.Validate(Email, ESendValidationEmail.UseFallback, true);
+            try
+            {
+                await _profileService.Validate(Email, ESendValidationEmail.UseFallback, true);
+            }
+            catch (Exception)
+            {
+                _messenger.Publish(new MessageBoxMessage(this, Language_ValidateProfileFailed, Language_InvalidReply));
+            }
 
             ValidationInProgress = false;
             // Reloads from the profile so the result of the server check shows on the screen.

@@ -47,7 +47,7 @@ namespace DradaTra.Tests.App
             var home = _app.PrivateServiceHome();
 
             var screen = _app.Restart(home, "tap btnSettings", "text txtEmail not-an-address", "tap btnValidate",
-                "text txtEmail " + email, "tap btnValidate", "wait \"Confirmed\"", "tap tglEmailNotify", "back",
+                "text txtEmail " + email, "tap btnValidate", "wait \"Confirmed\"", "tap tglEmailNotify", $"text txtEmail \"{email} \"", "back",
                 "tap btnSettings", "wait [tglEmailNotify] ToggleButton on | back | tap btnSettings", "back");
 
             Assert.Contains("TextView \"Please enter a valid e-mail address.\"", screen);

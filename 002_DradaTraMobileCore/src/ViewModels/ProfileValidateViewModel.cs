@@ -110,7 +110,7 @@ namespace DradaTra.Mobile.Core.ViewModels
             set
             {
                 //when value changes
-                if (String.Compare(_email, value) != 0)
+                if (String.Compare(_email, (value ?? String.Empty).Trim()) != 0)
                 {
                     //all validation is out of date - resetting switches marked as requiring validation
                     Validated = false;

@@ -109,7 +109,7 @@ namespace DradaTra.Tests.App
         }
 
         /// <summary>An MP4 movie header only (timescale 1000, duration 5000): what the duration is read from.</summary>
-        private static string Clip(string folder)
+        internal static string Clip(string folder)
         {
             var path = Path.Combine(folder, "clip.mp4");
             var mvhd = new byte[108];

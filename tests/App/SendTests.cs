@@ -1,5 +1,6 @@
 using System.IO;
 using System.Linq;
+using DradaTra.Mobile.Core.DataModels;
 using DradaTra.Mobile.Core.DataModels.Report;
 using MvvmCross.Platform;
 using Xunit;
@@ -72,6 +73,43 @@ namespace DradaTra.Tests.App
             }
             finally
             {
+                Mvx.Resolve<IProgressReport>().ResetReport();
+                Directory.Delete(folder, true);
+            }
+        }
+
+        [Fact]
+        public void VideoWhoseFileIsGoneWhenSentSaysSoAndTheReportCanBeSavedForLater()
+        {
+            var configuration = Mvx.Resolve<IConfiguration>();
+            var capturesVideo = configuration.CaptureVideoReports;
+            var folder = Directory.CreateTempSubdirectory("lcs-send-").FullName;
+            try
+            {
+                configuration.CaptureVideoReports = true;
+                _app.Home();
+                _app.ValidateAccount("video.sender@example.com");
+                _app.ToPhoto();
+                _app.Input("tap btnChooseVideo");
+                _app.Input("pick " + PhotoTests.Clip(folder));
+                File.Delete(Mvx.Resolve<IProgressReport>().Video.FilePath);
+                _app.Input("tap btnNext");
+                _app.WaitFor("Choose the type of problem");
+                _app.Input("tap btnCategory");
+                _app.Input("tap Roads and pavements (2)");
+                _app.Input("tap Pothole");
+                _app.Input("text txtDescription Deep pothole by the school");
+                _app.Input("tap btnNext");
+
+                var failed = _app.Input("tap btnSendNow");
+
+                Assert.Contains("-- toast: Your report cannot be sent now.", failed);
+                Assert.DoesNotContain("-- error", failed);
+                Assert.Contains("-- toast: Your report has been saved.", _app.Input("tap btnSendLater"));
+            }
+            finally
+            {
+                configuration.CaptureVideoReports = capturesVideo;
                 Mvx.Resolve<IProgressReport>().ResetReport();
                 Directory.Delete(folder, true);
             }

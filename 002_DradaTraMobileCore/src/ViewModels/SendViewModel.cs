@@ -298,16 +298,16 @@ namespace DradaTra.Mobile.Core.ViewModels
                         {
                             await _submitReportService.SendReport(ur, progress, _sendCancellationTokenSource.Token);
                         }
-                        catch (OperationCanceledException)
+                        catch (Exception e)
                         {
-                            var toastMessage = new ToastMessage(this, "Report sending cancelled.");
+                            var toastMessage = new ToastMessage(this, e is OperationCanceledException ? "Report sending cancelled." : Language_SaveLaterInstructions_Cant);
                             _messenger.Publish(toastMessage);
 
                             ShowSending = false;
                             SendPercentageComplete = 0;
 
-                            // A cancelled send leaves the user on this screen with the report
-                            // still saved, and clears IsBusy so another attempt is possible.
+                            // A cancelled or failed send leaves the user on this screen with the
+                            // report still saved, and clears IsBusy so another attempt is possible.
                             IsBusy = false;
                             return;
                         }

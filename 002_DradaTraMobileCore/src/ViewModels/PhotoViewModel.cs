@@ -380,10 +380,10 @@ namespace DradaTra.Mobile.Core.ViewModels
 
             // Keeps the selection inside the remaining items. Example: video plus one photo with
             // index 1 selected; after the photo is removed, the total is 1 and the index becomes
-            // 0.
+            // 0. With nothing left it is 0, as on a new report.
             if (SelectedImageIndex >= Images.Count + (Video == null ? 0 : 1))
             {
-                SelectedImageIndex = Images.Count + (Video == null ? 0 : 1) - 1;
+                SelectedImageIndex = Math.Max(0, Images.Count + (Video == null ? 0 : 1) - 1);
             }
         }
 

@@ -76,8 +76,8 @@ namespace DradaTra.Mobile.Core.ViewModels
             Commands = new MvxCommandCollectionBuilder().BuildCollectionFor(this);
 
             // Setup runs before NumberOfDays is assigned, so its fetch starts first. The
-            // NumberOfDays assignment below then parses whatever the service already holds and
-            // sets LoadingData back to false. The fetch parses again when it completes.
+            // NumberOfDays assignment below then parses whatever the service already holds, and
+            // LoadingData stays true until the fetch parses again when it completes.
             Setup();
 
             ShowNinetyDays = configuration.ShowNinetyDays;
@@ -233,10 +233,6 @@ namespace DradaTra.Mobile.Core.ViewModels
                     .Where(u => u.DateTimeRecorded > compareDate)
                     .Select<ApiReport, IListEntryWrapper>(pr => new ApiReportWrapper(pr, this)).ToList();
             }
-
-            // This clears LoadingData even when ParseReports runs from the NumberOfDays setter
-            // without a fetch.
-            LoadingData = false;
         }
 
         private async Task RefreshReports()
@@ -244,6 +240,8 @@ namespace DradaTra.Mobile.Core.ViewModels
             LoadingData = true;
             await _publishedReportsService.GetPublishedReports();
             ParseReports();
+            // Cleared only once the fetch is over; a NumberOfDays change meanwhile leaves it set.
+            LoadingData = false;
         }
 
         #endregion

@@ -174,7 +174,7 @@ namespace DradaTra.Mobile.Core.ViewModels
             {
                 ShowViewModel<PhotoViewModel>( new ReportUpdateDetails
                     {
-                        CategoryName = Report.Category == null ? "---" : Report.Category.Name + "."
+                        CategoryName = Report.Category == null ? "---" : Report.Category.Name
                     } );
             }
             else

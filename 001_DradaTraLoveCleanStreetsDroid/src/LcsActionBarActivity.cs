@@ -230,11 +230,12 @@ namespace DradaTra.LoveCleanStreets.Droid
 
 	    public override void OnRequestPermissionsResult(int requestCode, string[] permissions, Permission[] grantResults)
 	    {
-            // An empty result leaves both the queue and its task unresolved, and the next queued
-            // request is not sent.
+            // A cancelled request comes back empty; each permission it asked for counts as denied,
+            // so its task completes and the next queued request is sent.
             if (grantResults.Length == 0)
             {
-                return;
+                grantResults = _requestHelpers.FirstOrDefault(r => r.RequestCode == requestCode)?.Permissions
+                    .Select(p => Permission.Denied).ToArray() ?? grantResults;
             }
             SetResult(requestCode, permissions, grantResults);
 	    }

@@ -260,7 +260,8 @@ namespace DradaTra.Tests.App
             }
         }
 
-        private T Run<T>(Func<T> work)
+        /// <summary>Runs the work on the device's main thread and returns its result.</summary>
+        public T Run<T>(Func<T> work)
         {
             T result = default(T);
             Exception error = null;

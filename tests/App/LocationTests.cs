@@ -1,5 +1,9 @@
 using System;
+using System.Threading.Tasks;
+using Android.Content.PM;
+using DradaTra.LoveCleanStreets.Droid;
 using DradaTra.Mobile.Core.DataModels.Report;
+using DradaTra.Mobile.Core.ViewModels;
 using MvvmCross.Platform;
 using Xunit;
 
@@ -71,6 +75,25 @@ namespace DradaTra.Tests.App
             var screen = _app.Input("tap btnNext");
             Assert.Contains("-- toast: This location is outside the area we cover.", screen);
             Assert.Contains("== Location", screen);
+        }
+
+        [Fact]
+        public async Task APermissionDialogDismissedCountsAsDeniedAndTheNextRequestIsSent()
+        {
+            _app.Home();
+            var (dismissed, next) = _app.Run(() =>
+            {
+                var activity = (LcsActionBarActivity<WelcomeViewModel>)_app.Phone.Top;
+                var asked = activity.RequestPermissionsAsync(new[] { "android.permission.RECORD_AUDIO" }, 90);
+                var queued = activity.RequestPermissionsAsync(new[] { "android.permission.RECORD_AUDIO" }, 91);
+                // The system dialog was dismissed: Android answers with empty arrays.
+                activity.OnRequestPermissionsResult(90, new string[0], new Permission[0]);
+                return (asked, queued);
+            });
+
+            Assert.True(dismissed.IsCompleted);
+            Assert.Equal(new[] { Permission.Denied }, await dismissed);
+            Assert.True(_app.WaitUntil(() => next.IsCompleted));
         }
 
         /// <summary>A report near Church Lane from another device, whose address is confirmed so nearby lists show it.</summary>

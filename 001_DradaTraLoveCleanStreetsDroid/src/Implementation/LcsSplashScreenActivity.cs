@@ -164,9 +164,11 @@ namespace DradaTra.LoveCleanStreets.Droid.Implementation
 		/// <param name="grantResults">An array of grant results.</param>
 		public override void OnRequestPermissionsResult(int requestCode, string[] permissions, Permission[] grantResults)
 		{
-			// On cancellation nothing is removed, so the awaiting task stays incomplete and queued
-			// requests are not started.
-			if (grantResults.Length == 0) return; // Request cancelled
+			// A cancelled request comes back empty; each permission it asked for counts as denied,
+			// so the awaiting task completes and queued requests are started.
+			if (grantResults.Length == 0) // Request cancelled
+				grantResults = _requestHelpers.FirstOrDefault(r => r.RequestCode == requestCode)?.Permissions
+				    .Select(p => Permission.Denied).ToArray() ?? grantResults;
 
 			SetResult(requestCode, permissions, grantResults);
 		}

@@ -53,9 +53,9 @@ namespace DradaTra.LoveCleanStreets.Droid.Helpers
                 if (LcsApplication.Instance.CurrentActivity is ILcsActivity activity)
                 {
                     var results = await activity.RequestPermissionsAsync(permissions, PermissionRequest.LocationPermissionRequestCode).ConfigureAwait(false);
-                    // Only the first result, coarse location, is checked, but
-                    // HasRequiredLocationPermissions checks fine location.
-                    if (results[0] == Permission.Denied)
+                    // The second result, fine location, is the one HasRequiredLocationPermissions
+                    // checks, so approximate location alone counts as a refusal.
+                    if (results[1] == Permission.Denied)
                     {
                         _denied = false;
                         return false;

@@ -16,7 +16,7 @@ namespace Android.Media
         VideoWidth = 18
     }
 
-    /// <summary>Reads the duration from an MP4/3GP/MOV movie header (mvhd); other files give "0".</summary>
+    /// <summary>Reads the duration from an MP4/3GP/MOV movie header (mvhd); other files have no duration (null), as on Android.</summary>
     public class MediaMetadataRetriever : Java.Lang.Object
     {
         private string _path;
@@ -32,10 +32,12 @@ namespace Android.Media
 
         public string ExtractMetadata(MetadataKey keyCode)
         {
-            return keyCode == MetadataKey.Duration ? ReadDurationMs(File.ReadAllBytes(_path)).ToString() : null;
+            return keyCode == MetadataKey.Duration ? ReadDurationMs(File.ReadAllBytes(_path))?.ToString() : null;
         }
 
-        private static long ReadDurationMs(byte[] data)
+        public void Release() => _path = null;
+
+        private static long? ReadDurationMs(byte[] data)
         {
             for (var i = 4; i + 28 <= data.Length; i++)
             {
@@ -49,7 +51,7 @@ namespace Android.Media
                 long duration = version == 1 ? ReadUInt(data, at + 4, 8) : ReadUInt(data, at + 4, 4);
                 return timescale > 0 ? duration * 1000 / timescale : 0;
             }
-            return 0;
+            return null;
         }
 
         private static long ReadUInt(byte[] data, int at, int length)

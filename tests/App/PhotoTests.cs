@@ -57,12 +57,16 @@ namespace DradaTra.Tests.App
         }
 
         [Fact]
-        public void VideoCancelledIsNotAddedASecondIsRefusedAndOneWhoseFileIsGoneIsDropped()
+        public void VideoCancelledOrUnreadableIsNotAddedASecondIsRefusedAndOneWhoseFileIsGoneIsDropped()
         {
             OnPhotoStep((report, picture, clip) =>
             {
                 _app.Input("tap btnChooseVideo");
                 Assert.Contains("[details_previewOne] ImageView (no image)", _app.Input("back"));
+                Assert.Null(report.Video);
+                // A picked file with no duration is no video either.
+                _app.Input("tap btnChooseVideo");
+                Assert.Contains("[details_previewOne] ImageView (no image)", _app.Input("pick " + picture));
                 Assert.Null(report.Video);
 
                 _app.Input("tap btnTakeVideo");

@@ -107,7 +107,7 @@ namespace DradaTra.LoveCleanStreets.Droid.Implementation.Video
             }
             var success = false;
 
-            // Every exit path below, including an early return or a thrown exception, reaches the
+            // Every exit path below, including an early return or a caught exception, reaches the
             // finally block, so exactly one callback fires and the pending request is cleared.
             try
             {
@@ -142,6 +142,7 @@ namespace DradaTra.LoveCleanStreets.Droid.Implementation.Video
                 // Duration is in milliseconds. int.Parse throws if the metadata has no duration,
                 // which ends in the cancel callback.
                 var duration = int.Parse(metaRetriever.ExtractMetadata(MetadataKey.Duration));
+                metaRetriever.Release();
 
                 var thumbnailMemoryStream = new MemoryStream();
                 ThumbnailUtils.CreateVideoThumbnail(file, Android.Provider.ThumbnailKind.FullScreenKind).Compress(Bitmap.CompressFormat.Jpeg, 100, thumbnailMemoryStream);
@@ -158,6 +159,11 @@ namespace DradaTra.LoveCleanStreets.Droid.Implementation.Video
                 _currentRequestParameters.PictureAvailable(video);
 
                 success = true;
+            }
+            catch (Exception)
+            {
+                // A video that can't be read (no duration, no stream, no thumbnail) is treated
+                // as cancelled by the finally block below.
             }
             finally
             {

@@ -145,7 +145,12 @@ namespace DradaTra.LoveCleanStreets.Droid.Views
 
         public override void OnGeolocationPermissionsShowPrompt(String origin, GeolocationPermissions.ICallback callback)
         {
-            callback.Invoke(origin, true, false);
+            // The page's origin gets the location only when the user allows it, for this page only.
+            new Android.App.AlertDialog.Builder(_refresh.Context)
+                .SetMessage(origin + " wants to use your location.")
+                .SetPositiveButton("Allow", (s, e) => callback.Invoke(origin, true, false))
+                .SetNegativeButton("Don't allow", (s, e) => callback.Invoke(origin, false, false))
+                .Show();
         }
 
         #endregion

@@ -5,8 +5,8 @@ using MvvmCross.Binding.Droid.Views;
 namespace DradaTra.LoveCleanStreets.Droid.Controls
 {
     /// <summary>
-    /// Fills the available width and derives height from the image; a drawable must already be set
-    /// before measuring.
+    /// Fills the available width and derives height from the image; until the bound image has
+    /// loaded, or when it has no intrinsic size, it measures as a plain image view.
     /// </summary>
     public class MvxAspectRatioImageView : MvxImageView
     {
@@ -17,6 +17,11 @@ namespace DradaTra.LoveCleanStreets.Droid.Controls
 
         protected override void OnMeasure(int widthMeasureSpec, int heightMeasureSpec)
         {
+            if (this.Drawable == null || this.Drawable.IntrinsicWidth <= 0)
+            {
+                base.OnMeasure(widthMeasureSpec, heightMeasureSpec);
+                return;
+            }
             var width = MeasureSpec.GetSize(widthMeasureSpec);
             // Height follows the drawable's aspect ratio at full available width, e.g. width 600
             // with a 400x300 drawable gives 450.

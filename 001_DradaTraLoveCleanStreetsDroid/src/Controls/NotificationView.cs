@@ -119,11 +119,6 @@ namespace DradaTra.LoveCleanStreets.Droid.Controls
             // widens it to the right of the badge.
             LayoutParameters = new ViewGroup.LayoutParams(_width + absPadding + _offset, _height + vertPadding);
 
-            if (_drawEmpty)
-            {
-                return;
-            }
-
             // Wide text gives a pill made of two end circles joined by a rectangle, e.g. width 50
             // and height 30 gives a centre from 15 to 35.
             if (_width > _height)

@@ -20,6 +20,7 @@ using static DradaTra.LoveCleanStreets.Droid.Helpers.Branding;
 using DradaTra.LoveCleanStreets.Droid.Helpers.Cross;
 using DradaTra.Mobile.Core.Utility;
 using Android.Support.V7.App;
+using AlertDialog = Android.App.AlertDialog;
 
 namespace DradaTra.LoveCleanStreets.Droid.Views.CommunityCleanUps
 {

@@ -123,8 +123,10 @@ namespace DradaTra.LoveCleanStreets.Droid.Controls
 
         private void GpsStatusChanged()
         {
-            // Any new GPS status cancels an earlier choice to use the estimated location.
+            // Any new GPS status cancels an earlier choice to use the estimated location, and a
+            // pending hide: only a good signal and a disabled GPS hide the banner again.
             UseEstimatedLocation = false;
+            _timer?.Change(Timeout.Infinite, Timeout.Infinite);
             switch (GpsStatus)
             {
                 case EGpsStatus.Bad:

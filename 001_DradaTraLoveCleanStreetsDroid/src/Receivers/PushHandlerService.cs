@@ -95,13 +95,9 @@ namespace DradaTra.LoveCleanStreets.Droid.Receivers
 
 		protected override void OnMessage(Context context, Intent intent)
 		{
-			Insights.HasPendingCrashReport += (sender, isStartupCrash) =>
-			{
-				if (isStartupCrash)
-				{
-					Insights.PurgePendingCrashReports().Wait();
-				}
-			};
+			// The event is static, so the handler is added once however many messages arrive.
+			Insights.HasPendingCrashReport -= PurgeStartupCrashReports;
+			Insights.HasPendingCrashReport += PurgeStartupCrashReports;
 
 			Insights.Initialize("YOUR_INSIGHTS_API_KEY", ApplicationContext, false);
 			// This service can run before any activity has started, so the MvvmCross setup is
@@ -111,6 +107,14 @@ namespace DradaTra.LoveCleanStreets.Droid.Receivers
 			if (intent != null)
 			{
 				Notify(context, intent.Extras);
+			}
+		}
+
+		private static void PurgeStartupCrashReports(object sender, bool isStartupCrash)
+		{
+			if (isStartupCrash)
+			{
+				Insights.PurgePendingCrashReports().Wait();
 			}
 		}
 

@@ -61,6 +61,12 @@ namespace DradaTra.LoveCleanStreets.Droid.Views
 			return v;
 		}
 
+		public override void OnDestroyView ()
+		{
+			this.MyViewModel.PropertyChanged -= this.MyViewModel_PropertyChanged;
+			base.OnDestroyView ();
+		}
+
 		private void MyViewModel_PropertyChanged (object sender, PropertyChangedEventArgs e)
 		{
 			switch (e.PropertyName) {

@@ -126,7 +126,7 @@ namespace DradaTra.LoveCleanStreets.Droid.Implementation.Storage
             {
                 // Any exception here, such as a missing file or a network error, is caught below
                 // and shown as a failed upgrade.
-                var stream = LcsApplication.Instance.CurrentActivity.OpenFileInput("LCS_DB");
+                using var stream = LcsApplication.Instance.CurrentActivity.OpenFileInput("LCS_DB");
 
                 var memoryStream = new MemoryStream();
                 stream.CopyTo(memoryStream);

@@ -147,7 +147,7 @@ namespace DradaTra.LoveCleanStreets.Droid.Receivers
 		{
 			#region Handling Android notifications
 			// This is the context passed to Handle, which is the one OnMessage received.
-			var launchIntent = (Context)e.Context;
+			var context = (Context)e.Context;
 
 			// With no current activity the app is in the background, so a system notification is
 			// shown. Otherwise a dialog is shown. The activity classes clear CurrentActivity when
@@ -166,10 +166,10 @@ namespace DradaTra.LoveCleanStreets.Droid.Receivers
 				cIntent.PutExtras(body);
 
 				// OneShot means the pending intent can be used only once.
-				PendingIntent pendingIntent = PendingIntent.GetActivity(launchIntent, 0, cIntent, PendingIntentFlags.OneShot);
+				PendingIntent pendingIntent = PendingIntent.GetActivity(context, 0, cIntent, PendingIntentFlags.OneShot);
 
 				// Build the notification
-				var builder = new NotificationCompat.Builder(launchIntent)
+				var builder = new NotificationCompat.Builder(context)
 												   .SetContentIntent(pendingIntent)
 												   .SetSmallIcon(Resource.Drawable.admin_flag_notification)
 												   .SetContentTitle(Helpers.Branding.Configuration.ApplicationTitle)

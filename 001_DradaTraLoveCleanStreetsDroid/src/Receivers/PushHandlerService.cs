@@ -335,7 +335,7 @@ namespace DradaTra.LoveCleanStreets.Droid.Receivers
 		/// </summary>
 		private void Dismiss(object sender, DialogClickEventArgs args)
 		{
-			((Android.App.Dialog)(AlertDialog)sender).Hide();
+			((AlertDialog)sender).Hide();
 		}
 
 		protected override void OnUnRegistered(Context context, string registrationId)

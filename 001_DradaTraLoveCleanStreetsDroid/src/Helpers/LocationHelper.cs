@@ -24,7 +24,7 @@ namespace DradaTra.LoveCleanStreets.Droid.Helpers
     public class LocationHelper : AbstractLocationHelper
     {
         private readonly IMvxAndroidCurrentTopActivity _currentActivity;
-        private bool? _denied;
+        private bool? _granted;
 
         public LocationHelper(IMvxAndroidCurrentTopActivity currentActivity, IProfile profile) : base(profile)
         {
@@ -39,9 +39,9 @@ namespace DradaTra.LoveCleanStreets.Droid.Helpers
         {
             if (!HasRequiredLocationPermissions())
             {
-                // _denied is set to false once the user refuses, so later calls return false
+                // _granted is set to false once the user refuses, so later calls return false
                 // without asking again.
-                if (_denied.HasValue && !_denied.Value)
+                if (_granted.HasValue && !_granted.Value)
                 {
                     return false;
                 }
@@ -57,7 +57,7 @@ namespace DradaTra.LoveCleanStreets.Droid.Helpers
                     // checks, so approximate location alone counts as a refusal.
                     if (results[1] == Permission.Denied)
                     {
-                        _denied = false;
+                        _granted = false;
                         return false;
                     }
                 }

@@ -26,13 +26,13 @@ namespace DradaTra.LoveCleanStreets.Droid.Implementation.Video
     {
         private class RequestParameters
         {
-            public RequestParameters(Action<Mobile.Core.DataModels.Report.Video> pictureAvailable, Action assumeCancelled)
+            public RequestParameters(Action<Mobile.Core.DataModels.Report.Video> videoAvailable, Action assumeCancelled)
             {
                 AssumeCancelled = assumeCancelled;
-                PictureAvailable = pictureAvailable;
+                VideoAvailable = videoAvailable;
             }
 
-            public Action<Mobile.Core.DataModels.Report.Video> PictureAvailable { get; private set; }
+            public Action<Mobile.Core.DataModels.Report.Video> VideoAvailable { get; private set; }
 
             public Action AssumeCancelled { get; private set; }
         }
@@ -156,7 +156,7 @@ namespace DradaTra.LoveCleanStreets.Droid.Implementation.Video
                     Duration = duration
                 };
 
-                _currentRequestParameters.PictureAvailable(video);
+                _currentRequestParameters.VideoAvailable(video);
 
                 success = true;
             }

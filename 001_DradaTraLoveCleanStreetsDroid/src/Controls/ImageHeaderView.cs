@@ -156,8 +156,7 @@ namespace DradaTra.LoveCleanStreets.Droid.Controls
         /// </summary>
         private void SetImageViewWeight(ImageView imageView,  float weight)
         {
-            var view = imageView;
-            ((LinearLayout.LayoutParams)view.LayoutParameters).Weight = weight;
+            ((LinearLayout.LayoutParams)imageView.LayoutParameters).Weight = weight;
         }
     }
 }

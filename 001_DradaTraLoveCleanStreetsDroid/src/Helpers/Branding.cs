@@ -13,7 +13,7 @@ namespace DradaTra.LoveCleanStreets.Droid.Helpers
             {
                 // Latitude and Longitude give the default map position; the notification hub
                 // values are null, so no hub settings are supplied.
-                var configuration = new Configuration
+                return new Configuration
                 {
                     VersionNumber = "v3.9.3",
                     AppKey = "YOUR_APP_KEY",
@@ -29,8 +29,6 @@ namespace DradaTra.LoveCleanStreets.Droid.Helpers
                     NotificationHubName = null,
                     CaptureMobileNumber = true
                 };
-
-                return configuration;
             }
         }
     }

@@ -100,13 +100,13 @@ namespace DradaTra.LoveCleanStreets.Droid.Controls
             // Centres the text on the baseline, e.g. ascent -15 and descent 4 on a height of 40
             // gives y = 20 + 5.5.
             var y = canvas.Height / 2 - (_textPaint.Descent() + _textPaint.Ascent()) / 2;
-            canvas.DrawText(Count.ToString(), x, y, _textPaint);
+            canvas.DrawText(Count, x, y, _textPaint);
         }
 
         protected override void OnSizeChanged(int w, int h, int oldw, int oldh)
         {
             var bounds = new Rect();
-            var text = Count.ToString();
+            var text = Count;
             _textPaint.GetTextBounds(text, 0, text.Length, bounds);
 
             var absPadding = PaddingLeft + PaddingRight;

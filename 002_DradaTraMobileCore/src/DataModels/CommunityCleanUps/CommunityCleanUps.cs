@@ -71,8 +71,8 @@ namespace DradaTra.Mobile.Core.DataModels.CommunityCleanUps
         public async Task RefreshAsync()
         {
             this.Refreshing = true;
-            string sub = Constants.BuildCategoriesV2Url_Retrieve(_configuration.LocalInfoAuthorityId.ToString(), null, false);
-            var response = await _restService.Get<System.Collections.Generic.IList<Category>>(sub, false);
+            string categoriesUrl = Constants.BuildCategoriesV2Url_Retrieve(_configuration.LocalInfoAuthorityId.ToString(), null, false);
+            var response = await _restService.Get<System.Collections.Generic.IList<Category>>(categoriesUrl, false);
             if (response.Success)
             {
                 this.Errored = false;

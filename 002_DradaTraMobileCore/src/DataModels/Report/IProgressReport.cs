@@ -13,7 +13,7 @@ namespace DradaTra.Mobile.Core.DataModels.Report
         /// <summary>
         /// Passing true keeps the location while the rest is cleared.
         /// </summary>
-        void ResetReport(bool keeyLocaation = false);
+        void ResetReport(bool keepLocation = false);
         bool IsFromASavedReport { get; set; }
         /// <summary>
         /// Read-only; decided by the implementation, not by callers.

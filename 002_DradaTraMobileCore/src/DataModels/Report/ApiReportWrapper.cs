@@ -29,7 +29,7 @@ namespace DradaTra.Mobile.Core.DataModels.Report
         {
             get
             {
-                return new MvxCommand(() => _selection.SelectionCallback((ApiReport)ListEntry));
+                return new MvxCommand(() => _selection.SelectionCallback(ApiReport));
             }
         }
     }

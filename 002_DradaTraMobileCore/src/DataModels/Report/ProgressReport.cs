@@ -76,8 +76,7 @@ namespace DradaTra.Mobile.Core.DataModels.Report
                     // A category may have no question list, as in the Category branch.
                     foreach (var questionId in Category.Questions?.Where(q => q.Type == EQuestionType.MandatoryStreetAddress).Select(q => q.Id) ?? Enumerable.Empty<int>())
                     {
-                        Answer itemToRemove = null;
-                        itemToRemove = Answers.FirstOrDefault(a => a.QuestionId == questionId);
+                        Answer itemToRemove = Answers.FirstOrDefault(a => a.QuestionId == questionId);
 
                         if (itemToRemove != null)
                         {

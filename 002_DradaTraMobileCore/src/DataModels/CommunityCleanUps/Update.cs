@@ -139,7 +139,7 @@ namespace DradaTra.Mobile.Core.DataModels.CommunityCleanUps
                 DateTimeRecorded = DateTime.UtcNow,
                 Description = Description,
                 NotifyEmail = false,
-                Id = new Guid("00000000-0000-0000-0000-000000000000"),
+                Id = Guid.Empty,
                 ResponseRequired = false,
                 Tags = new List<string>(0),
                 CategoryId = _communityCleanUpId,

@@ -2,6 +2,7 @@ using System;
 using System.Threading.Tasks;
 using DradaTra.Mobile.Core.DataProviders;
 using DradaTra.Mobile.Core.DataProviders.Interfaces;
+using DradaTra.Mobile.Core.Enums;
 using DradaTra.Mobile.Core.Services.Interfaces;
 using DradaTra.Mobile.Core.Utility;
 using System.Collections.Generic;
@@ -143,7 +144,7 @@ namespace DradaTra.Mobile.Core.DataModels.CommunityCleanUps
                 ResponseRequired = false,
                 Tags = new List<string>(0),
                 CategoryId = _communityCleanUpId,
-                StatusId = 1,
+                StatusId = (int)EStatus.NEW,
                 Completed = false,
                 AssignedTo = string.Empty,
                 Email = Email,

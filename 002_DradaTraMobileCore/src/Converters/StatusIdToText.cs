@@ -1,5 +1,6 @@
 using System;
 using DradaTra.Mobile.Core.DataModels.Report;
+using DradaTra.Mobile.Core.Enums;
 using DradaTra.Mobile.Core.Resources;
 using MvvmCross.Platform.Converters;
 
@@ -18,13 +19,13 @@ namespace DradaTra.Mobile.Core.Converters
             {
                 switch (report.StatusId.Value)
                 {
-                    case 2:
+                    case (int) EStatus.ACTION_FIRST:
                         return AppStrings.Status_Open;
                     case 3:
                         return AppStrings.Status_InProgress;
-                    case 5:
+                    case (int) EStatus.ACTION_COMPLETE:
                         return AppStrings.Status_Closed;
-                    case 6:
+                    case (int) EStatus.REJECTED:
                         return AppStrings.Status_Unjustified;
                 }
             }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using DradaTra.Mobile.Core.Enums;
 using DradaTra.Mobile.Core.Utility;
 using DradaTra.Mobile.Core.ViewModels.Abstract;
 
@@ -95,13 +96,13 @@ namespace DradaTra.Mobile.Core.DataModels.Report
                 {
                     switch (StatusId.Value)
                     {
-                        case 2:
+                        case (int) EStatus.ACTION_FIRST:
                             return
                                 "/DradaTra.LoveCleanStreets.WP;component/Images/Other/indicatorRed.png";
                         case 3:
                             return
                                 "/DradaTra.LoveCleanStreets.WP;component/Images/Other/indicatorAmber.png";
-                        case 5:
+                        case (int) EStatus.ACTION_COMPLETE:
                             return
                                 "/DradaTra.LoveCleanStreets.WP;component/Images/Other/indicatorGreen.png";
                     }

@@ -78,9 +78,6 @@ namespace DradaTra.Mobile.Core.DataModels
 
         public string AppCenterAppSecret { get; set; }
 
-        /// <summary>
-        /// Not read by any code shown here.
-        /// </summary>
         public bool ShowLastCouncilCommentWhenComplete { get; set; }
 
         /// <summary>

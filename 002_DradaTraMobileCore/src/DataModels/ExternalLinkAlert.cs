@@ -8,9 +8,6 @@ namespace DradaTra.Mobile.Core.DataModels
 
         public string Url { get; set; }
 
-        /// <summary>
-        /// Not read by any code shown here.
-        /// </summary>
         public bool ShowWelcomeFirst { get; set; }
     }
 }

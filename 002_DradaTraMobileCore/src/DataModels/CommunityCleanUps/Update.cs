@@ -2,6 +2,7 @@ using System;
 using System.Threading.Tasks;
 using DradaTra.Mobile.Core.DataProviders;
 using DradaTra.Mobile.Core.DataProviders.Interfaces;
+using DradaTra.Mobile.Core.Enums;
 using DradaTra.Mobile.Core.Services.Interfaces;
 using DradaTra.Mobile.Core.Utility;
 using System.Collections.Generic;
@@ -139,11 +140,11 @@ namespace DradaTra.Mobile.Core.DataModels.CommunityCleanUps
                 DateTimeRecorded = DateTime.UtcNow,
                 Description = Description,
                 NotifyEmail = false,
-                Id = new Guid("00000000-0000-0000-0000-000000000000"),
+                Id = Guid.Empty,
                 ResponseRequired = false,
                 Tags = new List<string>(0),
                 CategoryId = _communityCleanUpId,
-                StatusId = 1,
+                StatusId = (int)EStatus.NEW,
                 Completed = false,
                 AssignedTo = string.Empty,
                 Email = Email,

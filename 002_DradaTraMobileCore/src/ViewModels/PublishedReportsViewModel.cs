@@ -83,7 +83,7 @@ namespace DradaTra.Mobile.Core.ViewModels
             ShowNinetyDays = configuration.ShowNinetyDays;
             // The enum's integer value is used as the day count. With the ninety-day option the
             // screen opens on seven days, otherwise on one.
-            NumberOfDays = (ENumberOfDays)(ShowNinetyDays ? (int)ENumberOfDays.Seven : (int)ENumberOfDays.One);
+            NumberOfDays = ShowNinetyDays ? ENumberOfDays.Seven : ENumberOfDays.One;
         }
 
         #endregion

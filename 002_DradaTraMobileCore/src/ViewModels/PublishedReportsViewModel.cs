@@ -40,7 +40,7 @@ namespace DradaTra.Mobile.Core.ViewModels
         /// <summary>
         /// This key is a literal string, so renaming this property leaves the lookup unchanged.
         /// </summary>
-        public string LanguLanguage_PublishedReports_MyPublishedReportsage_ => TextSource.GetText("Language_PublishedReports_MyPublishedReports");
+        public string Language_PublishedReports_MyPublishedReports => TextSource.GetText("Language_PublishedReports_MyPublishedReports");
         public string Language_PublishedReports_MyPublishedToday => TextSource.GetText(nameof(Language_PublishedReports_MyPublishedToday));
         public string Language_PublishedReports_NoAssignedReports => TextSource.GetText(nameof(Language_PublishedReports_NoAssignedReports));
         public string Language_PublishedReports_NoPublishedReports => TextSource.GetText(nameof(Language_PublishedReports_NoPublishedReports));

@@ -23,11 +23,9 @@ namespace DradaTra.Mobile.Core.Services
 
             // On failure the coordinates from the geocoder result are still used, with an empty
             // address.
-            var loc = result.ConnectionResult == EConnectionResult.Ok
+            return result.ConnectionResult == EConnectionResult.Ok
                 ? new FullLocation(result.Location.Latitude, result.Location.Longitude, result.Location.Address)
                 : new FullLocation(result.Location.Latitude, result.Location.Longitude, string.Empty);
-
-            return loc;
         }
 
         /// <summary>

@@ -27,8 +27,6 @@ namespace DradaTra.Mobile.Core.Services
 
         public async Task<LocalAuthority> LookupLocalAuthority(Location location)
         {
-            LocalAuthority localAuthority;
-
             // A configured fixed authority name skips the network lookup entirely.
             if (!string.IsNullOrEmpty (_configuration.FixedCategoriesAuthorityName))
             {
@@ -64,9 +62,8 @@ namespace DradaTra.Mobile.Core.Services
             }
             else
             {
-                localAuthority = WithinDefaultAppsRadius(location);
+                return WithinDefaultAppsRadius(location);
             }
-			return localAuthority;
         }
 
 		/// <summary>

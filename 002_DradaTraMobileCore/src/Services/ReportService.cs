@@ -235,9 +235,8 @@ namespace DradaTra.Mobile.Core.Services
                 if (!string.IsNullOrEmpty(_configuration.ReportTags))
                 {
                     var tags = _configuration.ReportTags.Split(',');
-                    for (int i = 0; i < tags.Length; i++)
+                    foreach (var tag in tags)
                     {
-                        string tag = tags[i];
                         postReport.Tags.Add(tag);
                     }
                 }

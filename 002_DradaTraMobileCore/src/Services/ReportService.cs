@@ -229,7 +229,7 @@ namespace DradaTra.Mobile.Core.Services
                 if (report.Unjustified)
                 {
                     // Unjustified reports override the default status 1.
-                    postReport.StatusId = 6;
+                    postReport.StatusId = (int)ReportStatus.Justification;
                 }
 
                 if (!string.IsNullOrEmpty(_configuration.ReportTags))

@@ -78,7 +78,7 @@ namespace DradaTra.Mobile.Core.Services
                     var videoCreateRequest = await _restService.Post<VideoUpload>(new PostJsonHttpRequestOptions<VideoUpload>(Constants.BuildVideoUrl_Create(), videoInfo));
                     if (!videoCreateRequest.Success)
                     {
-                        TrackEvent("Create video upload failed");
+                        TrackEvent(TrackedEvents.CreateVideoUploadFailed);
                         return false;
                     }
                     // Stored on the report so a retry after a later failure skips creation.
@@ -95,7 +95,7 @@ namespace DradaTra.Mobile.Core.Services
                     var currentProgress = await _restService.Post<CreateVideoFeedback>(new PostNullHttpRequestOptions(Constants.BuildVideoUrl_Complete(report.Video.ApiId.Value)));
                     if (!currentProgress.Success)
                     {
-                        TrackEvent("Resume complete video failed", report.Video.ApiId);
+                        TrackEvent(TrackedEvents.ResumeCompleteVideoFailed, report.Video.ApiId);
                         return false;
                     }
                     if (!currentProgress.Content.Success)
@@ -105,7 +105,7 @@ namespace DradaTra.Mobile.Core.Services
                         if (currentProgress.Content.MissingBlobs == null || !currentProgress.Content.MissingBlobs.Any())
                         {
                             // Backend does not know of this video
-                            TrackEvent("Resume complete video failed", report.Video.ApiId);
+                            TrackEvent(TrackedEvents.ResumeCompleteVideoFailed, report.Video.ApiId);
                             return false;
                         }
                         missingBlobs = currentProgress.Content.MissingBlobs;
@@ -151,7 +151,7 @@ namespace DradaTra.Mobile.Core.Services
                     }
                     else
                     {
-                        TrackEvent("Video segment upload failed", report.Video.ApiId);
+                        TrackEvent(TrackedEvents.VideoSegmentUploadFailed, report.Video.ApiId);
                         return false;
                     }
                 }
@@ -159,7 +159,7 @@ namespace DradaTra.Mobile.Core.Services
                 var completeVideo = await _restService.Post<CreateVideoFeedback>(new PostNullHttpRequestOptions(Constants.BuildVideoUrl_Complete(report.Video.ApiId.Value)));
                 if (!completeVideo.Success || !completeVideo.Content.Success)
                 {
-                    TrackEvent("Final complete video failed", report.Video.ApiId);
+                    TrackEvent(TrackedEvents.FinalCompleteVideoFailed, report.Video.ApiId);
                     return false;
                 }
                 feedback = completeVideo.Content;
@@ -245,7 +245,7 @@ namespace DradaTra.Mobile.Core.Services
                 var response = await _restService.Post<ReportReference>(new PostJsonHttpRequestOptions<V2Report>(Constants.SendReport(), postReport));
                 if (!response.Success)
                 {
-                    TrackEvent("Send report request failed");
+                    TrackEvent(TrackedEvents.SendReportRequestFailed);
                     return false;
                 }
                 // Saved so a later retry will not create a duplicate report.

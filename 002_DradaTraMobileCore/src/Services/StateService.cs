@@ -232,16 +232,16 @@ namespace DradaTra.Mobile.Core.Services
                     }
                 }
 
-                var sentReport = _storageService.SelectSingle<ProgressReport>();
-                if (sentReport != null)
+                var progressReportFromStorage = _storageService.SelectSingle<ProgressReport>();
+                if (progressReportFromStorage != null)
                 {
-                    sentReport.CopyToDataModel(_progressReport);
-                    var sentReportImages = _storageService.SelectAll<ProgressReportImage>();
-                    if (sentReportImages.Any())
+                    progressReportFromStorage.CopyToDataModel(_progressReport);
+                    var progressReportImagesFromStorage = _storageService.SelectAll<ProgressReportImage>();
+                    if (progressReportImagesFromStorage.Any())
                     {
                         // Stored images replace the in-memory list only when there are any; with
                         // none, the images already in memory are kept.
-                        _progressReport.Images = sentReportImages.Select(i => i.Image).ToList();
+                        _progressReport.Images = progressReportImagesFromStorage.Select(i => i.Image).ToList();
                     }
 
                     // The video is always overwritten, so a missing row clears any video in

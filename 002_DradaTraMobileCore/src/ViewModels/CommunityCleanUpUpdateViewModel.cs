@@ -109,13 +109,13 @@ namespace DradaTra.Mobile.Core.ViewModels
         /// Runs as the photo service's callback; the whole picture is buffered in memory and stored
         /// on the update as a byte array.
         /// </summary>
-        private void OnPicture(Stream obj)
+        private void OnPicture(Stream stream)
         {
             // first copy picture to memory so we can get image array
-            var c = new MemoryStream();
-            obj.CopyTo(c);
+            var ms = new MemoryStream();
+            stream.CopyTo(ms);
 
-            Update.Image = c.ToArray();
+            Update.Image = ms.ToArray();
         }
 
         public MvxCommand TakePictureCommand => new MvxCommand(async () => await _photoService.TakePicture(OnPicture));

@@ -298,11 +298,11 @@ namespace DradaTra.Mobile.Core.ViewModels
 			SelectedImageIndex = Images.Count - (Video == null ? 1 : 0);
         }
 
-        private void OnPicture(Stream obj)
+        private void OnPicture(Stream stream)
         {
             // Copies the picker stream fully into memory before storing it as bytes.
             var ms = new MemoryStream();
-            obj.CopyTo(ms);
+            stream.CopyTo(ms);
             AddPicture(ms.ToArray());
         }
 

@@ -40,7 +40,7 @@ namespace DradaTra.Mobile.Core.ViewModels
         /// <summary>
         /// This key is a literal string, so renaming this property leaves the lookup unchanged.
         /// </summary>
-        public string LanguLanguage_PublishedReports_MyPublishedReportsage_ => TextSource.GetText("Language_PublishedReports_MyPublishedReports");
+        public string Language_PublishedReports_MyPublishedReports => TextSource.GetText("Language_PublishedReports_MyPublishedReports");
         public string Language_PublishedReports_MyPublishedToday => TextSource.GetText(nameof(Language_PublishedReports_MyPublishedToday));
         public string Language_PublishedReports_NoAssignedReports => TextSource.GetText(nameof(Language_PublishedReports_NoAssignedReports));
         public string Language_PublishedReports_NoPublishedReports => TextSource.GetText(nameof(Language_PublishedReports_NoPublishedReports));
@@ -83,7 +83,7 @@ namespace DradaTra.Mobile.Core.ViewModels
             ShowNinetyDays = configuration.ShowNinetyDays;
             // The enum's integer value is used as the day count. With the ninety-day option the
             // screen opens on seven days, otherwise on one.
-            NumberOfDays = (ENumberOfDays)(ShowNinetyDays ? (int)ENumberOfDays.Seven : (int)ENumberOfDays.One);
+            NumberOfDays = ShowNinetyDays ? ENumberOfDays.Seven : ENumberOfDays.One;
         }
 
         #endregion

@@ -235,9 +235,9 @@ namespace DradaTra.Mobile.Core.Services
                 if (!string.IsNullOrEmpty(_configuration.ReportTags))
                 {
                     var tags = _configuration.ReportTags.Split(',');
-                    foreach (var tag in tags)
+                    for (int i = 0; i < tags.Length; i++)
                     {
-                        postReport.Tags.Add(tag);
+                        postReport.Tags.Add(tags[i]);
                     }
                 }
 

@@ -37,9 +37,6 @@ namespace DradaTra.Mobile.Core.ViewModels
         public string Language_PublishedReports_MyPublished30Days => TextSource.GetText(nameof(Language_PublishedReports_MyPublished30Days));
         public string Language_PublishedReports_MyPublished7Days => TextSource.GetText(nameof(Language_PublishedReports_MyPublished7Days));
         public string Language_PublishedReports_MyPublished90Days => TextSource.GetText(nameof(Language_PublishedReports_MyPublished90Days));
-        /// <summary>
-        /// This key is a literal string, so renaming this property leaves the lookup unchanged.
-        /// </summary>
         public string Language_PublishedReports_MyPublishedReports => TextSource.GetText("Language_PublishedReports_MyPublishedReports");
         public string Language_PublishedReports_MyPublishedToday => TextSource.GetText(nameof(Language_PublishedReports_MyPublishedToday));
         public string Language_PublishedReports_NoAssignedReports => TextSource.GetText(nameof(Language_PublishedReports_NoAssignedReports));

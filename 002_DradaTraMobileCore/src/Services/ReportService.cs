@@ -10,6 +10,7 @@ using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using DradaTra.Mobile.Core.DataModels;
+using DradaTra.Mobile.Core.Enums;
 
 namespace DradaTra.Mobile.Core.Services
 {
@@ -180,7 +181,7 @@ namespace DradaTra.Mobile.Core.Services
                     ResponseRequired = true,
                     Tags = String.IsNullOrWhiteSpace(report.Tags) ? new List<string>(0) : report.Tags.Split(',').ToList(),
                     CategoryId = report.Category.Id,
-                    StatusId = 1,
+                    StatusId = (int)EStatus.NEW,
                     Completed = false,
                     AssignedTo = report.AssignTo,
                     Email = report.Email,

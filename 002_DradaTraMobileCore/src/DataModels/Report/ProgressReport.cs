@@ -46,14 +46,7 @@ namespace DradaTra.Mobile.Core.DataModels.Report
 
                     if (anyAddresses)
                     {
-                        // A result for a category or location changed meanwhile is dropped.
-                        var category = Category;
-                        var location = Location;
-                        var addresses = await _addressService.GetAddressesAsync(Latitude, Longitude);
-                        if (category == Category && location == Location)
-                        {
-                            Addresses = addresses;
-                        }
+                        await LoadAddresses();
                     }
                     else
                     {
@@ -122,13 +115,7 @@ namespace DradaTra.Mobile.Core.DataModels.Report
                                 var anyAddresses = Category.Questions?.Any(q => q.Type == EQuestionType.MandatoryStreetAddress) == true;
                                 if (anyAddresses)
                                 {
-                                    var category = Category;
-                                    var location = Location;
-                                    var addresses = await _addressService.GetAddressesAsync(Latitude, Longitude);
-                                    if (category == Category && location == Location)
-                                    {
-                                        Addresses = addresses;
-                                    }
+                                    await LoadAddresses();
                                 }
                             }
                             else
@@ -243,6 +230,21 @@ namespace DradaTra.Mobile.Core.DataModels.Report
                 Addresses = await _addressService.GetAddressesAsync(Latitude, Longitude);
             } else {
                 Addresses = await _addressService.GetAddressesAsync(postcode);
+            }
+        }
+
+        /// <summary>
+        /// Loads the addresses around the report; a result for a category or location changed
+        /// meanwhile is dropped.
+        /// </summary>
+        private async Task LoadAddresses()
+        {
+            var category = Category;
+            var location = Location;
+            var addresses = await _addressService.GetAddressesAsync(Latitude, Longitude);
+            if (category == Category && location == Location)
+            {
+                Addresses = addresses;
             }
         }
 
